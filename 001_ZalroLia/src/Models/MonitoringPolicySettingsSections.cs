@@ -1,0 +1,13 @@
+namespace ZalroLia.Models
+{
+	/// <summary>
+	/// The sections of the monitoring policy settings.
+	/// </summary>
+	public enum MonitoringPolicySettingsSections
+	{
+		MonitoredEntities,
+		PasswordChanges,
+		ContinuousProtection,
+		PasswordPolicies
+	}
+}

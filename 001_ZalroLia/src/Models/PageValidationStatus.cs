@@ -1,0 +1,12 @@
+namespace ZalroLia.Models
+{
+	/// <summary>
+	/// The default value is Unknown.
+	/// </summary>
+	public enum PageValidationStatus
+	{
+		Unknown,
+		Invalid,
+		Error
+	}
+}

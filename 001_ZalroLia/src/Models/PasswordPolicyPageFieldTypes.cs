@@ -1,0 +1,10 @@
+namespace ZalroLia.Models
+{
+	/// <summary>
+	/// Only the minimum length field is listed so far.
+	/// </summary>
+	public enum PasswordPolicyPageFieldTypes
+	{
+		MinimumPasswordLength
+	}
+}

@@ -1,0 +1,10 @@
+namespace ObveRio.Abstract
+{
+  /// <summary>
+  /// Synchronizes account status.
+  /// </summary>
+  public interface IAccountStatusSynchronizer
+  {
+    void Sync();
+  }
+}

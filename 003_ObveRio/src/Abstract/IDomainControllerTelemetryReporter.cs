@@ -1,0 +1,10 @@
+namespace ObveRio.Abstract
+{
+  /// <summary>
+  /// Reports domain controller telemetry.
+  /// </summary>
+  public interface IDomainControllerTelemetryReporter
+  {
+    void Report();
+  }
+}

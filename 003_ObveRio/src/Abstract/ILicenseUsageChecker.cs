@@ -1,0 +1,10 @@
+namespace ObveRio.Abstract
+{
+  /// <summary>
+  /// Checks license usage.
+  /// </summary>
+  public interface ILicenseUsageChecker
+  {
+    void Check();
+  }
+}

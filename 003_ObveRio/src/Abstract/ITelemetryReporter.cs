@@ -1,0 +1,10 @@
+namespace ObveRio.Abstract
+{
+    /// <summary>
+    /// Sends server and version telemetry to the vendor's service.
+    /// </summary>
+    public interface ITelemetryReporter
+    {
+        void Report();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Threading;
+
+namespace ObveRio.Abstract {
+    /// <summary>
+    /// Runs one synchronization pass, stopping early if cancelled.
+    /// </summary>
+    public interface IUserCredentialMonitorStatusSynchronizerProvider {
+        void Execute(CancellationToken cancelToken);
+    }
+}
