@@ -1,0 +1,9 @@
+namespace ObveRio.Models
+{
+  /// <summary>
+  /// State kept by a credential checker between passes.
+  /// </summary>
+  public class UserCredentialCheckerStateData
+  {
+  }
+}
