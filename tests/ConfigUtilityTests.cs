@@ -11,7 +11,7 @@ namespace Security.Tests
 	/// <summary>
 	/// The proxy tool's jobs, run through its own Main against the machine's registry.
 	/// </summary>
-	[Collection("Registry")]
+	[Collection("Registry and console")]
 	public class ConfigUtilityTests : IDisposable
 	{
 		private const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory\";
