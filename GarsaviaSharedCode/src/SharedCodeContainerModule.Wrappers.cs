@@ -18,6 +18,7 @@ namespace GarsaviaSharedCode
 			// One tracker for the whole process, so WaitForAll sees every task the factory made.
 			builder.RegisterType<TaskTracker>().AsSelf().As<ITaskTracker>().SingleInstance();
 			builder.RegisterType<TaskFactory>().As<ITaskFactory>().SingleInstance();
+			builder.RegisterType<UnexpectedErrorHandler>().As<IUnexpectedErrorHandler>().SingleInstance();
 			builder.RegisterType<WaitService>().As<IWaitService>().SingleInstance();
 			builder.RegisterType<SocketFactory>().As<ISocketFactory>().SingleInstance();
 			builder.RegisterType<StreamReaderFactory>().As<IStreamReaderFactory>().SingleInstance();

@@ -16,7 +16,7 @@ namespace GarsaviaSharedCode
 	/// <summary>
 	/// Registers the shared library's services. Programs register their own and the stand-ins after it.
 	/// </summary>
-	public class SharedCodeContainerModule : Module
+	public partial class SharedCodeContainerModule : Module
 	{
 		protected override void Load(ContainerBuilder builder)
 		{
@@ -28,6 +28,8 @@ namespace GarsaviaSharedCode
 			builder.RegisterType<ManualResetEventWrapper>().As<IManualResetEvent>().InstancePerDependency();
 
 			#endregion // Framework wrappers
+
+			RegisterDotNetFrameworkWrappers(builder);
 
 			#region Logging and settings
 
