@@ -1,9 +1,15 @@
+using GarsaviaSharedCode.Models.Ldap;
+
 namespace GarsaviaSharedCode.Abstract.ActiveDirectory.Services
 {
 	/// <summary>
-	/// Resolves the distinguished names of the product's directory containers.
+	/// Turns a name relative to the domain's default naming context into a full distinguished name.
 	/// </summary>
 	public interface IDistinguishedNameResolver
 	{
+		/// <summary>
+		/// The full distinguished name of e.g. "CN=Garsavia,CN=Program Data".
+		/// </summary>
+		DistinguishedName Resolve(string relativeDn);
 	}
 }
