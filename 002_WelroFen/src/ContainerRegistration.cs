@@ -27,6 +27,8 @@ namespace WelroFen
 			builder.RegisterType<CommandLineParser>().As<ICommandLineParser>().SingleInstance();
 			builder.RegisterType<CommandProcessor>().As<ICommandProcessor>().SingleInstance();
 			builder.RegisterModule<SharedCodeContainerModule>();
+			// Stand-in for the domain controller, which the name resolver reads (see README).
+			builder.RegisterType<GarsaviaStubs.ActiveDirectory.JsonDirectoryAdDataAccessProvider>().As<GarsaviaSharedCode.Abstract.ActiveDirectory.IAdDataAccessProvider>().SingleInstance();
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
