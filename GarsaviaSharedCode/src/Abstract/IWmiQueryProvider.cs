@@ -1,0 +1,9 @@
+namespace GarsaviaSharedCode.Abstract
+{
+	/// <summary>
+	/// Runs WMI queries about this machine.
+	/// </summary>
+	public interface IWmiQueryProvider
+	{
+	}
+}

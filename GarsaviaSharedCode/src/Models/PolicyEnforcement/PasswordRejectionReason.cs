@@ -1,0 +1,9 @@
+namespace GarsaviaSharedCode.Models.PolicyEnforcement
+{
+	/// <summary>
+	/// A reason a password was rejected.
+	/// </summary>
+	public enum PasswordRejectionReason
+	{
+	}
+}

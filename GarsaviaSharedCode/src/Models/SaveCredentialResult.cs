@@ -1,0 +1,11 @@
+namespace GarsaviaSharedCode.Models
+{
+	/// <summary>
+	/// Result of saving a cached credential.
+	/// </summary>
+	public enum SaveCredentialResult
+	{
+		OK,
+		Failed,
+	}
+}
