@@ -1,7 +1,7 @@
 namespace GarsaviaSharedCode.Models
 {
 	/// <summary>
-	/// What is done to an account whose password or credentials are found compromised.
+	/// Action taken on an account whose password or credentials are compromised.
 	/// </summary>
 	public enum RemediationActionType
 	{
@@ -13,6 +13,6 @@ namespace GarsaviaSharedCode.Models
 		ForceChange,
 		RequireAccountPasswordChangeOnNextLogin,
 		NotifyUserAdditionalResources,
-		NotifyByEmail
+		NotifyByEmail,
 	}
 }

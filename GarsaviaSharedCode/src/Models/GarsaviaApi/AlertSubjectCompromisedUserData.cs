@@ -1,7 +1,7 @@
 namespace GarsaviaSharedCode.Models.GarsaviaApi
 {
 	/// <summary>
-	/// A user an alert is about.
+	/// The user an alert is about. The username is the key of the alert queue.
 	/// </summary>
 	public class AlertSubjectCompromisedUserData
 	{
