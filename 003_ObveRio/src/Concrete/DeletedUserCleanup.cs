@@ -100,7 +100,7 @@ namespace ObveRio.Concrete
                                                                                                                                                                 });
                 // Pushed straight away with no cancellation so the resolution alert does not wait
                 // for the next scheduled push.
-                this.alertQueue.PushResolutionAlertsToApi(CancellationToken.None);
+                this.alertQueue.PushResolutionAlertsToDacQueue(CancellationToken.None);
             }
         }
 

@@ -1,3 +1,5 @@
+using GarsaviaSharedCode.Models.RemoteCommands;
+using System.Collections.Generic;
 using System.Threading;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.GarsaviaApi;
@@ -71,6 +73,11 @@ namespace GarsaviaSharedCode.Abstract.WebComms
 		/// Takes a DomainControllerTelemetryData as well.
 		/// </summary>
 		void SendTelemetry(TelemetryData data);
+
+		/// <summary>
+		/// Remote commands queued for this server by the vendor's web console; each is handed out once.
+		/// </summary>
+		IReadOnlyList<RemoteCommand> GetRemoteCommands(string machineId);
 
 		void UploadLogFilesArchive(string commandId, string zipFilename, CancellationToken cancelToken);
 	}
