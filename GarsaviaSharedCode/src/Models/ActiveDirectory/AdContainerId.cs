@@ -7,7 +7,8 @@ namespace GarsaviaSharedCode.Models.ActiveDirectory
 	/// Names one of the product's containers in the directory. The whole layout is kept here, relative to
 	/// the domain's default naming context:
 	/// CN=Garsavia,CN=Program Data (product root) with Servers\&lt;machine id&gt;\{Full Data Sets, Health Status},
-	/// Monitored Users\&lt;guid&gt;, Compromised Users\&lt;guid&gt;, Compromised User Overrides\&lt;guid&gt;\&lt;override id&gt;;
+	/// Monitored Users\&lt;guid&gt;, Compromised Users\&lt;guid&gt;, Compromised User Overrides\&lt;guid&gt;\&lt;override id&gt;,
+	/// Deferred Api Calls\&lt;record&gt;;
 	/// and CN=Garsavia Test,CN=Program Data beside it.
 	/// </summary>
 	public class AdContainerId
@@ -67,6 +68,11 @@ namespace GarsaviaSharedCode.Models.ActiveDirectory
 		/// A compromised user's tracking record, named by the user's native GUID.
 		/// </summary>
 		public static AdContainerId GarsaviaCompromisedUser(string nativeGuid) => new AdContainerId($"CN={nativeGuid},CN=Compromised Users,{Root}");
+
+		/// <summary>
+		/// The deferred API call queue; one child record per queued call.
+		/// </summary>
+		public static AdContainerId GarsaviaDeferredApiCalls() => new AdContainerId($"CN=Deferred Api Calls,{Root}");
 
 		/// <summary>
 		/// One override action requested for a compromised user.
