@@ -30,6 +30,7 @@ namespace GarsaviaSharedCode
 			#endregion // Framework wrappers
 
 			RegisterDotNetFrameworkWrappers(builder);
+			RegisterLicensingAndAlerts(builder);
 
 			#region Logging and settings
 
