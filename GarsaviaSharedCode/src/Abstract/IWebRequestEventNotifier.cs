@@ -11,5 +11,15 @@ namespace GarsaviaSharedCode.Abstract
 		event EventHandler<JsonRestRequestSuccessEventArgs> RequestSuccess;
 
 		event EventHandler<JsonRestRequestFailedEventArgs> RequestFailed;
+
+		/// <summary>
+		/// Raises RequestSuccess for the URL.
+		/// </summary>
+		void NotifyRequestSuccess(string apiUrl);
+
+		/// <summary>
+		/// Raises RequestFailed for the URL.
+		/// </summary>
+		void NotifyRequestFailed(string apiUrl);
 	}
 }

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
+using GarsaviaSharedCode.Abstract.WebComms;
+using GarsaviaSharedCode.Models;
+using GarsaviaSharedCode.Models.GarsaviaApi;
+
+namespace GarsaviaSharedCode.Concrete
+{
+	/// <summary>
+	/// Tests the API URLs and keeps the ones that failed; the health status hears whether any is left.
+	/// A full check that reaches the API also reads the status of the product key.
+	/// </summary>
+	public class ExternalNetworkAccessChecker : IExternalNetworkAccessChecker
+	{
+		/// <summary>
+		/// The API endpoint that the product uses unless told otherwise.
+		/// </summary>
+		public const string DefaultApiEndpoint = "https://api.garsavia.com/";
+
+		private readonly IGarsaviaApiClient apiClient;
+		private readonly IReadOnlySharedSettingsProvider settingsProvider;
+		private readonly ServiceHealthStatus healthStatus;
+		private readonly ILoggerService loggerService;
+		private readonly HashSet<string> failedUrls = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+		public ExternalNetworkAccessChecker(IGarsaviaApiClient apiClient, IReadOnlySharedSettingsProvider settingsProvider,
+			ServiceHealthStatus healthStatus, ILoggerService loggerService)
+		{
+			this.apiClient = apiClient;
+			this.settingsProvider = settingsProvider;
+			this.healthStatus = healthStatus;
+			this.loggerService = loggerService;
+		}
+
+		public ExternalNetworkConnectionStatus Check(string[] urls = null)
+		{
+			bool hadProblems = false;
+			foreach (string url in urls ?? new[] { DefaultApiEndpoint })
+			{
+				bool reachable;
+				try
+				{
+					reachable = apiClient.TestConnection(url);
+				}
+				catch (Exception e)
+				{
+					loggerService.Warn(LogEventCategory.ConnectionState, LogEventFunctionalArea.ExternalCommunication, $"Connection test of {url} failed: {e.Message}");
+					reachable = false;
+				}
+
+				lock (failedUrls)
+				{
+					if (reachable)
+					{
+						failedUrls.Remove(url);
+					}
+					else
+					{
+						failedUrls.Add(url);
+						hadProblems = true;
+					}
+				}
+			}
+
+			UpdateStatus();
+			if (urls == null && !hadProblems)
+			{
+				ReadKeyStatus();
+			}
+
+			return new ExternalNetworkConnectionStatus { HadProblems = hadProblems };
+		}
+
+		public void Clear(string[] urls)
+		{
+			lock (failedUrls)
+			{
+				failedUrls.ExceptWith(urls);
+			}
+
+			UpdateStatus();
+		}
+
+		private void UpdateStatus()
+		{
+			string[] failed;
+			lock (failedUrls)
+			{
+				failed = failedUrls.ToArray();
+			}
+
+			healthStatus.ReportApiReachability(failed.Length == 0 ? null : "Unable to reach the Garsavia API at " + string.Join(", ", failed) + ".");
+		}
+
+		private void ReadKeyStatus()
+		{
+			try
+			{
+				string apiKey = settingsProvider.Load()?.ApiKey;
+				healthStatus.KeyStatus = string.IsNullOrWhiteSpace(apiKey)
+					? ApiKeyStatus.InvalidApiKey
+					: apiClient.GetAccountStatus(apiKey)?.KeyStatus ?? ApiKeyStatus.InvalidApiKey;
+			}
+			catch (Exception e)
+			{
+				loggerService.Warn(LogEventCategory.ConnectionState, LogEventFunctionalArea.Licensing, $"Unable to read the product key status: {e.Message}");
+			}
+		}
+	}
+}
