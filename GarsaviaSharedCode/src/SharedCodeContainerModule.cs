@@ -31,6 +31,7 @@ namespace GarsaviaSharedCode
 
 			RegisterDotNetFrameworkWrappers(builder);
 			RegisterLicensingAndAlerts(builder);
+			RegisterServiceInfrastructure(builder);
 
 			#region Logging and settings
 
