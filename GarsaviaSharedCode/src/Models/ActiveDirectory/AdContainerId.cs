@@ -6,7 +6,7 @@ namespace GarsaviaSharedCode.Models.ActiveDirectory
 	/// <summary>
 	/// Names one of the product's containers in the directory. The whole layout is kept here, relative to
 	/// the domain's default naming context:
-	/// CN=Garsavia,CN=Program Data (product root) with Servers\&lt;machine id&gt;\{Full Data Sets, Health Status},
+	/// CN=Garsavia,CN=Program Data (product root) with Servers\&lt;machine id&gt;\{Full Data Sets, Deltas, Health Status},
 	/// Monitored Users\&lt;guid&gt;, Compromised Users\&lt;guid&gt;, Compromised User Overrides\&lt;guid&gt;\&lt;override id&gt;;
 	/// and CN=Garsavia Test,CN=Program Data beside it.
 	/// </summary>
@@ -52,6 +52,11 @@ namespace GarsaviaSharedCode.Models.ActiveDirectory
 		/// The full data sets written for a server.
 		/// </summary>
 		public static AdContainerId GarsaviaServerFullDataSets(string machineId) => new AdContainerId($"CN=Full Data Sets,CN={machineId},{Servers}");
+
+		/// <summary>
+		/// The changed credentials passed on to a server, one record per user.
+		/// </summary>
+		public static AdContainerId GarsaviaServerDeltas(string machineId) => new AdContainerId($"CN=Deltas,CN={machineId},{Servers}");
 
 		/// <summary>
 		/// A server's health status record.

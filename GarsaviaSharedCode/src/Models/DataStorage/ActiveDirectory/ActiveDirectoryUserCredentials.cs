@@ -7,6 +7,15 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory
 	/// </summary>
 	public class ActiveDirectoryUserCredentials
 	{
+		public string NativeGuid { get; set; }
+
+		public string SamAccountName { get; set; }
+
+		/// <summary>
+		/// The NT hash of the password as 32 hex digits.
+		/// </summary>
+		public string NtHash { get; set; }
+
 		/// <summary>
 		/// When the credentials were last checked.
 		/// </summary>
