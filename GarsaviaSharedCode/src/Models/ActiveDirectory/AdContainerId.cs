@@ -59,6 +59,11 @@ namespace GarsaviaSharedCode.Models.ActiveDirectory
 		public static AdContainerId GarsaviaServerHealthStatus(string machineId) => new AdContainerId($"CN=Health Status,CN={machineId},{Servers}");
 
 		/// <summary>
+		/// The data reported by the current delegate server (user counts).
+		/// </summary>
+		public static AdContainerId GarsaviaCurrentDelegate() => new AdContainerId("CN=Current Delegate," + Root);
+
+		/// <summary>
 		/// A monitored user's record, named by the user's native GUID.
 		/// </summary>
 		public static AdContainerId GarsaviaMonitoredUser(string nativeGuid) => new AdContainerId($"CN={nativeGuid},CN=Monitored Users,{Root}");
