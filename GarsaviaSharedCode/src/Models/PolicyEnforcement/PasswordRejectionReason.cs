@@ -5,5 +5,9 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 	/// </summary>
 	public enum PasswordRejectionReason
 	{
+		/// <summary>
+		/// The password is known from a breach.
+		/// </summary>
+		Compromised,
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory
 {
@@ -11,5 +12,11 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory
 		/// When the credentials were last checked.
 		/// </summary>
 		public DateTime LastCheck { get; set; }
+
+		/// <summary>
+		/// A password to check for the user; never stored.
+		/// </summary>
+		[JsonIgnore]
+		public string Password { get; set; }
 	}
 }

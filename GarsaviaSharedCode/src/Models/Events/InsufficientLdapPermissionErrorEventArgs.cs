@@ -1,0 +1,11 @@
+using System;
+
+namespace GarsaviaSharedCode.Models.Events
+{
+	/// <summary>
+	/// A directory permission is missing.
+	/// </summary>
+	public class InsufficientLdapPermissionErrorEventArgs : EventArgs
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace GarsaviaSharedCode.Models.Events
+{
+	/// <summary>
+	/// A registry or file system permission is missing.
+	/// </summary>
+	public class InsufficientPermissionErrorEventArgs : EventArgs
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace GarsaviaSharedCode.Models
+{
+	/// <summary>
+	/// How often a job runs.
+	/// </summary>
+	public enum JobSchedule
+	{
+		Weekly,
+	}
+}
