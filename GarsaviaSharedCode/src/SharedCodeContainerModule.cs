@@ -32,6 +32,8 @@ namespace GarsaviaSharedCode
 			RegisterDotNetFrameworkWrappers(builder);
 			RegisterLicensingAndAlerts(builder);
 			RegisterServiceInfrastructure(builder);
+			RegisterDirectoryLogic(builder);
+			RegisterSettings(builder);
 
 			#region Logging and settings
 
