@@ -14,6 +14,7 @@ using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.ActiveDirectory.Services;
 using GarsaviaSharedCode.Abstract.E2E;
+using GarsaviaSharedCode.Abstract.EntitySearch.Enumeration;
 using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.E2E;
@@ -61,6 +62,7 @@ namespace ObveRio
 			builder.RegisterType<GarsaviaApiClientStandIn>().As<IGarsaviaApiClient>().SingleInstance();
 			builder.RegisterType<WindowsEventLogExporterStandIn>().As<IWindowsEventLogExporter>().SingleInstance();
 			builder.RegisterType<WmiQueryProviderStandIn>().As<IWmiQueryProvider>().SingleInstance();
+			builder.RegisterType<NtdsServiceControllerStandIn>().As<GarsaviaSharedCode.Abstract.DotNetFramework.IServiceController>().InstancePerDependency();
 		}
 
 		#endregion // Register Stand-ins

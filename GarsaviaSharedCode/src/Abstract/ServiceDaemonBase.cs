@@ -72,6 +72,8 @@ namespace GarsaviaSharedCode.Abstract
 			loop = taskFactory.Run(RunLoop);
 		}
 
+		private bool disposed;
+
 		public void Stop()
 		{
 			stopEvent.Set();
@@ -84,8 +86,17 @@ namespace GarsaviaSharedCode.Abstract
 			}
 		}
 
+		/// <summary>
+		/// The core and the container both dispose the daemons, so a second call does nothing.
+		/// </summary>
 		public void Dispose()
 		{
+			if (disposed)
+			{
+				return;
+			}
+
+			disposed = true;
 			Stop();
 			mutex.Dispose();
 			stopEvent.Dispose();

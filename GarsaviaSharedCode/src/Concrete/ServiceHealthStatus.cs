@@ -112,6 +112,11 @@ namespace GarsaviaSharedCode.Concrete
 				$"Calls to the Garsavia API are held in the queue ({containerDn}). The API answered: {response}", null, true));
 		}
 
+		/// <summary>
+		/// Writes the record again, so it carries the server's latest record (heartbeat included).
+		/// </summary>
+		public void WriteRecord() => Update(() => true);
+
 		private bool SetOrClear(Dictionary<string, ServiceHealthStatusDataItem> items, string key, string problem)
 			=> problem == null ? items.Remove(key) : Set(items, key, problem, null, true);
 
