@@ -31,15 +31,15 @@ namespace GarsaviaSharedCode.Abstract
 		/// </summary>
 		protected T CreateTelemetryData<T>(Dictionary<string, IReadOnlyList<string>> sysInfo) where T : TelemetryData, new()
 		{
-			// The entry assembly is null when hosted from unmanaged code.
-			Assembly assembly = Assembly.GetEntryAssembly();
+			// The product's own assembly: under mono-service the entry assembly is the host.
+			Assembly assembly = GetType().Assembly;
 			string osName = GetSysInfoValue(sysInfo, "OS Name");
 			string osVersion = GetSysInfoValue(sysInfo, "OS Version");
 
 			return new T
 			{
 				Domain = GetSysInfoValue(sysInfo, "Domain"),
-				ProductVersion = assembly == null ? "UNKNOWN" : Utilities.GetAssemblyFileVersion(assembly),
+				ProductVersion = Utilities.GetAssemblyFileVersion(assembly),
 				WindowsVersion = osName == null ? Utilities.GetOsVersionString() : $"{osName} {osVersion}".Trim(),
 				NetFrameworkVersion = IdentifyDotNetFramework.Execute(),
 				InstallDate = Utilities.GetApplicationInstallDate()

@@ -92,7 +92,7 @@ namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 			var server = adDataAccessProvider.ReadUrlPayload<GarsaviaAdServer>(serverDn) ?? new GarsaviaAdServer();
 			server.MachineId = machineId;
 			server.ServerName = dns.GetLocalHostName();
-			server.GarsaviaForAdVersion = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version.ToString();
+			server.GarsaviaForAdVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			server.ServerOsVersion = Environment.OSVersion.VersionString;
 			adDataAccessProvider.WriteUrlPayload(serverDn, server);
 

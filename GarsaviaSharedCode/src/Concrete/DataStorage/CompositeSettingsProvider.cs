@@ -60,7 +60,7 @@ namespace GarsaviaSharedCode.Concrete.DataStorage
 		/// <summary>
 		/// Major and minor version of this program; servers compare on these two only.
 		/// </summary>
-		private static Version ThisVersion => MajorMinor((Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version.ToString());
+		private static Version ThisVersion => MajorMinor(Assembly.GetExecutingAssembly().GetName().Version.ToString());
 
 		public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false)
 		{
