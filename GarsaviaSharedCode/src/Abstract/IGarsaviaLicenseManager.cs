@@ -25,6 +25,11 @@ namespace GarsaviaSharedCode.Abstract
 		SubscriptionPlan Plan { get; }
 
 		/// <summary>
+		/// The product key's status at the last sync.
+		/// </summary>
+		ApiKeyStatus KeyStatus { get; }
+
+		/// <summary>
 		/// The available licence count as shown to the user.
 		/// </summary>
 		string SubscriptionAvailableLicenseCountText { get; }

@@ -2,16 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarsaviaSharedCode.Abstract;
-using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models;
-using GarsaviaSharedCode.Models.GarsaviaApi;
 
 namespace GarsaviaSharedCode.Concrete
 {
 	/// <summary>
 	/// Tests the API URLs and keeps the ones that failed; the health status hears whether any is left.
-	/// A full check that reaches the API also reads the status of the product key.
+	/// A full check that reaches the API also syncs the account status of the product key, so key and
+	/// subscription changes are seen by whoever listens to the licence manager.
 	/// </summary>
 	public class ExternalNetworkAccessChecker : IExternalNetworkAccessChecker
 	{
@@ -21,16 +20,16 @@ namespace GarsaviaSharedCode.Concrete
 		public const string DefaultApiEndpoint = "https://api.garsavia.com/";
 
 		private readonly IGarsaviaApiClient apiClient;
-		private readonly IReadOnlySharedSettingsProvider settingsProvider;
+		private readonly IGarsaviaLicenseManager licenseManager;
 		private readonly ServiceHealthStatus healthStatus;
 		private readonly ILoggerService loggerService;
 		private readonly HashSet<string> failedUrls = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
-		public ExternalNetworkAccessChecker(IGarsaviaApiClient apiClient, IReadOnlySharedSettingsProvider settingsProvider,
+		public ExternalNetworkAccessChecker(IGarsaviaApiClient apiClient, IGarsaviaLicenseManager licenseManager,
 			ServiceHealthStatus healthStatus, ILoggerService loggerService)
 		{
 			this.apiClient = apiClient;
-			this.settingsProvider = settingsProvider;
+			this.licenseManager = licenseManager;
 			this.healthStatus = healthStatus;
 			this.loggerService = loggerService;
 		}
@@ -97,17 +96,8 @@ namespace GarsaviaSharedCode.Concrete
 
 		private void ReadKeyStatus()
 		{
-			try
-			{
-				string apiKey = settingsProvider.Load()?.ApiKey;
-				healthStatus.KeyStatus = string.IsNullOrWhiteSpace(apiKey)
-					? ApiKeyStatus.InvalidApiKey
-					: apiClient.GetAccountStatus(apiKey)?.KeyStatus ?? ApiKeyStatus.InvalidApiKey;
-			}
-			catch (Exception e)
-			{
-				loggerService.Warn(LogEventCategory.ConnectionState, LogEventFunctionalArea.Licensing, $"Unable to read the product key status: {e.Message}");
-			}
+			licenseManager.SynchronizeAccountStatus();
+			healthStatus.KeyStatus = licenseManager.KeyStatus;
 		}
 	}
 }

@@ -41,6 +41,8 @@ namespace GarsaviaSharedCode.Concrete
 
 		public SubscriptionPlan Plan { get; private set; } = NoPlan();
 
+		public ApiKeyStatus KeyStatus { get; private set; } = ApiKeyStatus.Inactive;
+
 		public string SubscriptionAvailableLicenseCountText => Plan.AvailableLicenseCount == -1 ? "Unlimited" : $"{Plan.AvailableLicenseCount:N0}";
 
 		/// <summary>
@@ -80,6 +82,7 @@ namespace GarsaviaSharedCode.Concrete
 				logger.Info(LogEventCategory.Configuration, LogEventFunctionalArea.Licensing,
 					$"Account status {response?.KeyStatus}, plan {plan.PlanType}, licences {plan.AvailableLicenseCount}.");
 				Plan = plan;
+				KeyStatus = response?.KeyStatus ?? ApiKeyStatus.InvalidApiKey;
 				syncedApiKey = apiKey;
 				synced = true;
 			}
