@@ -22,6 +22,7 @@ namespace ZalroLia.Models
 		AdminNotificationSettings,
 		SystemHealth,
 		WizardWelcome,
-		WizardEnd
+		WizardEnd,
+		ErrorPage
 	}
 }

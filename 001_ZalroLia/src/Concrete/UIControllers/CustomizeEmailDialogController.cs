@@ -15,7 +15,7 @@ namespace ZalroLia.Concrete.UIControllers
     using global::GarsaviaSharedCode.InternalLibraries.Diffing;
     using global::GarsaviaSharedCode.Models;
     using global::GarsaviaSharedCode.Models.Audit;
-    using global::GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
+    using static global::GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
     using global::GarsaviaSharedCode.Models.GarsaviaApi;
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Concrete.UIControllers.ControllerConstructorParameterClasses;
 using ZalroLia.Models;
 using GarsaviaSharedCode;
 using GarsaviaSharedCode.Abstract;

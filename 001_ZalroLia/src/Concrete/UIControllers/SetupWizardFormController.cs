@@ -1,18 +1,14 @@
 using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Extensions;
 using ZalroLia.Models;
 using ZalroLia.Wizard;
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.ExceptionExtensions;
-using GarsaviaSharedCode.Extensions.FrameworkObjects;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Settings;
-using GarsaviaSharedCode.Utilities.Lang;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -454,7 +450,7 @@ namespace ZalroLia.Concrete.UIControllers
 
 			try
 			{
-				settings = TryLoadSettings(doRekeyIfNeeded: false);
+				settings = TryLoadSettings(false);
 			}
 			finally
 			{

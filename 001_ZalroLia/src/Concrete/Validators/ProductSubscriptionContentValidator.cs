@@ -5,7 +5,6 @@ using ZalroLia.Models;
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Constants;
 using GarsaviaSharedCode.Exceptions;
-using GarsaviaSharedCode.Models.Analytics;
 using GarsaviaSharedCode.Models.GarsaviaApi;
 
 namespace ZalroLia.Concrete.Validators

@@ -55,9 +55,9 @@ namespace ZalroLia.Pages.ContentControls.Monitoring
             // designer-created controls, which are null until this call.
             InitializeComponent();
             tooltipManager = new TooltipManager();
-            tooltipManager.RegisterTooltip(pictureBoxDisableGarsaviaProviderHelp, "Disable Garsavia Password Credential Provider", ToolTipIcon.Info, ToolTipTextDisableGarsaviaPasswordCredProvider);
-            tooltipManager.RegisterTooltip(pictureBoxHelpAlternateCredentialProviderGuid, "Alternate Credential Provider GUID", ToolTipIcon.Info, ToolTipTextAlternateCredProviderGuid);
-            tooltipManager.RegisterTooltip(pictureBoxHelpWhitelist, "Credential Provider Whitelist GUIDs", ToolTipIcon.Info, TooltipTextWhitelist);
+            tooltipManager.RegisterTooltip(pictureBoxDisableGarsaviaProviderHelp, "Disable Garsavia Password Credential Provider", ToolTipIcon.Info, ToolTipTextDisableGarsaviaPasswordCredProvider, true);
+            tooltipManager.RegisterTooltip(pictureBoxHelpAlternateCredentialProviderGuid, "Alternate Credential Provider GUID", ToolTipIcon.Info, ToolTipTextAlternateCredProviderGuid, true);
+            tooltipManager.RegisterTooltip(pictureBoxHelpWhitelist, "Credential Provider Whitelist GUIDs", ToolTipIcon.Info, TooltipTextWhitelist, true);
 
             DisableGarsaviaPasswordCredProvider = new ControlAbstraction<CheckBox>(checkBoxDisableGarsaviaProvider);
             TextBoxAlternateCredentialProviderGuid = new ControlAbstraction<TextBox>(textBoxAlternateCredentialProviderGuid);

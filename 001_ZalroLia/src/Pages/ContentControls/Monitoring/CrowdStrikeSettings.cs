@@ -69,8 +69,8 @@ namespace ZalroLia.Pages.ContentControls.Monitoring
             TextBoxSiemApiUrl = new ControlAbstraction<TextBox>(textBoxSiemApiUrl);
             TextBoxSiemApiKey = new ControlAbstraction<TextBox>(textBoxSiemApiKey);
 
-            tooltipManager.RegisterTooltip(pictureBoxHelpSiemApiUrl, "NG SIEM API URL", ToolTipIcon.Info, ToolTipTextSiemApiUrl);
-            tooltipManager.RegisterTooltip(pictureBoxHelpSiemApiKey, "NG SIEM API Key", ToolTipIcon.Info, TooltipTextSiemApiKey);
+            tooltipManager.RegisterTooltip(pictureBoxHelpSiemApiUrl, "NG SIEM API URL", ToolTipIcon.Info, ToolTipTextSiemApiUrl, true);
+            tooltipManager.RegisterTooltip(pictureBoxHelpSiemApiKey, "NG SIEM API Key", ToolTipIcon.Info, TooltipTextSiemApiKey, true);
         }
 
         /// <summary>

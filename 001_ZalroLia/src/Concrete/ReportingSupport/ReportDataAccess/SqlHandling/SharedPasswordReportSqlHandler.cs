@@ -10,6 +10,7 @@ using ZalroLia.Models.Reporting;
 using ZalroLia.Models.Reporting.ReportContext;
 
 using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Models.DataStorage.Local.Database;
 using GarsaviaSharedCode.Models.DataStorage.Local.Database.Connection;
 using GarsaviaSharedCode.Models.EntitySearch;
 

@@ -1,16 +1,13 @@
 using System.Windows.Forms;
 using ZalroLia.Abstract;
-using ZalroLia.Abstract.Settings.Concerns;
 using ZalroLia.Abstract.UIControllers.Reporting.Reports.Base;
 using ZalroLia.Abstract.UIViews.Reporting.Reports.Base;
-using ZalroLia.Concrete.UIControllers.Concerns.AccessLicense;
 using ZalroLia.Models;
 using GarsaviaSharedCode;
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.Concrete.UIControllers.DataStorage.SelectFilterCriteria;
 
 namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.Base
 {

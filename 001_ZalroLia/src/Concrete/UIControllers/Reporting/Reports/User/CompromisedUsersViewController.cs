@@ -21,9 +21,6 @@ using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory;
-using GarsaviaSharedCode.Concrete.Utilities;
-using GarsaviaSharedCode.Logging;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
@@ -253,7 +250,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
         {
             // The tooltip is attached to the user grid control, and HideLastShownTooltip detaches
             // it again.
-            TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, "Policy Applied", ToolTipIcon.Info, PolicyAppliedToolTipText);
+            TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, "Policy Applied", ToolTipIcon.Info, PolicyAppliedToolTipText, false);
             TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
         }
 
@@ -262,7 +259,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
         /// </summary>
         public void ShowOriginalActionTakenTooltip()
         {
-            TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, "Original Action Taken", ToolTipIcon.Info, OriginalActionTakenToolTipText);
+            TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, "Original Action Taken", ToolTipIcon.Info, OriginalActionTakenToolTipText, false);
             TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
         }
 

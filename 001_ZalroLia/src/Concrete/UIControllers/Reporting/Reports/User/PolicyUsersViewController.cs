@@ -10,11 +10,8 @@ using ZalroLia.Models.Reporting;
 using ZalroLia.Models.Reporting.Csv;
 using ZalroLia.Models.Reporting.ReportContext;
 using GarsaviaSharedCode.Abstract;
-using GarsaviaSharedCode.Concrete.Security.Crypto.SporkStorage;
 using GarsaviaSharedCode.Models.EntitySearch;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
-using ZalroLia.Concrete.UIViews.Console;
-using ZalroLia.Concrete.UIViews.Console.TreeManualData;
 using System.Windows.Forms;
 using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
@@ -22,13 +19,7 @@ using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
 using GarsaviaSharedCode.Abstract.WebComms;
 using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Additional;
-using ZalroLia.Concrete.UIControllers.CommonDialogHandling;
-using ZalroLia.Concrete.UIViews;
-using ZalroLia.Concrete.UIViews.Reporting.Reports.User.CsvPreviewViewParts;
-using ZalroLia.Models.UIModelTypeParts;
 using ZalroLia.Properties;
-using GarsaviaSharedCode.Models.TreeModels;
 
 namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
 {
@@ -183,7 +174,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 string tooltipTitle = "Unprotected";
                 string tooltipContent = user.PasswordMonitorStatusHintText;
 
-                TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                 TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
             }
             else if(user.PmEnabled == true)
@@ -209,7 +200,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 if (string.IsNullOrWhiteSpace(tooltipContent) == false)
                 {
                     // Only show tooltip if we have been given content to show
-                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                     TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
                 }
             }
@@ -222,7 +213,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 if(string.IsNullOrWhiteSpace(tooltipContent) == false)
                 {
                     // Only show tooltip if we have been given content to show
-                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                     TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
                 }
             }
@@ -243,7 +234,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 string tooltipTitle = "Unprotected";
                 string tooltipContent = user.PasswordMonitorStatusHintText;
 
-                TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                 TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
             }
             else if (user.CmEnabled == true)
@@ -267,7 +258,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 if (string.IsNullOrWhiteSpace(tooltipContent) == false)
                 {
                     // Only show tooltip if we have been given content to show
-                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                     TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
                 }
             }
@@ -280,7 +271,7 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User
                 if (string.IsNullOrWhiteSpace(tooltipContent) == false)
                 {
                     // Only show tooltip if we have been given content to show
-                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent);
+                    TooltipManager.RegisterTooltip(ViewContext.UserDisplayViewControl.AsControl, tooltipTitle, ToolTipIcon.Info, tooltipContent, false);
                     TooltipManager.ShowTooltip(ViewContext.UserDisplayViewControl.AsControl);
                 }
             }

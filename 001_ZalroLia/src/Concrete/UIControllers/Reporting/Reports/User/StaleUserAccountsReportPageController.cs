@@ -4,8 +4,8 @@ using ZalroLia.Abstract.ReportingSupport;
 using ZalroLia.Abstract.ReportingSupport.Csv;
 using ZalroLia.Abstract.ReportingSupport.ReportDataAccess.SqlHandling;
 using ZalroLia.Abstract.UIControllers.Reporting.Reports.User;
+using ZalroLia.Abstract.UIViews;
 using ZalroLia.Abstract.UIViews.Reporting.Reports.User;
-using ZalroLia.Additional;
 using ZalroLia.Concrete.UIControllers.Reporting.Reports.User.Base;
 using ZalroLia.Models.Reporting;
 using ZalroLia.Models.Reporting.Csv;
@@ -15,7 +15,6 @@ using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.Concrete.Security.Crypto.SporkStorage;
 using GarsaviaSharedCode.Models.EntitySearch;
 
 namespace ZalroLia.Concrete.UIControllers.Reporting.Reports.User

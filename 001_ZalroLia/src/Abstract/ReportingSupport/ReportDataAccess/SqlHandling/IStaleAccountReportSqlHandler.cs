@@ -1,0 +1,12 @@
+using ZalroLia.Abstract.ReportingSupport.ReportDataAccess.SqlHandling.Base;
+using ZalroLia.Models.Reporting.ReportContext;
+
+namespace ZalroLia.Abstract.ReportingSupport.ReportDataAccess.SqlHandling
+{
+	/// <summary>
+	/// Reads the pages of the stale user accounts report from the report cache.
+	/// </summary>
+	public interface IStaleAccountReportSqlHandler : IUserReportPagedSqlHandlerBase<StaleAccountReportContext>
+	{
+	}
+}

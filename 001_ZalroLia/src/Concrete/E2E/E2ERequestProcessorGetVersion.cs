@@ -1,0 +1,19 @@
+using System.Reflection;
+using GarsaviaSharedCode.Abstract.DotNetFramework;
+using GarsaviaSharedCode.Abstract.E2E;
+using GarsaviaSharedCode.Models.E2E;
+
+namespace ZalroLia.Concrete.E2E
+{
+	/// <summary>
+	/// Answers the GetVersion test command with the console's version.
+	/// </summary>
+	public class E2ERequestProcessorGetVersion : IE2ERequestProcessor
+	{
+		public E2EResponse ProcessRequest(IManualResetEvent cancelEvent, E2ERequest request)
+		{
+			var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
+			return new E2EResponse { Data = assembly.GetName().Version.ToString() };
+		}
+	}
+}

@@ -1,0 +1,118 @@
+using System;
+using Autofac;
+
+using ZalroLia.Abstract;
+using ZalroLia.Abstract.UIControllers;
+using ZalroLia.Abstract.UIViews;
+using ZalroLia.Concrete;
+using ZalroLia.Concrete.E2E;
+using ZalroLia.Concrete.UIControllers;
+using ZalroLia.Concrete.Validators;
+using ZalroLia.Dialogs;
+using ZalroLia.Models;
+using ZalroLia.Pages;
+
+using GarsaviaSharedCode;
+using GarsaviaSharedCode.Abstract.ActiveDirectory.Services;
+using GarsaviaSharedCode.Concrete.DataStorage;
+using GarsaviaSharedCode.Models.ActiveDirectory;
+
+namespace ZalroLia
+{
+	public static class ContainerRegistration
+	{
+		/// <summary>
+		/// Register all dependencies for the console, and build the container.
+		/// </summary>
+		public static IContainer RegisterServices()
+		{
+			ContainerBuilder builder = new ContainerBuilder();
+			builder.RegisterModule<SharedCodeContainerModule>();
+			// Stand-ins for the domain controller and the vendor's cloud API (see README).
+			builder.RegisterType<GarsaviaStubs.ActiveDirectory.JsonDirectoryAdDataAccessProvider>().As<GarsaviaSharedCode.Abstract.ActiveDirectory.IAdDataAccessProvider>().SingleInstance();
+			builder.RegisterType<GarsaviaStubs.GarsaviaApi.GarsaviaApiClientStandIn>().As<GarsaviaSharedCode.Abstract.WebComms.IGarsaviaApiClient>().SingleInstance();
+
+			RegisterServicesOfTheConsole(builder);
+			RegisterPages(builder);
+			RegisterDialogs(builder);
+
+			// Save container instance after build
+			builder.RegisterBuildCallback(c =>
+			{
+				ContainerHolder.Container = c;
+				AdContainerId.NameResolver = c.Resolve<IDistinguishedNameResolver>();
+			});
+
+			return builder.Build();
+		}
+
+		#region Register console services
+
+		/// <summary>
+		/// Services that live as long as the console: one handler, one message box provider, one
+		/// key status and one set of dismissed alerts.
+		/// </summary>
+		private static void RegisterServicesOfTheConsole(ContainerBuilder builder)
+		{
+			builder.RegisterType<SecurityProblemHandler>().As<ISecurityProblemHandler>().SingleInstance();
+			builder.RegisterType<MessageBoxProvider>().As<IMessageBoxProvider>().SingleInstance();
+			builder.RegisterType<VolatileAppState>().As<IVolatileAppState>().SingleInstance();
+			builder.RegisterType<HealthAlertDismissal>().As<IHealthAlertDismissal>().SingleInstance();
+			builder.RegisterType<ServerRemover>().As<IServerRemover>().InstancePerDependency();
+			builder.RegisterType<ConsoleStartupPrerequisiteChecker>().As<IConsoleStartupPrerequisiteChecker>().InstancePerDependency();
+			builder.RegisterType<ConsoleDataCachingPolicy>().As<DataCachingPolicy>().SingleInstance();
+			builder.RegisterType<TooltipManager>().As<ITooltipManager>().InstancePerDependency();
+			builder.RegisterType<SaveFileDialogProvider>().As<ISaveFileDialogProvider>().InstancePerDependency();
+			builder.RegisterType<ProductSubscriptionContentValidator>().As<IPageLicenseContentValidator>().InstancePerDependency();
+			builder.RegisterType<MonitoringPolicyContentValidator>().As<IPagePolicyContentValidator>().InstancePerDependency();
+			builder.RegisterType<E2ERequestProcessorGetVersion>().AsSelf().InstancePerDependency();
+		}
+
+		#endregion // Register console services
+
+		#region Register pages
+
+		/// <summary>
+		/// The main form and the menu pages with their controllers. Pages and controllers are owned by
+		/// whoever shows them (the main form disposes the page, the page its controller), so the
+		/// container does not hold on to them.
+		/// </summary>
+		private static void RegisterPages(ContainerBuilder builder)
+		{
+			builder.RegisterType<MainForm>().AsSelf().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MainFormController>().As<IMainFormController>().InstancePerDependency().ExternallyOwned();
+
+			builder.RegisterType<DashboardPage>().Keyed<IContentPage>(PageContentType.Dashboard).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<DashboardPageController>().As<IDashboardPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<SystemHealthPage>().Keyed<IContentPage>(PageContentType.SystemHealth).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<SystemHealthPageController>().As<ISystemHealthPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ServerHealthWidget>().As<IServerHealthWidgetView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ServerHealthWidgetController>().As<IServerHealthWidgetController>().InstancePerDependency().ExternallyOwned();
+
+			// The page factory picks the page by its type; Autofac's own Func<T1, TResult> would pass
+			// the value to a constructor instead.
+			builder.Register<Func<PageContentType, IContentPage>>(c =>
+			{
+				var context = c.Resolve<IComponentContext>();
+				return pageType => context.ResolveKeyed<IContentPage>(pageType);
+			});
+		}
+
+		#endregion // Register pages
+
+		#region Register dialogs
+
+		/// <summary>
+		/// The custom message boxes with their controllers; each box is disposed after it closes.
+		/// </summary>
+		private static void RegisterDialogs(ContainerBuilder builder)
+		{
+			builder.RegisterType<MessageBoxWithScrollingArea>().As<IMessageBoxWithScrollingAreaView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MessageBoxWithScrollingAreaController>().As<IMessageBoxWithScrollingAreaController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MessageBoxInsufficientLicense>().As<IMessageBoxInsufficientLicenseView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MessageBoxInsufficientLicenseController>().As<IMessageBoxInsufficientLicenseController>().InstancePerDependency().ExternallyOwned();
+		}
+
+		#endregion // Register dialogs
+	}
+}
