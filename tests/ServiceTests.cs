@@ -3,11 +3,13 @@ using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DataStorage.Local;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.E2E;
+using Microsoft.Win32;
 using ObveRio;
 using ObveRio.Abstract;
 using ObveRio.Concrete.E2E.RequestProcessors;
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -23,19 +25,37 @@ namespace Security.Tests
 	public class ServiceTests : IDisposable
 	{
 		private readonly string temp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+		private const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory";
 		private readonly IContainer container;
+		private readonly object savedPort;
+		private readonly int port;
 
 		public ServiceTests()
 		{
 			Environment.SetEnvironmentVariable("GARSAVIA_DIRECTORY_FILE", Path.Combine(temp, "directory.json"));
 			Environment.SetEnvironmentVariable("GARSAVIA_API_STANDIN_DIR", Path.Combine(temp, "api"));
 			Environment.SetEnvironmentVariable("GARSAVIA_CREDENTIAL_FOLDER", Path.Combine(temp, "credentials"));
+			// The relay listens on a free port, so a service running on this machine is not disturbed.
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
+			{
+				savedPort = key.GetValue("ServicePort");
+				key.SetValue("ServicePort", port, RegistryValueKind.DWord);
+			}
 			container = ContainerRegistration.RegisterServices();
 		}
 
 		public void Dispose()
 		{
 			container.Dispose();
+			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
+			{
+				if (savedPort != null) key.SetValue("ServicePort", savedPort, RegistryValueKind.DWord);
+				else key.DeleteValue("ServicePort", false);
+			}
 			foreach (var name in new[] { "GARSAVIA_DIRECTORY_FILE", "GARSAVIA_API_STANDIN_DIR", "GARSAVIA_CREDENTIAL_FOLDER" })
 			{
 				Environment.SetEnvironmentVariable(name, null);
@@ -59,7 +79,7 @@ namespace Security.Tests
 			Assert.Equal(new[] { "SERVICE ACK", "SERVICE OK" }, reply);
 			// One report at start, one for the request.
 			Assert.Equal(2, File.ReadAllLines(Path.Combine(temp, "api", "telemetry.jsonl")).Length);
-			Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 6164).Dispose());
+			Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port).Dispose());
 		}
 
 		[Fact]
@@ -90,14 +110,14 @@ namespace Security.Tests
 		/// <summary>
 		/// Sends one request line as the relay's clients do (UTF-16) and reads the two reply lines.
 		/// </summary>
-		private static string[] SendToRelay(string request)
+		private string[] SendToRelay(string request)
 		{
 			var deadline = DateTime.UtcNow.AddSeconds(20);
 			while (true)
 			{
 				try
 				{
-					using (var client = new TcpClient("127.0.0.1", 6164))
+					using (var client = new TcpClient("127.0.0.1", port))
 					using (var stream = client.GetStream())
 					{
 						var line = Encoding.Unicode.GetBytes(request + "\r\n");
