@@ -3,7 +3,6 @@ using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DataStorage.Local;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.E2E;
-using Microsoft.Win32;
 using ObveRio;
 using ObveRio.Abstract;
 using ObveRio.Concrete.E2E.RequestProcessors;
@@ -22,47 +21,8 @@ namespace Security.Tests
 	/// stand-in's data and the credential cache.
 	/// </summary>
 	[Collection("Registry and console")]
-	public class ServiceTests : IDisposable
+	public class ServiceTests : ServiceTestBase
 	{
-		private readonly string temp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		private const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory";
-		private readonly IContainer container;
-		private readonly object savedPort;
-		private readonly int port;
-
-		public ServiceTests()
-		{
-			Environment.SetEnvironmentVariable("GARSAVIA_DIRECTORY_FILE", Path.Combine(temp, "directory.json"));
-			Environment.SetEnvironmentVariable("GARSAVIA_API_STANDIN_DIR", Path.Combine(temp, "api"));
-			Environment.SetEnvironmentVariable("GARSAVIA_CREDENTIAL_FOLDER", Path.Combine(temp, "credentials"));
-			// The relay listens on a free port, so a service running on this machine is not disturbed.
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
-			{
-				savedPort = key.GetValue("ServicePort");
-				key.SetValue("ServicePort", port, RegistryValueKind.DWord);
-			}
-			container = ContainerRegistration.RegisterServices();
-		}
-
-		public void Dispose()
-		{
-			container.Dispose();
-			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
-			{
-				if (savedPort != null) key.SetValue("ServicePort", savedPort, RegistryValueKind.DWord);
-				else key.DeleteValue("ServicePort", false);
-			}
-			foreach (var name in new[] { "GARSAVIA_DIRECTORY_FILE", "GARSAVIA_API_STANDIN_DIR", "GARSAVIA_CREDENTIAL_FOLDER" })
-			{
-				Environment.SetEnvironmentVariable(name, null);
-			}
-			Directory.Delete(temp, true);
-		}
-
 		[Fact]
 		public void CoreStartsTheRelayWhichAnswersTheTelemetryRequestThenStops()
 		{
