@@ -13,6 +13,8 @@ using ZalroLia.Models;
 using ZalroLia.Pages;
 
 using GarsaviaSharedCode;
+using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.ActiveDirectory.Services;
 using GarsaviaSharedCode.Concrete.DataStorage;
 using GarsaviaSharedCode.Models.ActiveDirectory;
@@ -35,6 +37,7 @@ namespace ZalroLia
 			RegisterServicesOfTheConsole(builder);
 			RegisterPages(builder);
 			RegisterDialogs(builder);
+			RegisterMainWindow(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -114,5 +117,19 @@ namespace ZalroLia
 		}
 
 		#endregion // Register dialogs
+
+		#region Register main window
+
+		/// <summary>
+		/// The update check stand-in (no update channel), and the health reader told which alerts the
+		/// user dismissed, so the badge leaves them out.
+		/// </summary>
+		private static void RegisterMainWindow(ContainerBuilder builder)
+		{
+			builder.RegisterType<GarsaviaStubs.Upgrade.UpgradeProviderStandIn>().As<IUpgradeProvider>().SingleInstance();
+			builder.RegisterBuildCallback(c => c.Resolve<ServerHealthDataReader>().IsAlertDismissed = c.Resolve<IHealthAlertDismissal>().IsAlertDismissed);
+		}
+
+		#endregion // Register main window
 	}
 }

@@ -34,6 +34,7 @@ namespace GarsaviaSharedCode
 			RegisterServiceInfrastructure(builder);
 			RegisterDirectoryLogic(builder);
 			RegisterSettings(builder);
+			RegisterConsole(builder);
 
 			#region Logging and settings
 

@@ -42,6 +42,8 @@ namespace ZalroLia.Pages
 			labelInsufficientLicenseMessageECommerce = Link(panelInsufficientLicenseCount, "Add licenses in the web console.", (s, e) => controller.OpenWebCustomerConsole());
 			linkLabelEnterProductKey = Link(panelLicenseStatus, "Enter Product Key", (s, e) => OnNavigate("License"));
 			linkLabelDownloadNewVersion = Link(panelLicenseStatus, "Download New Version", (s, e) => controller.DownloadNewVersion());
+			// Shown only when the update check finds a newer version.
+			linkLabelDownloadNewVersion.Visible = false;
 
 			panelMonitoringStatus = Section();
 			labelMonitoringStatus = AddLabel(panelMonitoringStatus, true);

@@ -32,6 +32,8 @@ namespace ZalroLia.Pages
 			this.controller = controller;
 			controller.ViewContext = this;
 			AutoSize = true;
+			// Wide enough for the status line with its heartbeat time.
+			MinimumSize = new Size(420, 0);
 			BorderStyle = BorderStyle.FixedSingle;
 			panelHeader.Controls.Add(labelServerStatus);
 			panelHeader.Controls.Add(labelServerName);

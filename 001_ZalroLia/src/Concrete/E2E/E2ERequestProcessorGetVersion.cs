@@ -6,14 +6,14 @@ using GarsaviaSharedCode.Models.E2E;
 namespace ZalroLia.Concrete.E2E
 {
 	/// <summary>
-	/// Answers the GetVersion test command with the console's version.
+	/// Answers the GetVersion test command with the console's file version.
 	/// </summary>
 	public class E2ERequestProcessorGetVersion : IE2ERequestProcessor
 	{
 		public E2EResponse ProcessRequest(IManualResetEvent cancelEvent, E2ERequest request)
 		{
-			var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-			return new E2EResponse { Data = assembly.GetName().Version.ToString() };
+			// The console's own assembly, also when another program hosts it.
+			return new E2EResponse { Data = GarsaviaSharedCode.Utilities.GetAssemblyFileVersion(Assembly.GetExecutingAssembly()) };
 		}
 	}
 }
