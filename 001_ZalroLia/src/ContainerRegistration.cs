@@ -35,6 +35,7 @@ namespace ZalroLia
 			RegisterServicesOfTheConsole(builder);
 			RegisterPages(builder);
 			RegisterDialogs(builder);
+			RegisterSettingsPages(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -114,5 +115,24 @@ namespace ZalroLia
 		}
 
 		#endregion // Register dialogs
+
+		#region Register settings, subscription and test pages
+
+		/// <summary>
+		/// General Settings, Product Subscription and Testing with their controllers, keyed for the
+		/// page factory; the validator of the notification addresses is used by type.
+		/// </summary>
+		private static void RegisterSettingsPages(ContainerBuilder builder)
+		{
+			builder.RegisterType<GeneralSettingsPage>().Keyed<IContentPage>(PageContentType.GeneralSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GeneralSettingsPageController>().As<IGeneralSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ProductSubscriptionPage>().Keyed<IContentPage>(PageContentType.ProductSubscription).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ProductSubscriptionPageController>().As<IProductSubscriptionPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<TestPage>().Keyed<IContentPage>(PageContentType.Testing).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<TestPageController>().As<ITestPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<AdminNotificationSettingsContentValidator>().AsSelf().InstancePerDependency();
+		}
+
+		#endregion // Register settings, subscription and test pages
 	}
 }

@@ -34,6 +34,7 @@ namespace GarsaviaSharedCode
 			RegisterServiceInfrastructure(builder);
 			RegisterDirectoryLogic(builder);
 			RegisterSettings(builder);
+			RegisterPasswordChecks(builder);
 
 			#region Logging and settings
 

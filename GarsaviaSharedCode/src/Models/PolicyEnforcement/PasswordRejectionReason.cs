@@ -9,5 +9,14 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 		/// The password is known from a breach.
 		/// </summary>
 		Compromised,
+
+		/// <summary>
+		/// The password holds a word of the custom password dictionary.
+		/// </summary>
+		LocalDictionary,
+
+		MinimumLength,
+
+		MaximumLength,
 	}
 }

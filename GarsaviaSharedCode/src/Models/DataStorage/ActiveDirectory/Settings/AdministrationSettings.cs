@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GarsaviaSharedCode.Models;
 
 namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings
 {
@@ -8,5 +9,14 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings
 	public class AdministrationSettings
 	{
 		public IList<string> AdministrativeNotificationEmailAddresses { get; set; } = new List<string>();
+
+		public bool PeriodicSummaryEmailEnabled { get; set; }
+
+		public JobSchedule PeriodicSummaryEmailPeriod { get; set; }
+
+		/// <summary>
+		/// Time zone id of the administrators, for the summary email's schedule.
+		/// </summary>
+		public string Timezone { get; set; }
 	}
 }
