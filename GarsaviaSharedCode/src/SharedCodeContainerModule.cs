@@ -35,6 +35,7 @@ namespace GarsaviaSharedCode
 			RegisterDirectoryLogic(builder);
 			RegisterSettings(builder);
 			RegisterConsole(builder);
+			RegisterPasswordChecks(builder);
 
 			#region Logging and settings
 
