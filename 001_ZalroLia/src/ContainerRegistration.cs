@@ -11,6 +11,24 @@ using ZalroLia.Concrete.Validators;
 using ZalroLia.Dialogs;
 using ZalroLia.Models;
 using ZalroLia.Pages;
+using ZalroLia.Abstract.ReportingSupport;
+using ZalroLia.Abstract.ReportingSupport.Csv;
+using ZalroLia.Abstract.ReportingSupport.ReportDataAccess;
+using ZalroLia.Abstract.UIControllers.Reporting;
+using ZalroLia.Abstract.UIControllers.Reporting.Reports;
+using ZalroLia.Abstract.UIControllers.Reporting.Reports.User;
+using ZalroLia.Abstract.UIViews.Reporting;
+using ZalroLia.Abstract.UIViews.Reporting.Reports.Base;
+using ZalroLia.Concrete.ReportingSupport;
+using ZalroLia.Concrete.ReportingSupport.Csv;
+using ZalroLia.Concrete.ReportingSupport.ReportDataAccess;
+using ZalroLia.Concrete.ReportingSupport.ReportDataAccess.SqlHandling;
+using ZalroLia.Concrete.UIControllers.Reporting;
+using ZalroLia.Concrete.UIControllers.Reporting.Reports;
+using ZalroLia.Concrete.UIControllers.Reporting.Reports.User;
+using ZalroLia.Models.Reporting;
+using ZalroLia.Pages.ContentControls.Reporting.Reports;
+using ZalroLia.Pages.ContentControls.Reporting.Reports.User;
 
 using GarsaviaSharedCode;
 using GarsaviaSharedCode.Abstract.ActiveDirectory.Services;
@@ -35,6 +53,7 @@ namespace ZalroLia
 			RegisterServicesOfTheConsole(builder);
 			RegisterPages(builder);
 			RegisterDialogs(builder);
+			RegisterReporting(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -114,5 +133,54 @@ namespace ZalroLia
 		}
 
 		#endregion // Register dialogs
+
+		#region Register reporting
+
+		/// <summary>
+		/// The Reporting page, one view per report type (keyed by ConsoleReportType, made by the report
+		/// view factory) with its controller, and what the reports read and write: one report cache for
+		/// the console, its SQL handlers and writers, the cache builder, the CSV writer, the progress and
+		/// compromised-user dialogs.
+		/// </summary>
+		private static void RegisterReporting(ContainerBuilder builder)
+		{
+			builder.RegisterType<UserReportDataCache>().As<IUserReportDataCache>().SingleInstance();
+			builder.RegisterType<UserReportDataCacheBuilder>().As<IUserReportDataCacheBuilder>().SingleInstance();
+			builder.RegisterType<UserReportCacheWriter>().As<IUserReportCacheWriter>().InstancePerDependency();
+			builder.RegisterType<ReportDataCacheStateWriter>().As<IReportDataCacheStateWriter>().InstancePerDependency();
+			builder.RegisterAssemblyTypes(typeof(ReportSqlHandler).Assembly).Where(t => t.Namespace == typeof(ReportSqlHandler).Namespace && !t.IsAbstract)
+				.AsImplementedInterfaces().InstancePerDependency();
+			builder.RegisterGeneric(typeof(UserReportInfiniteScrollPageCache<>)).As(typeof(IUserReportInfiniteScrollPageCache<>)).InstancePerDependency();
+			builder.RegisterGeneric(typeof(CsvFileWriter<>)).As(typeof(ICsvFileWriter<>)).InstancePerDependency();
+			builder.RegisterGeneric(typeof(CsvHeaderMap<>)).As(typeof(ICsvHeaderMap<>)).InstancePerDependency();
+			builder.RegisterType<CompromisedItemActionHistoryExtractor>().As<ICompromisedItemActionHistoryExtractor>().InstancePerDependency();
+
+			builder.RegisterType<GenericProgressDialog>().As<IGenericProgressDialog>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GenericProgressDialogController>().As<IGenericProgressDialogController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<FormCompromisedUserDetails>().As<ICompromisedUserDetailsView>().InstancePerDependency().ExternallyOwned();
+
+			builder.RegisterType<ReportingPage>().Keyed<IContentPage>(PageContentType.Reporting).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ReportingPageController>().As<IReportingPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<ReportViewFactory>().As<IReportViewFactory>().SingleInstance();
+
+			builder.RegisterType<ResultChartView>().Keyed<IBaseReportView>(ConsoleReportType.PasswordChange).Keyed<IBaseReportView>(ConsoleReportType.ContinuousMonitoring)
+				.InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PolicyUsersView>().Keyed<IBaseReportView>(ConsoleReportType.PolicyUsers).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CompromisedUsersView>().Keyed<IBaseReportView>(ConsoleReportType.CompromisedUsers).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersSharingPasswordsReportView>().Keyed<IBaseReportView>(ConsoleReportType.UsersSharingPasswords).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersWithPermanentPasswordsReportView>().Keyed<IBaseReportView>(ConsoleReportType.UsersWithPermanentPasswords).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersWithoutPasswordReportView>().Keyed<IBaseReportView>(ConsoleReportType.UsersWithoutPassword).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<StaleUserAccountsReportView>().Keyed<IBaseReportView>(ConsoleReportType.StaleUserAccounts).InstancePerDependency().ExternallyOwned();
+
+			builder.RegisterType<ResultChartViewController>().As<IResultChartViewController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PolicyUsersViewController>().As<IPolicyUsersViewController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CompromisedUsersViewController>().As<ICompromisedUsersViewController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersSharingPasswordsReportPageController>().As<IUsersSharingPasswordsReportPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersWithPermanentPasswordsReportPageController>().As<IUsersWithPermanentPasswordsReportPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<UsersWithoutPasswordReportPageController>().As<IUsersWithoutPasswordReportPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<StaleUserAccountsReportPageController>().As<IStaleUserAccountsReportPageController>().InstancePerDependency().ExternallyOwned();
+		}
+
+		#endregion // Register reporting
 	}
 }

@@ -53,6 +53,11 @@ namespace GarsaviaStubs.ActiveDirectory
 			Write(d => Ensure(d, distinguishedName).Attributes[PayloadAttribute] = JsonConvert.SerializeObject(payload));
 		}
 
+		public void WriteAttribute(string distinguishedName, string attribute, string value)
+		{
+			Write(d => (Find(d, distinguishedName) ?? throw new InvalidOperationException($"No such object: {distinguishedName}")).Attributes[attribute] = value);
+		}
+
 		public void DeleteObject(string distinguishedName, bool treeDelete) => Write(d =>
 		{
 			var target = Find(d, distinguishedName) ?? throw new InvalidOperationException($"No such object: {distinguishedName}");

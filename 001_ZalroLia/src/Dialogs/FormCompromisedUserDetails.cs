@@ -38,7 +38,7 @@ namespace ZalroLia.Dialogs
 
         private void buttonForcePasswordChange_Click(object sender, EventArgs e)
         {
-            NotifyActionEvent(RemediationActionType.ForcePasswordChange);
+            NotifyActionEvent(RemediationActionType.RequireAccountPasswordChangeOnNextLogin);
         }
 
         private void buttonDisableAccount_Click(object sender, EventArgs e)
@@ -48,7 +48,7 @@ namespace ZalroLia.Dialogs
 
         private void buttonNotifyByEmail_Click(object sender, EventArgs e)
         {
-            NotifyActionEvent(RemediationActionType.NotifyByEmail);
+            NotifyActionEvent(RemediationActionType.NotifyUserAdditionalResources);
         }
 
 

@@ -59,6 +59,7 @@ namespace ZalroLia.Concrete.ReportingSupport
                     {
                         case RemediationActionType.ForcePasswordChange:
                         case RemediationActionType.DelayedForcePasswordChange:
+                        case RemediationActionType.RequireAccountPasswordChangeOnNextLogin:
                             adminActionDescriptor = "set account to \"Force Password Change on Next Login\".";
                             break;
 
@@ -68,6 +69,7 @@ namespace ZalroLia.Concrete.ReportingSupport
                             break;
 
                         case RemediationActionType.ForceNotificationEmail:
+                        case RemediationActionType.NotifyUserAdditionalResources:
                             adminActionDescriptor = "sent another notification email to affected user.";
                             break;
 

@@ -6,7 +6,6 @@ using ZalroLia.Abstract.ReportingSupport.Csv;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
 using ZalroLia.Models;
-using ZalroLia.Models.Settings;
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;

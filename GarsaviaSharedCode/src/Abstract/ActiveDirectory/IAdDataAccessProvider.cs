@@ -35,6 +35,11 @@ namespace GarsaviaSharedCode.Abstract.ActiveDirectory
 		void WriteUrlPayload<T>(string distinguishedName, T payload);
 
 		/// <summary>
+		/// Sets one attribute of an existing object to a single value.
+		/// </summary>
+		void WriteAttribute(string distinguishedName, string attribute, string value);
+
+		/// <summary>
 		/// Deletes the object. Without a tree delete an object that has children is refused.
 		/// </summary>
 		void DeleteObject(string distinguishedName, bool treeDelete);

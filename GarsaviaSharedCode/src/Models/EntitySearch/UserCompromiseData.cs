@@ -1,19 +1,12 @@
-using System.Collections.Generic;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 
 namespace GarsaviaSharedCode.Models.EntitySearch
 {
 	/// <summary>
-	/// The compromise of a user and the actions taken on it.
+	/// The compromise of a user: the tracking record read from the directory, with the actions taken on it.
 	/// </summary>
-	public class UserCompromiseData
+	public class UserCompromiseData : CompromiseTrackingItem
 	{
-		public CompromiseAlertType CompromiseType { get; set; }
-
-		public PasswordRejectionType PasswordRejectionType { get; set; }
-
-		public IList<CompromiseActionHistoryItem> ActionHistory { get; set; } = new List<CompromiseActionHistoryItem>();
-
 		/// <summary>
 		/// Adds an administrator's override to the action history.
 		/// </summary>

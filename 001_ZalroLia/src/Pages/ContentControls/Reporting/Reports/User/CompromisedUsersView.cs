@@ -7,16 +7,13 @@ using System.Linq;
 using System.Windows.Forms;
 using Autofac;
 using ZalroLia.Abstract;
-using ZalroLia.Abstract.EntityDisplays.Reporting.Reports.User.Base;
 using ZalroLia.Abstract.UIControllers;
-using ZalroLia.Abstract.UIControllers.Reporting.Null;
 using ZalroLia.Abstract.UIControllers.Reporting.Reports.User;
 using ZalroLia.Abstract.UIControllers.Reporting.Reports.User.Base;
 using ZalroLia.Abstract.UIViews.Reporting.Reports.User;
 using ZalroLia.Abstract.UIViews.Reporting.Reports.User.Base;
 using ZalroLia.Concrete;
 using ZalroLia.Controls;
-using ZalroLia.Controls.TableLayoutPanelShared;
 using ZalroLia.Pages.ContentControls.Reporting.Reports.User.Base;
 using GarsaviaSharedCode.Models.EntitySearch;
 

@@ -190,11 +190,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             // 
             // imageListSortIcons
             // 
-            this.imageListSortIcons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListSortIcons.ImageStream")));
             this.imageListSortIcons.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageListSortIcons.Images.SetKeyName(0, "sort-none.png");
-            this.imageListSortIcons.Images.SetKeyName(1, "arrow-up.png");
-            this.imageListSortIcons.Images.SetKeyName(2, "arrow-down.png");
             // 
             // listViewUsers
             // 

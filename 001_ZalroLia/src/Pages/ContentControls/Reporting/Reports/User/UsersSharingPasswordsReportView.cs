@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers.Reporting.Reports.User;
 using ZalroLia.Abstract.UIViews.Reporting.Reports.User;
 using ZalroLia.Concrete;
