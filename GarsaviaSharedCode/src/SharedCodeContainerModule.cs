@@ -36,6 +36,7 @@ namespace GarsaviaSharedCode
 			RegisterSettings(builder);
 			RegisterConsole(builder);
 			RegisterPasswordChecks(builder);
+			RegisterReporting(builder);
 
 			#region Logging and settings
 
