@@ -8,7 +8,9 @@ namespace ZalroLia.Concrete
 {
 	/// <summary>
 	/// The product key's status for this console session. It is checked once, on first use, and
-	/// again after the key changes. With no key stored the status is KeyInvalid.
+	/// again after the key changes. With no key stored the status is KeyInvalid. The API answers in
+	/// the account family (Active, Inactive, Abandoned, InvalidApiKey); the pages read the key family
+	/// (Valid, KeyNotActive, AccountNotActive, KeyInvalid), so the answer is translated.
 	/// </summary>
 	public class VolatileAppState : IVolatileAppState
 	{
@@ -33,10 +35,22 @@ namespace ZalroLia.Concrete
 					if (!keyStatus.HasValue)
 					{
 						var apiKey = settingsProvider.Load()?.SharedSettings?.ApiKey;
-						keyStatus = string.IsNullOrWhiteSpace(apiKey) ? ApiKeyStatus.KeyInvalid : apiKeyValidator.ValidateAndReturnResult(apiKey).KeyStatus;
+						keyStatus = string.IsNullOrWhiteSpace(apiKey) ? ApiKeyStatus.KeyInvalid : ToKeyFamily(apiKeyValidator.ValidateAndReturnResult(apiKey).KeyStatus);
 					}
 					return keyStatus.Value;
 				}
+			}
+		}
+
+		private static ApiKeyStatus ToKeyFamily(ApiKeyStatus status)
+		{
+			switch (status)
+			{
+				case ApiKeyStatus.Active: return ApiKeyStatus.Valid;
+				case ApiKeyStatus.Inactive: return ApiKeyStatus.KeyNotActive;
+				case ApiKeyStatus.Abandoned: return ApiKeyStatus.AccountNotActive;
+				case ApiKeyStatus.InvalidApiKey: return ApiKeyStatus.KeyInvalid;
+				default: return status;
 			}
 		}
 	}
