@@ -49,7 +49,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User.Base
 			update.Click += (s, e) => controller.UpdateCache();
 			var export = new Button { Text = "Export to CSV", AutoSize = true };
 			export.Click += (s, e) => controller.ExportToCsv();
-			var header = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 36, Padding = new Padding(4) };
+			var header = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(4) };
 			header.Controls.AddRange(new Control[] { Caption(filterCaption), FilterList, Caption("Search by username:"), search, update, export });
 
 			var count = new Label { AutoSize = true };
