@@ -35,6 +35,7 @@ namespace ZalroLia
 			RegisterServicesOfTheConsole(builder);
 			RegisterPages(builder);
 			RegisterDialogs(builder);
+			RegisterMonitoringPolicies(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -114,5 +115,30 @@ namespace ZalroLia
 		}
 
 		#endregion // Register dialogs
+
+		#region Register monitoring policies
+
+		/// <summary>
+		/// The Monitoring Policies page, its controller and the dialogs it opens: new policy, alert
+		/// email customization, test email address, and the directory pickers (stand-ins over the
+		/// directory, see README).
+		/// </summary>
+		private static void RegisterMonitoringPolicies(ContainerBuilder builder)
+		{
+			builder.RegisterType<MonitoringPoliciesPage>().Keyed<IContentPage>(PageContentType.MonitoringPolicies).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MonitoringPoliciesPageController>().As<IMonitoringPoliciesPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CredentialMonitoringSettingsPageController>().As<ICredentialMonitoringSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordMonitoringSettingsPageController>().As<IPasswordMonitoringSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<NewPolicyDialog>().As<INewPolicyDialogView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<EnterEmailAddressDialog>().As<IEnterEmailAddressDialog>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CustomizeEmailDialog>().As<ICustomizeEmailDialogView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CustomizeEmailDialogController>().As<ICustomizeEmailDialogController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GarsaviaStubs.ObjectPicker.DirectoryObjectPickerDialog>().AsSelf().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<DirectoryObjectPickerDialogWrapper>().As<IDirectoryObjectPickerDialog>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GarsaviaStubs.ObjectPicker.SelectAdContainerDialog>().AsSelf().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<SelectAdContainerDialogWrapper>().As<ISelectAdContainerDialog>().InstancePerDependency().ExternallyOwned();
+		}
+
+		#endregion // Register monitoring policies
 	}
 }

@@ -34,6 +34,7 @@ namespace GarsaviaSharedCode
 			RegisterServiceInfrastructure(builder);
 			RegisterDirectoryLogic(builder);
 			RegisterSettings(builder);
+			RegisterPolicyEditing(builder);
 
 			#region Logging and settings
 

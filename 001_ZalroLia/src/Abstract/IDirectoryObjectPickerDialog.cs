@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Tulpep.ActiveDirectoryObjectPicker;
+using GarsaviaStubs.ObjectPicker;
 
 namespace ZalroLia.Abstract
 {

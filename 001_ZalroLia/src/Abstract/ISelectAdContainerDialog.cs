@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using GarsaviaSelectAdContainerDialog;
+using GarsaviaStubs.ObjectPicker;
 
 namespace ZalroLia.Abstract
 {

@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 using ZalroLia.Abstract;
-using Tulpep.ActiveDirectoryObjectPicker;
+using GarsaviaStubs.ObjectPicker;
 
 namespace ZalroLia.Concrete
 {

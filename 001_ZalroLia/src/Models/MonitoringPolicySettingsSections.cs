@@ -8,6 +8,7 @@ namespace ZalroLia.Models
 		MonitoredEntities,
 		PasswordChanges,
 		ContinuousProtection,
+		CredentialMonitoring,
 		PasswordPolicies
 	}
 }

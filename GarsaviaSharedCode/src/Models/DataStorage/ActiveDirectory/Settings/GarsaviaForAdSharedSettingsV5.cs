@@ -36,6 +36,11 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings
 			public ActiveDirectoryPathV5[] Groups { get; set; } = new ActiveDirectoryPathV5[0];
 
 			public ActiveDirectoryPathV5[] ContainersOUs { get; set; } = new ActiveDirectoryPathV5[0];
+
+			/// <summary>
+			/// Only the direct members of the groups count.
+			/// </summary>
+			public bool DisableRecursion { get; set; }
 		}
 
 		public class MinimumPasswordLength
@@ -62,6 +67,43 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings
 			public bool FuzzyPasswordMatching { get; set; }
 
 			public bool EnforceOnPasswordChange { get; set; }
+
+			public bool EnforceOnPasswordReset { get; set; }
+
+			public bool RequireOneLowercaseChar { get; set; }
+
+			public bool RequireOneUppercaseChar { get; set; }
+
+			public bool RequireOneNumber { get; set; }
+
+			public bool RequireOneSymbol { get; set; }
+
+			/// <summary>
+			/// The password is also checked with leading and trailing digits and symbols dropped.
+			/// </summary>
+			public bool RootPasswordDetection { get; set; }
+
+			public bool UserDisplayNameBlocking { get; set; }
+
+			public bool UserNameBlocking { get; set; }
+
+			public bool UserEmailBlocking { get; set; }
+
+			public bool PasswordSimilarityBlockingEnabled { get; set; }
+
+			/// <summary>
+			/// Edits needed between the current and the new password.
+			/// </summary>
+			public int PasswordSimilarityMinimumRequiredDistance { get; set; }
+
+			public bool PasswordSimilarityNormalizePasswordFirst { get; set; }
+
+			public bool RepeatingCharacterBlockingEnabled { get; set; }
+
+			/// <summary>
+			/// The most times one character may repeat in a row.
+			/// </summary>
+			public int RepeatingCharacterBlockingMaxAllowed { get; set; }
 
 			public MinimumPasswordLength MinimumPasswordLengthPolicy { get; set; } = new MinimumPasswordLength();
 
