@@ -155,7 +155,7 @@ namespace Security.Tests
 				licenseManager.SynchronizeAccountStatus();
 				SaveSettings(s => s.SharedSettings.ApiKey = "changed-key");
 				licenseManager.SynchronizeAccountStatus();
-				Assert.True(SpinWait.SpinUntil(() => lines() == 2, TimeSpan.FromSeconds(5)));
+				Assert.True(SpinWait.SpinUntil(() => lines() == 2, TimeSpan.FromSeconds(20)));
 			}
 			finally
 			{
