@@ -95,16 +95,20 @@ namespace ZalroLia
 		/// </summary>
 		private void TreeMenu_DrawNode(object sender, DrawTreeNodeEventArgs e)
 		{
-			e.DrawDefault = true;
-			var alertCount = e.Node.Name == "nodeSystemHealth" ? controller.AlertCount : 0;
-			if (alertCount <= 0 || e.Bounds.IsEmpty)
+			// Every node is drawn here: Mono's default drawing loses the selected node's text when the
+			// tree has no focus.
+			if (e.Bounds.IsEmpty)
 			{
 				return;
 			}
-			e.DrawDefault = false;
 			var selected = (e.State & TreeNodeStates.Selected) != 0;
 			e.Graphics.FillRectangle(selected ? SystemBrushes.Highlight : SystemBrushes.Window, e.Bounds);
 			TextRenderer.DrawText(e.Graphics, e.Node.Text, treeMenu.Font, e.Bounds.Location, selected ? SystemColors.HighlightText : SystemColors.WindowText);
+			var alertCount = e.Node.Name == "nodeSystemHealth" ? controller.AlertCount : 0;
+			if (alertCount <= 0)
+			{
+				return;
+			}
 			var textWidth = TextRenderer.MeasureText(e.Node.Text, treeMenu.Font).Width;
 			var badge = new Rectangle(e.Bounds.X + textWidth + 6, e.Bounds.Y + 1, Math.Max(e.Bounds.Height - 2, 14), Math.Max(e.Bounds.Height - 2, 14));
 			e.Graphics.FillEllipse(Brushes.Red, badge);
