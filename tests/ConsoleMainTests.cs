@@ -59,6 +59,9 @@ namespace Security.Tests
 			b.RegisterType<VolatileAppState>().As<IVolatileAppState>().SingleInstance();
 			b.RegisterType<HealthAlertDismissal>().As<IHealthAlertDismissal>().SingleInstance();
 			b.RegisterType<ConsoleStartupPrerequisiteChecker>().As<IConsoleStartupPrerequisiteChecker>();
+			// The startup check's wizard and scan windows are not opened by these tests.
+			b.Register<Func<IFormSetupWizard>>(c => () => throw new NotSupportedException());
+			b.Register<Func<IInitialScanFormView>>(c => () => throw new NotSupportedException());
 			b.RegisterType<ProductSubscriptionContentValidator>().As<IPageLicenseContentValidator>();
 			b.RegisterType<GarsaviaStubs.Upgrade.UpgradeProviderStandIn>().As<GarsaviaSharedCode.Abstract.IUpgradeProvider>();
 			b.RegisterType<MainFormController>().As<IMainFormController>().ExternallyOwned();

@@ -29,6 +29,8 @@ using ZalroLia.Concrete.UIControllers.Reporting.Reports.User;
 using ZalroLia.Models.Reporting;
 using ZalroLia.Pages.ContentControls.Reporting.Reports;
 using ZalroLia.Pages.ContentControls.Reporting.Reports.User;
+using ZalroLia.Wizard;
+using ZalroLia.Wizard.ContentPages;
 
 using GarsaviaSharedCode;
 using GarsaviaSharedCode.Abstract;
@@ -58,6 +60,7 @@ namespace ZalroLia
 			RegisterMainWindow(builder);
 			RegisterSettingsPages(builder);
 			RegisterReporting(builder);
+			RegisterSetupWizard(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -219,5 +222,37 @@ namespace ZalroLia
 		}
 
 		#endregion // Register reporting
+
+		#region Register setup wizard and initial scan
+
+		/// <summary>
+		/// The setup wizard with its frame pages, the wizard steps keyed for the page factory (the
+		/// subscription and test steps are the menu pages), and the first password scan with its
+		/// results form.
+		/// </summary>
+		private static void RegisterSetupWizard(ContainerBuilder builder)
+		{
+			builder.RegisterType<SetupWizardForm>().As<IFormSetupWizard>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<SetupWizardFormController>().As<ISetupWizardFormController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<OuterWizardPage>().As<IOuterWizardPage>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<InnerWizardPage>().As<IInnerWizardPage>().InstancePerDependency().ExternallyOwned();
+
+			builder.RegisterType<NetworkSettingsPage>().Keyed<IContentPage>(PageContentType.NetworkSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<NetworkSettingsPageController>().As<INetworkSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<OneClickNistOptionPage>().Keyed<IContentPage>(PageContentType.OneClickNist).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<OneClickNistOptionPageController>().As<IOneClickNistOptionPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<BusinessSpecificWordsPage>().Keyed<IContentPage>(PageContentType.SpecificBusinessWords).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<BusinessSpecificWordsPageController>().As<IBusinessSpecificWordsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<AdminNotificationSettingsPage>().Keyed<IContentPage>(PageContentType.AdminNotificationSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<AdminNotificationsSettingsPageController>().As<IAdminNotificationsSettingsPageController>().InstancePerDependency().ExternallyOwned();
+
+			builder.RegisterType<InitialScanProvider>().As<IInitialScanProvider>().InstancePerDependency();
+			builder.RegisterType<InitialScanForm>().As<IInitialScanFormView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<InitialScanFormController>().As<IInitialScanFormController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<InitialScanResultsForm>().As<IInitialScanResultsFormView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<InitialScanResultsFormController>().As<IInitialScanResultsFormController>().InstancePerDependency().ExternallyOwned();
+		}
+
+		#endregion // Register setup wizard and initial scan
 	}
 }

@@ -6,7 +6,6 @@ using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
 using ZalroLia.Concrete;
-using ZalroLia.Extensions;
 using ZalroLia.Models;
 using ZalroLia.Pages.ContentControls;
 using GarsaviaSharedCode.Abstract.WebComms;
