@@ -48,6 +48,7 @@ namespace Security.Tests
 		private readonly GarsaviaLicenseManager licence;
 		private OneClickNistOptionPage nistPage;
 		private AdminNotificationsSettingsPageController notifications;
+		private PasswordPolicySettingsPage policyPage;
 
 		public WizardTests()
 		{
@@ -78,10 +79,18 @@ namespace Security.Tests
 			wizard.Next();
 			Assert.Equal(PageContentType.OneClickNist, wizard.ActiveContentPage.ContentType);
 			nistPage.ConfigureForNist = false;
-			var custom = Walk(wizard, 4);
-			Assert.Equal(new[] { PageContentType.PasswordChangeSettings, PageContentType.PasswordMonitoringSettings, PageContentType.PasswordPolicySettings, PageContentType.AdminNotificationSettings }, custom);
+			Assert.Equal(new[] { PageContentType.PasswordChangeSettings, PageContentType.PasswordMonitoringSettings, PageContentType.PasswordPolicySettings }, Walk(wizard, 3));
 
-			// An empty or bad address list keeps the wizard on the notification step; Back still works.
+			// A minimum length not below the maximum keeps the wizard on the policy step.
+			policyPage.MinimumPasswordLengthEnabled = policyPage.MaximumPasswordLengthEnabled = true;
+			policyPage.MinimumPasswordLength = 20;
+			policyPage.MaximumPasswordLength = 12;
+			wizard.Next();
+			Assert.Equal(PageContentType.PasswordPolicySettings, wizard.ActiveContentPage.ContentType);
+			policyPage.MaximumPasswordLength = 64;
+			Assert.Equal(PageContentType.AdminNotificationSettings, Walk(wizard, 1)[0]);
+
+			// An empty or bad address list keeps the wizard on the notification step.
 			wizard.Next();
 			notifications.ViewContext.TextBoxNotificationEmailAddresses.Text = "not an address";
 			notifications.ValidationTimerExpired();
@@ -172,6 +181,9 @@ namespace Security.Tests
 					return nistPage = new OneClickNistOptionPage(new OneClickNistOptionPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger));
 				case PageContentType.SpecificBusinessWords:
 					return new BusinessSpecificWordsPage(new BusinessSpecificWordsPageController(store, new Handler(), boxes, new NoRun(), null, null, null, api, licence, logger));
+				case PageContentType.PasswordPolicySettings:
+					return policyPage = new PasswordPolicySettingsPage(new PasswordPoliciesPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger,
+						new MonitoringPolicyContentValidator()), null);
 				case PageContentType.AdminNotificationSettings:
 					notifications = new AdminNotificationsSettingsPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger,
 						new AdminNotificationSettingsContentValidator(new EmailSyntax()));

@@ -61,6 +61,7 @@ namespace ZalroLia
 			RegisterSettingsPages(builder);
 			RegisterReporting(builder);
 			RegisterSetupWizard(builder);
+			RegisterMonitoringPolicies(builder);
 
 			// Save container instance after build
 			builder.RegisterBuildCallback(c =>
@@ -227,8 +228,8 @@ namespace ZalroLia
 
 		/// <summary>
 		/// The setup wizard with its frame pages, the wizard steps keyed for the page factory (the
-		/// subscription and test steps are the menu pages), and the first password scan with its
-		/// results form.
+		/// subscription and test steps are the menu pages; the monitoring steps' controllers are the
+		/// Monitoring Policies ones), and the first password scan with its results form.
 		/// </summary>
 		private static void RegisterSetupWizard(ContainerBuilder builder)
 		{
@@ -245,6 +246,14 @@ namespace ZalroLia
 			builder.RegisterType<BusinessSpecificWordsPageController>().As<IBusinessSpecificWordsPageController>().InstancePerDependency().ExternallyOwned();
 			builder.RegisterType<AdminNotificationSettingsPage>().Keyed<IContentPage>(PageContentType.AdminNotificationSettings).InstancePerDependency().ExternallyOwned();
 			builder.RegisterType<AdminNotificationsSettingsPageController>().As<IAdminNotificationsSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MonitoredEntitiesPage>().Keyed<IContentPage>(PageContentType.MonitoredEntities).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MonitoredEntitiesPageController>().As<IMonitoredEntitiesPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordChangeSettingsPage>().Keyed<IContentPage>(PageContentType.PasswordChangeSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordChangeSettingsPageController>().As<IPasswordChangeSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordMonitoringSettingsPage>().Keyed<IContentPage>(PageContentType.PasswordMonitoringSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CredentialMonitoringSettingsPage>().Keyed<IContentPage>(PageContentType.CredentialMonitoringSettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordPolicySettingsPage>().Keyed<IContentPage>(PageContentType.PasswordPolicySettings).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordPoliciesPageController>().As<IPasswordPoliciesPageController>().InstancePerDependency().ExternallyOwned();
 
 			builder.RegisterType<InitialScanProvider>().As<IInitialScanProvider>().InstancePerDependency();
 			builder.RegisterType<InitialScanForm>().As<IInitialScanFormView>().InstancePerDependency().ExternallyOwned();
@@ -254,5 +263,30 @@ namespace ZalroLia
 		}
 
 		#endregion // Register setup wizard and initial scan
+
+		#region Register monitoring policies
+
+		/// <summary>
+		/// The Monitoring Policies page, its controller and the dialogs it opens: new policy, alert
+		/// email customization, test email address, and the directory pickers (stand-ins over the
+		/// directory, see README).
+		/// </summary>
+		private static void RegisterMonitoringPolicies(ContainerBuilder builder)
+		{
+			builder.RegisterType<MonitoringPoliciesPage>().Keyed<IContentPage>(PageContentType.MonitoringPolicies).InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<MonitoringPoliciesPageController>().As<IMonitoringPoliciesPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CredentialMonitoringSettingsPageController>().As<ICredentialMonitoringSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<PasswordMonitoringSettingsPageController>().As<IPasswordMonitoringSettingsPageController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<NewPolicyDialog>().As<INewPolicyDialogView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<EnterEmailAddressDialog>().As<IEnterEmailAddressDialog>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CustomizeEmailDialog>().As<ICustomizeEmailDialogView>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<CustomizeEmailDialogController>().As<ICustomizeEmailDialogController>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GarsaviaStubs.ObjectPicker.DirectoryObjectPickerDialog>().AsSelf().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<DirectoryObjectPickerDialogWrapper>().As<IDirectoryObjectPickerDialog>().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<GarsaviaStubs.ObjectPicker.SelectAdContainerDialog>().AsSelf().InstancePerDependency().ExternallyOwned();
+			builder.RegisterType<SelectAdContainerDialogWrapper>().As<ISelectAdContainerDialog>().InstancePerDependency().ExternallyOwned();
+		}
+
+		#endregion // Register monitoring policies
 	}
 }

@@ -37,6 +37,7 @@ namespace GarsaviaSharedCode
 			RegisterConsole(builder);
 			RegisterPasswordChecks(builder);
 			RegisterReporting(builder);
+			RegisterPolicyEditing(builder);
 
 			#region Logging and settings
 
