@@ -107,7 +107,11 @@ namespace ZalroLia.Concrete.UIControllers
             try
             {
                 ViewContext.SetKnownServers(GetServerList(settings));
-                ViewContext.DelegateServer = settings.SharedSettings.General.DelegateServerMachineId;
+                // A domain with no delegate yet leaves the choice empty (the combo box refuses null).
+                if (!string.IsNullOrEmpty(settings.SharedSettings.General.DelegateServerMachineId))
+                {
+                    ViewContext.DelegateServer = settings.SharedSettings.General.DelegateServerMachineId;
+                }
                 ViewContext.MonitoringEnabled = monitoring.MonitoringEnabled;
                 ViewContext.RemediationActionIndex = monitoring.RemediationAction <= RemediationActionType.ForceNotificationEmail ? (int)monitoring.RemediationAction : 0;
                 ViewContext.RemediationDelay = monitoring.RemediationDelay;
