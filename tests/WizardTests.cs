@@ -69,10 +69,12 @@ namespace Security.Tests
 		[Fact]
 		public void Custom_and_nist_flows_go_page_by_page_and_stop_on_invalid_pages()
 		{
-			var wizard = NewWizard(t => new Plain(t));
+			// The walk begins behind the licence step (index 2), which the refused key holds shut.
+			var wizard = NewWizard(t => t == PageContentType.ProductSubscription ? throw new InvalidOperationException("licence step reached") : (IContentPage)new Plain(t));
+			typeof(SetupWizardFormController).GetProperty(nameof(SetupWizardFormController.ActivePageIndex)).GetSetMethod(true).Invoke(wizard, new object[] { 3 });
 			wizard.Shown();
-			Assert.IsType<OuterWizardPage>(wizard.ActivePage);
-			Walk(wizard, 4);
+			Assert.Equal(PageContentType.MonitoredEntities, wizard.ActiveContentPage.ContentType);
+			Walk(wizard, 1);
 			Assert.Equal("Step 4 of 9: If you are using", ((InnerWizardPage)wizard.ActivePage).HeaderText.Substring(0, 29));
 
 			// No choice yet: Next stays on the NIST step.
