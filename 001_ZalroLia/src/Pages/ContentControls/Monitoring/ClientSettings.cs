@@ -140,6 +140,7 @@ namespace ZalroLia.Pages.ContentControls.Monitoring
 
         private void InitializeComponent()
         {
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(ClientSettings));
             pictureBoxDisableGarsaviaProviderHelp = new PictureBox();
             checkBoxDisableGarsaviaProvider = new CheckBox();
             labelOverview = new LinkLabel();
@@ -185,7 +186,7 @@ namespace ZalroLia.Pages.ContentControls.Monitoring
             labelOverview.Size = new Size(680, 55);
             labelOverview.TabIndex = 40;
             labelOverview.TabStop = true;
-            labelOverview.Text = "The Garsavia for Active Directory Client runs on user Windows workstations.  It wraps the Windows password credential provider, so passwords are checked against your monitoring policies when users change them at logon or with Ctrl+Alt+Del.  Here you can switch the client off, name another credential provider for it to wrap (e.g. an MFA provider), and list the providers left selectable while used. More Info";
+            labelOverview.Text = resources.GetString("labelOverview.Text");
             labelOverview.UseCompatibleTextRendering = true;
             // 
             // pictureBoxHelpAlternateCredentialProviderGuid
