@@ -17,7 +17,7 @@ namespace GarsaviaSharedCode.Concrete
 		/// <summary>
 		/// The API endpoint that the product uses unless told otherwise.
 		/// </summary>
-		public const string DefaultApiEndpoint = "https://api.garsavia.com/";
+		public const string DefaultApiEndpoint = "https://api.vendor.example/";
 
 		private readonly IGarsaviaApiClient apiClient;
 		private readonly IGarsaviaLicenseManager licenseManager;
