@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.DirectoryServices;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
@@ -13,12 +9,11 @@ using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Settings;
-using GarsaviaStubs.ObjectPicker;
 using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
+using static ZalroLia.Concrete.MonitoredEntityPicker;
 
 namespace ZalroLia.Concrete.UIControllers
 {
@@ -28,15 +23,9 @@ namespace ZalroLia.Concrete.UIControllers
 	/// </summary>
 	public class MonitoredEntitiesPageController : BaseWizardPageController<IMonitoredEntitiesPageView>, IMonitoredEntitiesPageController
 	{
-		private const string NodeUsers = "nodeUsers", NodeGroups = "nodeGroups", NodeContainers = "nodeContainers";
-		private const string TextUsers = "Users", TextGroups = "Groups", TextContainers = "Containers/OUs";
-		private const int MaxDirectlyMonitoredUsers = 250;
-		private readonly Func<IDirectoryObjectPickerDialog> objectPickerFactory;
-		private readonly Func<ISelectAdContainerDialog> containerDialogFactory;
-		private readonly IAdDataAccessProvider adDataAccessProvider;
 		private readonly IPagePolicyContentValidator validator;
 		private readonly IUniqueIdGenerator idGenerator;
-		private readonly Dictionary<string, ActiveDirectoryPathV5> knownEntities = new Dictionary<string, ActiveDirectoryPathV5>(StringComparer.OrdinalIgnoreCase);
+		private readonly MonitoredEntityPicker entityPicker;
 		private bool loading;
 
 		public MonitoredEntitiesPageController(
@@ -47,9 +36,7 @@ namespace ZalroLia.Concrete.UIControllers
 			IAdDataAccessProvider adDataAccessProvider, IPagePolicyContentValidator validator, IUniqueIdGenerator idGenerator)
 			: base(settingsProvider, securityProblemHandler, messageBoxProvider, mouseMover, taskFactory, waitService, volatileAppState, apiClient, licenseManager, loggerService)
 		{
-			this.objectPickerFactory = objectPickerFactory;
-			this.containerDialogFactory = containerDialogFactory;
-			this.adDataAccessProvider = adDataAccessProvider;
+			this.entityPicker = new MonitoredEntityPicker(objectPickerFactory, containerDialogFactory, adDataAccessProvider);
 			this.validator = validator;
 			this.idGenerator = idGenerator;
 		}
@@ -83,11 +70,7 @@ namespace ZalroLia.Concrete.UIControllers
 			loading = true;
 			try
 			{
-				knownEntities.Clear();
-				foreach (var entry in entities.Users.Concat(entities.Groups).Concat(entities.ContainersOUs).Where(x => x.NativeGuid != null))
-				{
-					knownEntities[entry.NativeGuid] = entry;
-				}
+				entityPicker.Remember(entities.Users.Concat(entities.Groups).Concat(entities.ContainersOUs));
 				ViewContext.ClearEntities();
 				ViewContext.LoadTreeViewFromADPathArray(NodeUsers, TextUsers, entities.Users);
 				ViewContext.LoadTreeViewFromADPathArray(NodeGroups, TextGroups, entities.Groups);
@@ -126,62 +109,24 @@ namespace ZalroLia.Concrete.UIControllers
 		/// </summary>
 		public void AddUserOrGroup()
 		{
-			using (var picker = objectPickerFactory())
+			if (entityPicker.PickUsersAndGroups(ViewContext, ViewContext.GetDirectlyMonitoredUserCount(), ViewContext.AddNodeToContainerNode, out var skipped, out var notAdded))
 			{
-				picker.AllowedObjectTypes = picker.DefaultObjectTypes = ObjectTypes.Users | ObjectTypes.Groups;
-				picker.AllowedLocations = picker.DefaultLocations = Locations.JoinedDomain;
-				picker.MultiSelect = true;
-				picker.ShowAdvancedView = false;
-				if (picker.ShowDialog(ViewContext) != DialogResult.OK)
-				{
-					return;
-				}
-
-				var skipped = new Dictionary<string, IEnumerable<string>>();
-				var notAdded = new List<string>();
-				int userCount = ViewContext.GetDirectlyMonitoredUserCount();
-				foreach (var picked in picker.SelectedObjects)
-				{
-					var entry = ReadEntity(picked.Path, picked.Name);
-					bool isGroup = string.Equals(picked.SchemaClassName, "group", StringComparison.OrdinalIgnoreCase);
-					if (entry == null)
-					{
-						skipped[picked.Path] = new[] { "objectGUID" };
-					}
-					else if (!isGroup && userCount >= MaxDirectlyMonitoredUsers)
-					{
-						notAdded.Add(entry.AccountName ?? entry.DisplayName);
-					}
-					else
-					{
-						userCount += isGroup ? 0 : 1;
-						AddEntity(isGroup ? NodeGroups : NodeUsers, isGroup ? TextGroups : TextUsers, entry);
-					}
-				}
 				NotifySkippedAdObjects(ViewContext, "Some of the selected objects were not added.", skipped);
 				NotifyTooManyUsersToAdd(ViewContext, notAdded);
+				SettingsChanged();
 			}
-			SettingsChanged();
 		}
 
 		public void AddContainer()
 		{
-			using (var dialog = containerDialogFactory())
+			if (entityPicker.PickContainer(ViewContext.AddNodeToContainerNode, out var skipped))
 			{
-				dialog.Title = "Select Container or OU";
-				if (dialog.ShowDialog() != DialogResult.OK || string.IsNullOrWhiteSpace(dialog.SelectedContainerPath))
-				{
-					return;
-				}
-				var entry = ReadEntity(dialog.SelectedContainerPath, null);
-				if (entry == null)
-				{
-					NotifySkippedAdObjects(ViewContext, "The container was not added.", new Dictionary<string, IEnumerable<string>> { [dialog.SelectedContainerPath] = new[] { "objectGUID" } });
-					return;
-				}
-				AddEntity(NodeContainers, TextContainers, entry);
+				SettingsChanged();
 			}
-			SettingsChanged();
+			else if (skipped.Any())
+			{
+				NotifySkippedAdObjects(ViewContext, "The container was not added.", skipped);
+			}
 		}
 
 		public void RemoveEntity()
@@ -235,34 +180,7 @@ namespace ZalroLia.Concrete.UIControllers
 			entities.DisableRecursion = ViewContext.DisableRecursion;
 		}
 
-		private ActiveDirectoryPathV5[] EntitiesOf(string nodeName)
-		{
-			return ViewContext.TreeNodesToADPathArray(nodeName)
-				.Select(x => x.NativeGuid != null && knownEntities.TryGetValue(x.NativeGuid, out var entry) ? entry : new ActiveDirectoryPathV5 { DisplayName = x.DisplayName, NativeGuid = x.NativeGuid })
-				.ToArray();
-		}
-
-		private void AddEntity(string nodeName, string nodeText, ActiveDirectoryPathV5 entry)
-		{
-			knownEntities[entry.NativeGuid] = entry;
-			ViewContext.AddNodeToContainerNode(nodeName, nodeText, entry.NativeGuid, entry.DisplayName,
-				new AdAccountInfo { NativeGuid = entry.NativeGuid, SamAccountName = entry.AccountName, UserPrincipalName = entry.UserPrincipalName });
-		}
-
-		private ActiveDirectoryPathV5 ReadEntity(string path, string displayName)
-		{
-			string dn = path.StartsWith("LDAP://", StringComparison.OrdinalIgnoreCase) ? path.Substring(7) : path;
-			var found = adDataAccessProvider.GetChildObjects(dn, SearchScope.Base, "(objectClass=*)", new[] { "objectGUID", "sAMAccountName", "userPrincipalName" }, CancellationToken.None).FirstOrDefault();
-			string nativeGuid = found?.Attributes["objectGUID"]?.Value?.AsNativeGuid();
-			return nativeGuid == null ? null : new ActiveDirectoryPathV5
-			{
-				DisplayName = displayName ?? dn,
-				NativeGuid = nativeGuid,
-				Path = path,
-				AccountName = found.Attributes["sAMAccountName"]?.Value as string,
-				UserPrincipalName = found.Attributes["userPrincipalName"]?.Value as string
-			};
-		}
+		private ActiveDirectoryPathV5[] EntitiesOf(string nodeName) => entityPicker.EntitiesOf(ViewContext.TreeNodesToADPathArray(nodeName));
 
 		/// <summary>
 		/// The default policy as the Monitoring Policies page makes it.

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.DirectoryServices;
 using System.Drawing;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using ZalroLia.Abstract;
@@ -16,12 +14,11 @@ using GarsaviaSharedCode.Abstract.DataStorage;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models;
-using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Settings;
 using GarsaviaSharedCode.Models.GarsaviaApi;
-using GarsaviaStubs.ObjectPicker;
 using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
+using static ZalroLia.Concrete.MonitoredEntityPicker;
 
 namespace ZalroLia.Concrete.UIControllers
 {
@@ -33,25 +30,15 @@ namespace ZalroLia.Concrete.UIControllers
     public class MonitoringPoliciesPageController : BasePageController<IMonitoringPoliciesPageView>, IMonitoringPoliciesPageController
     {
         private const string Caption = "Garsavia for Active Directory";
-        private const string NodeUsers = "nodeUsers", NodeGroups = "nodeGroups", NodeContainers = "nodeContainers";
-        private const string TextUsers = "Users", TextGroups = "Groups", TextContainers = "Containers/OUs";
-        private const int MaxDirectlyMonitoredUsers = 250;
 
         private readonly IPagePolicyContentValidator validator;
-        private readonly Func<IDirectoryObjectPickerDialog> objectPickerFactory;
-        private readonly Func<ISelectAdContainerDialog> containerDialogFactory;
         private readonly Func<ICustomizeEmailDialogView> customizeEmailDialogFactory;
         private readonly Func<IEnterEmailAddressDialog> enterAddressDialogFactory;
         private readonly Func<INewPolicyDialogView> newPolicyDialogFactory;
         private readonly IGarsaviaAlertSender alertSender;
         private readonly IEmailAddressSyntaxValidator emailSyntaxValidator;
-        private readonly IAdDataAccessProvider adDataAccessProvider;
         private readonly IUniqueIdGenerator idGenerator;
-        /// <summary>
-        /// Full directory entries by native GUID. The tree keeps only name and GUID, so the path and
-        /// account names the service needs come from here when the tree is read back.
-        /// </summary>
-        private readonly Dictionary<string, ActiveDirectoryPathV5> knownEntities = new Dictionary<string, ActiveDirectoryPathV5>(StringComparer.OrdinalIgnoreCase);
+        private readonly MonitoredEntityPicker entityPicker;
         private List<MonitoringPolicy> policies = new List<MonitoringPolicy>();
         private HashSet<string> loadedPolicyIds = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         private MonitoringPolicy selectedPolicy;
@@ -70,14 +57,12 @@ namespace ZalroLia.Concrete.UIControllers
                   apiClient, licenseManager, loggerService)
         {
             this.validator = validator;
-            this.objectPickerFactory = objectPickerFactory;
-            this.containerDialogFactory = containerDialogFactory;
             this.customizeEmailDialogFactory = customizeEmailDialogFactory;
             this.enterAddressDialogFactory = enterAddressDialogFactory;
             this.newPolicyDialogFactory = newPolicyDialogFactory;
             this.alertSender = alertSender;
             this.emailSyntaxValidator = emailSyntaxValidator;
-            this.adDataAccessProvider = adDataAccessProvider;
+            this.entityPicker = new MonitoredEntityPicker(objectPickerFactory, containerDialogFactory, adDataAccessProvider);
             this.idGenerator = idGenerator;
         }
 
@@ -261,68 +246,24 @@ namespace ZalroLia.Concrete.UIControllers
         /// </summary>
         public void AddUserOrGroup()
         {
-            using (var picker = objectPickerFactory())
+            if (entityPicker.PickUsersAndGroups(ViewContext, ViewContext.GetDirectlyMonitoredUserCount(), ViewContext.AddNodeToContainerNode, out var skipped, out var notAdded))
             {
-                picker.AllowedObjectTypes = picker.DefaultObjectTypes = ObjectTypes.Users | ObjectTypes.Groups;
-                picker.AllowedLocations = picker.DefaultLocations = Locations.JoinedDomain;
-                picker.MultiSelect = true;
-                picker.ShowAdvancedView = false;
-                if (picker.ShowDialog(ViewContext) != DialogResult.OK)
-                {
-                    return;
-                }
-
-                var skipped = new Dictionary<string, IEnumerable<string>>();
-                var notAdded = new List<string>();
-                int userCount = ViewContext.GetDirectlyMonitoredUserCount();
-                foreach (var picked in picker.SelectedObjects)
-                {
-                    var entry = ReadEntity(picked.Path, picked.Name);
-                    bool isGroup = string.Equals(picked.SchemaClassName, "group", StringComparison.OrdinalIgnoreCase);
-                    if (entry == null)
-                    {
-                        skipped[picked.Path] = new[] { "objectGUID" };
-                    }
-                    else if (!isGroup && userCount >= MaxDirectlyMonitoredUsers)
-                    {
-                        notAdded.Add(entry.AccountName ?? entry.DisplayName);
-                    }
-                    else
-                    {
-                        userCount += isGroup ? 0 : 1;
-                        AddEntity(isGroup ? NodeGroups : NodeUsers, isGroup ? TextGroups : TextUsers, entry);
-                    }
-                }
-
                 NotifySkippedAdObjects(ViewContext, "Some of the selected objects were not added.", skipped);
                 NotifyTooManyUsersToAdd(ViewContext, notAdded);
+                SettingChanged();
             }
-
-            SettingChanged();
         }
 
         public void AddContainer()
         {
-            using (var dialog = containerDialogFactory())
+            if (entityPicker.PickContainer(ViewContext.AddNodeToContainerNode, out var skipped))
             {
-                dialog.Title = "Select Container or OU";
-                if (dialog.ShowDialog() != DialogResult.OK || string.IsNullOrWhiteSpace(dialog.SelectedContainerPath))
-                {
-                    return;
-                }
-
-                var entry = ReadEntity(dialog.SelectedContainerPath, null);
-                if (entry == null)
-                {
-                    NotifySkippedAdObjects(ViewContext, "The container was not added.",
-                        new Dictionary<string, IEnumerable<string>> { [dialog.SelectedContainerPath] = new[] { "objectGUID" } });
-                    return;
-                }
-
-                AddEntity(NodeContainers, TextContainers, entry);
+                SettingChanged();
             }
-
-            SettingChanged();
+            else if (skipped.Any())
+            {
+                NotifySkippedAdObjects(ViewContext, "The container was not added.", skipped);
+            }
         }
 
         public void RemoveEntity()
@@ -398,11 +339,7 @@ namespace ZalroLia.Concrete.UIControllers
                 policies.Add(NewDefaultPolicy());
             }
 
-            knownEntities.Clear();
-            foreach (var entry in policies.SelectMany(x => x.MonitoredUsers.Users.Concat(x.MonitoredUsers.Groups).Concat(x.MonitoredUsers.ContainersOUs)).Where(x => x.NativeGuid != null))
-            {
-                knownEntities[entry.NativeGuid] = entry;
-            }
+            entityPicker.Remember(policies.SelectMany(x => x.MonitoredUsers.Users.Concat(x.MonitoredUsers.Groups).Concat(x.MonitoredUsers.ContainersOUs)));
 
             selectedPolicy = policies.FirstOrDefault(x => x.Id == selectedPolicy?.Id) ?? policies.FirstOrDefault(x => x.IsDefault) ?? policies[0];
             RefreshPolicyList();
@@ -564,43 +501,7 @@ namespace ZalroLia.Concrete.UIControllers
             };
         }
 
-        private ActiveDirectoryPathV5[] EntitiesOf(string nodeName)
-        {
-            return ViewContext.TreeNodesToADPathArray(nodeName)
-                .Select(x => x.NativeGuid != null && knownEntities.TryGetValue(x.NativeGuid, out var entry) ? entry : new ActiveDirectoryPathV5 { DisplayName = x.DisplayName, NativeGuid = x.NativeGuid })
-                .ToArray();
-        }
-
-        private void AddEntity(string nodeName, string nodeText, ActiveDirectoryPathV5 entry)
-        {
-            knownEntities[entry.NativeGuid] = entry;
-            ViewContext.AddNodeToContainerNode(nodeName, nodeText, entry.NativeGuid, entry.DisplayName,
-                new AdAccountInfo { NativeGuid = entry.NativeGuid, SamAccountName = entry.AccountName, UserPrincipalName = entry.UserPrincipalName });
-        }
-
-        /// <summary>
-        /// Reads the object's GUID and account names from the directory; null when it cannot be read.
-        /// The path may be a distinguished name or an LDAP:// path, and is kept as given.
-        /// </summary>
-        private ActiveDirectoryPathV5 ReadEntity(string path, string displayName)
-        {
-            string dn = path.StartsWith("LDAP://", StringComparison.OrdinalIgnoreCase) ? path.Substring(7) : path;
-            var found = adDataAccessProvider.GetChildObjects(dn, SearchScope.Base, "(objectClass=*)", new[] { "objectGUID", "sAMAccountName", "userPrincipalName" }, CancellationToken.None).FirstOrDefault();
-            string nativeGuid = found?.Attributes["objectGUID"]?.Value?.AsNativeGuid();
-            if (nativeGuid == null)
-            {
-                return null;
-            }
-
-            return new ActiveDirectoryPathV5
-            {
-                DisplayName = displayName ?? dn,
-                NativeGuid = nativeGuid,
-                Path = path,
-                AccountName = found.Attributes["sAMAccountName"]?.Value as string,
-                UserPrincipalName = found.Attributes["userPrincipalName"]?.Value as string
-            };
-        }
+        private ActiveDirectoryPathV5[] EntitiesOf(string nodeName) => entityPicker.EntitiesOf(ViewContext.TreeNodesToADPathArray(nodeName));
 
         /// <summary>
         /// The delay only shows for the delayed actions, and each group of options follows its switch.
