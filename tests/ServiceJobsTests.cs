@@ -147,7 +147,14 @@ namespace Security.Tests
 			SaveSettings(s => s.SharedSettings.InitialSetupComplete = true);
 			var core = container.Resolve<IObveRioCore>();
 			var licenseManager = container.Resolve<IGarsaviaLicenseManager>();
-			Func<int> lines = () => File.Exists(Api("telemetry.jsonl")) ? File.ReadAllLines(Api("telemetry.jsonl")).Length : 0;
+			// Read without blocking the stand-in's writer: a reader holding the file shut out a write.
+			Func<int> lines = () =>
+			{
+				if (!File.Exists(Api("telemetry.jsonl")))
+					return 0;
+				using (var reader = new StreamReader(new FileStream(Api("telemetry.jsonl"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+					return reader.ReadToEnd().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length;
+			};
 			core.Start();
 			try
 			{
