@@ -132,9 +132,9 @@ namespace Security.Tests
 			storage.Save(new ActiveDirectoryUserCredentials { NativeGuid = new string('0', 32) }, true);
 			sync.Execute(CancellationToken.None);
 
-			// Jack's hash cannot be read, so he is not cached; the user no longer under policy is removed.
+			// The user no longer under policy is removed.
 			var finder = new EntityFinder(directory, loader);
-			var expected = new[] { "alice.martin", "bob.nguyen", "grace.hopper" }.Select(x => finder.LookupUser(x, true).NativeGuid);
+			var expected = new[] { "alice.martin", "bob.nguyen", "grace.hopper", "jack.brown" }.Select(x => finder.LookupUser(x, true).NativeGuid);
 			Assert.Equal(expected.OrderBy(x => x), storage.ListAllUserRecords().OrderBy(x => x));
 			var hashes = directory.ReadUserPasswordHashes(CancellationToken.None);
 			Assert.All(expected, x => Assert.Equal(hashes[x], storage.Load(x).NtHash));

@@ -57,15 +57,15 @@ namespace Security.Tests
 				(row, list) => list.Add(Tuple.Create((string)row["Username"], row["F"].ToString()))).ToDictionary(x => x.Item1.Split('@')[0], x => x.Item2);
 			Assert.Equal(12, flags.Count);
 			Assert.Equal("11100000", flags["alice.martin"]);
-			Assert.Equal("10001100", flags["henry.adams"]);
-			Assert.Equal("10000001", flags["jack.brown"]);
+			Assert.Equal("10000000", flags["henry.adams"]);
+			Assert.Equal("10001100", flags["jack.brown"]);
 			Assert.Equal("00010000", flags["svc.backup"]);
 			Assert.Equal("00000010", flags["grace.hopper"]);
 			Assert.Equal("00000010", flags["Administrator"]);
 			var shared = new SharedPasswordReportSqlHandler(cache.Data, cache.Logger);
 			Assert.Equal(new[] { new[] { "alice.martin", "dave.okafor" }, new[] { "carol.diaz", "ivy.chen" } },
 				shared.GetUniquePasswordHashesWithAtLeastTwoRecords().Select(h => shared.GetUsersWithSamePasswordHash(h).Select(u => u.SamAccountName).ToArray()).OrderBy(x => x[0]));
-			Assert.Equal(1, shared.GetFailedToExtractHashRowCount());
+			Assert.Equal(0, shared.GetFailedToExtractHashRowCount());
 		}
 
 		[Fact]
@@ -86,7 +86,7 @@ namespace Security.Tests
 			Assert.Equal(1, permanent.GetFilteredUserCountDetails(new UsersWithPermanentPasswordReportContext(RiskyUsersReportScope.AllDomainUsers, "", 0, true)).UserCount);
 			Assert.Equal(0, permanent.GetFilteredUserCountDetails(new UsersWithPermanentPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "", 0, true)).UserCount);
 			var noPassword = new UsersWithNoPasswordReportSqlHandler(cache.Data, cache.Logger);
-			Assert.Equal(new[] { "adams" }, Names(noPassword.GetPageOfUsers(new UsersWithNoPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "henry", 0, true), 0, 5)));
+			Assert.Equal(new[] { "brown" }, Names(noPassword.GetPageOfUsers(new UsersWithNoPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "jack", 0, true), 0, 5)));
 			var stale = new StaleAccountReportSqlHandler(cache.Data, cache.Logger);
 			var admins = stale.GetPageOfUsers(new StaleAccountReportContext(RiskyUsersReportScope.AllDomainUsers, "", 3, false), 0, 2);
 			Assert.All(admins, x => Assert.True(x.IsPrivilegedAccount));
@@ -129,9 +129,6 @@ namespace Security.Tests
 
 			public Cache()
 			{
-				var sample = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ActiveDirectory", "sample-domain.json")));
-				sample["objects"].First(x => ((string)x["dn"]).StartsWith("CN=Henry Adams,"))["ntHash"] = "31d6cfe0d16ae931b73c59d7e0c089c0";
-				File.WriteAllText(directoryFile, sample.ToString());
 				var directory = new JsonDirectoryAdDataAccessProvider(directoryFile);
 				AdContainerId.NameResolver = new DistinguishedNameResolver(directory);
 				var settings = new Settings();

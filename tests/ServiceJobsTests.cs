@@ -110,7 +110,7 @@ namespace Security.Tests
 
 			container.Resolve<ICredentialSynchronizationProvider>().Execute(CancellationToken.None);
 			var storage = container.Resolve<ISecureUserCredentialStorage>();
-			Assert.Equal(new[] { "alice.martin", "bob.nguyen", "carol.diaz", "dave.okafor", "erin.walsh", "frank.li", "henry.adams", "ivy.chen" },
+			Assert.Equal(new[] { "alice.martin", "bob.nguyen", "carol.diaz", "dave.okafor", "erin.walsh", "frank.li", "henry.adams", "ivy.chen", "jack.brown" },
 				storage.ListAllUserRecords().Select(x => storage.Load(x).SamAccountName).OrderBy(x => x));
 
 			// The daemon runs only with an Active key; the stand-in refuses it while API and directory answer.

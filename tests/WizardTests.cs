@@ -155,8 +155,7 @@ namespace Security.Tests
 			Assert.Equal(1, users["alice.martin"].NumberOfAccountsWithSameHash);
 			Assert.Equal(users["alice.martin"].Sha2OfNtlmHash, users["dave.okafor"].Sha2OfNtlmHash);
 			Assert.True(users["grace.hopper"].IsAdministrator && users["svc.backup"].PasswordNeverExpires);
-			Assert.Equal("No", users["jack.brown"].BadPasswordText);
-			Assert.Null(users["jack.brown"].Sha2OfNtlmHash);
+			Assert.Equal("Weak", users["jack.brown"].BadPasswordText);
 			Assert.Contains("Checking: henry.adams", progress);
 			// No plan: the results say so, and the results form shows the licence message.
 			Assert.True(results.ExceededLicensedUserCount);

@@ -200,7 +200,7 @@ namespace GarsaviaStubs.ActiveDirectory
 			if (!File.Exists(directoryFile))
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(directoryFile)));
-				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ActiveDirectory", "sample-domain.json"), directoryFile);
+				File.Copy(Path.Combine(Path.GetDirectoryName(GarsaviaSharedCode.Utilities.GetAssemblyFileLocation(typeof(JsonDirectoryAdDataAccessProvider).Assembly)), "ActiveDirectory", "sample-domain.json"), directoryFile);
 			}
 			return JsonConvert.DeserializeObject<DirectoryData>(File.ReadAllText(directoryFile));
 		}
