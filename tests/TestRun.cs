@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+
+namespace System.Runtime.CompilerServices
+{
+	[AttributeUsage(AttributeTargets.Method)]
+	internal sealed class ModuleInitializerAttribute : Attribute { }
+}
+
+namespace Security.Tests
+{
+	/// <summary>
+	/// The test run's own folder. Mono keeps HKLM under MONO_REGISTRY_PATH; it is set here, before the first
+	/// registry access, so no test reads or writes the machine's settings.
+	/// </summary>
+	internal static class TestRun
+	{
+		public static readonly string Folder = Path.Combine(Path.GetTempPath(), "security-tests-" + Guid.NewGuid().ToString("N"));
+
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void Initialize()
+		{
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Folder, "registry"));
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => { try { Directory.Delete(Folder, true); } catch (IOException) { } };
+		}
+	}
+}
