@@ -32,8 +32,6 @@ namespace Security.Tests
 	{
 		private string MachineId => container.Resolve<IMachinePersistentSettings>().MachineId;
 
-		private string Api(string name) => Path.Combine(temp, "api", name);
-
 		private GarsaviaForAdCompositeSettings SaveSettings(Action<GarsaviaForAdCompositeSettings> change)
 		{
 			var provider = container.Resolve<ICompositeSettingsProvider>();
