@@ -4,6 +4,8 @@ using GarsaviaSharedCode.Models.GarsaviaApi;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ZalroLia.Abstract;
+using ZalroLia.Abstract.ReportingSupport;
+using ZalroLia.Concrete.ReportingSupport;
 
 namespace Security.Tests
 {
@@ -28,6 +30,8 @@ namespace Security.Tests
 #pragma warning disable 618
 			update.Update(container);
 #pragma warning restore 618
+			// The report cache goes to the test's folder, away from a console running on this machine.
+			((UserReportDataCache)container.Resolve<IUserReportDataCache>()).Filename = System.IO.Path.Combine(temp, "ReportCache.db");
 		}
 
 		public class Answers : IMessageBoxProvider
