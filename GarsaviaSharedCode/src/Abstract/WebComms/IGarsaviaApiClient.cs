@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.GarsaviaApi;
+using GarsaviaSharedCode.Models.Logging.Automation;
 
 namespace GarsaviaSharedCode.Abstract.WebComms
 {
@@ -73,6 +74,11 @@ namespace GarsaviaSharedCode.Abstract.WebComms
 		/// Takes a DomainControllerTelemetryData as well.
 		/// </summary>
 		void SendTelemetry(TelemetryData data);
+
+		/// <summary>
+		/// Records one entry of this server's audit log.
+		/// </summary>
+		void SendAuditLogEntry(AuditLogEntry entry);
 
 		/// <summary>
 		/// Remote commands queued for this server by the vendor's web console; each is handed out once.

@@ -1,23 +1,29 @@
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.Logging.Automation;
+using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models;
+using GarsaviaSharedCode.Models.Logging.Automation;
 
 namespace GarsaviaSharedCode.Concrete.Logging.Automation
 {
 	/// <summary>
-	/// Sends audit log entries to the API. No API call for audit entries exists, so Init only says that nothing is sent.
+	/// Sends audit log entries to the API, each as it is written.
 	/// </summary>
-	public class AuditLogEntryApiReporter : IAuditLogEntryApiReporter
+	public class AuditLogEntryApiReporter : AuditLogForwarderBase, IAuditLogEntryApiReporter
 	{
-		private readonly ILoggerService loggerService;
+		private readonly IGarsaviaApiClient apiClient;
 
-		public AuditLogEntryApiReporter(ILoggerService loggerService)
+		public AuditLogEntryApiReporter(ILoggerService loggerService, IGarsaviaApiClient apiClient) : base(loggerService)
 		{
-			this.loggerService = loggerService;
+			this.apiClient = apiClient;
 		}
 
-		public void Init() => loggerService.Info(LogEventCategory.Startup, LogEventFunctionalArea.Service, "Audit log reporting to the API is not configured; nothing will be sent.");
+		protected override bool Configure()
+		{
+			loggerService.Info(LogEventCategory.Startup, LogEventFunctionalArea.Service, "Audit log entries are sent to the API.");
+			return true;
+		}
 
-		public void DeInit() => loggerService.Debug(LogEventCategory.Shutdown, LogEventFunctionalArea.Service, "Audit log reporting to the API stopped.");
+		protected override void Send(AuditLogEntry entry) => apiClient.SendAuditLogEntry(entry);
 	}
 }
