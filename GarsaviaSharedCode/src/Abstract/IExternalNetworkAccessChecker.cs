@@ -7,7 +7,7 @@ namespace GarsaviaSharedCode.Abstract
 	/// </summary>
 	public interface IExternalNetworkAccessChecker
 	{
-		/// <param name="urls">The URLs to check; null for all API URLs.</param>
+		/// <param name="urls">The URLs to check; null for the configured API endpoint (the default when none is set).</param>
 		ExternalNetworkConnectionStatus Check(string[] urls = null);
 
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models;
 
@@ -9,27 +10,30 @@ namespace GarsaviaSharedCode.Concrete
 {
 	/// <summary>
 	/// Tests the API URLs and keeps the ones that failed; the health status hears whether any is left.
+	/// A full check tests the endpoint set on the Network tab (General.GarsaviaApiEndpoint), or the default one.
 	/// A full check that reaches the API also syncs the account status of the product key, so key and
 	/// subscription changes are seen by whoever listens to the licence manager.
 	/// </summary>
 	public class ExternalNetworkAccessChecker : IExternalNetworkAccessChecker
 	{
 		/// <summary>
-		/// The API endpoint that the product uses unless told otherwise.
+		/// The API endpoint that the product uses when the settings name none.
 		/// </summary>
 		public const string DefaultApiEndpoint = "https://api.vendor.example/";
 
 		private readonly IGarsaviaApiClient apiClient;
 		private readonly IGarsaviaLicenseManager licenseManager;
+		private readonly IReadOnlySharedSettingsProvider settingsProvider;
 		private readonly ServiceHealthStatus healthStatus;
 		private readonly ILoggerService loggerService;
 		private readonly HashSet<string> failedUrls = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		public ExternalNetworkAccessChecker(IGarsaviaApiClient apiClient, IGarsaviaLicenseManager licenseManager,
-			ServiceHealthStatus healthStatus, ILoggerService loggerService)
+			IReadOnlySharedSettingsProvider settingsProvider, ServiceHealthStatus healthStatus, ILoggerService loggerService)
 		{
 			this.apiClient = apiClient;
 			this.licenseManager = licenseManager;
+			this.settingsProvider = settingsProvider;
 			this.healthStatus = healthStatus;
 			this.loggerService = loggerService;
 		}
@@ -37,7 +41,16 @@ namespace GarsaviaSharedCode.Concrete
 		public ExternalNetworkConnectionStatus Check(string[] urls = null)
 		{
 			bool hadProblems = false;
-			foreach (string url in urls ?? new[] { DefaultApiEndpoint })
+			if (urls == null)
+			{
+				// A full check starts over, so an endpoint that is no longer set stops counting.
+				lock (failedUrls)
+				{
+					failedUrls.Clear();
+				}
+			}
+
+			foreach (string url in urls ?? new[] { ConfiguredEndpoint() })
 			{
 				bool reachable;
 				try
@@ -81,6 +94,24 @@ namespace GarsaviaSharedCode.Concrete
 			}
 
 			UpdateStatus();
+		}
+
+		/// <summary>
+		/// The endpoint in the settings; the default one when none is set or the settings cannot be read.
+		/// </summary>
+		private string ConfiguredEndpoint()
+		{
+			string endpoint = null;
+			try
+			{
+				endpoint = settingsProvider.Load()?.General?.GarsaviaApiEndpoint;
+			}
+			catch (Exception e)
+			{
+				loggerService.Warn(LogEventCategory.ConnectionState, LogEventFunctionalArea.ExternalCommunication, $"Unable to read the API endpoint setting: {e.Message}");
+			}
+
+			return string.IsNullOrWhiteSpace(endpoint) ? DefaultApiEndpoint : endpoint;
 		}
 
 		private void UpdateStatus()
