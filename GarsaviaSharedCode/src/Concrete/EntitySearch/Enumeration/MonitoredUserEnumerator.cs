@@ -17,8 +17,8 @@ namespace GarsaviaSharedCode.Concrete.EntitySearch.Enumeration
 {
 	/// <summary>
 	/// Finds the users under the enabled monitoring policies: the users named, the members of the groups
-	/// named (nested groups included) and the users below the containers named. A user under several
-	/// policies counts once, for the first of them.
+	/// named (nested groups included, unless the policy disables recursion) and the users below the
+	/// containers named. A user under several policies counts once, for the first of them.
 	/// </summary>
 	public class MonitoredUserEnumerator
 	{
@@ -121,7 +121,7 @@ namespace GarsaviaSharedCode.Concrete.EntitySearch.Enumeration
 					{
 						yield return member;
 					}
-					else
+					else if (!entities.DisableRecursion)
 					{
 						groups.Enqueue(member);
 					}
