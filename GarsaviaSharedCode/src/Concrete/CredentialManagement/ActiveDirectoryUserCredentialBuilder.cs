@@ -6,7 +6,8 @@ using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 namespace GarsaviaSharedCode.Concrete.CredentialManagement
 {
 	/// <summary>
-	/// Looks the user up through the entity finder, uncached, so a user just added is found.
+	/// Looks the user up through the entity finder, uncached, so a user just added is found, with the
+	/// names and email address the password checks compare with.
 	/// </summary>
 	public class ActiveDirectoryUserCredentialBuilder : IActiveDirectoryUserCredentialBuilder
 	{
@@ -20,7 +21,13 @@ namespace GarsaviaSharedCode.Concrete.CredentialManagement
 		public ActiveDirectoryUserCredentials BuildBySamAccountNameUpnOrNativeGuid(string name, IAdAccessIssueStatusReporter statusReporter)
 		{
 			var user = entityFinder.LookupUser(name?.Trim(), false);
-			return user == null ? null : new ActiveDirectoryUserCredentials { NativeGuid = user.NativeGuid, SamAccountName = user.SamAccountName };
+			return user == null ? null : new ActiveDirectoryUserCredentials
+			{
+				NativeGuid = user.NativeGuid,
+				SamAccountName = user.SamAccountName,
+				DisplayName = $"{user.FirstName} {user.LastName}".Trim(),
+				Email = user.Email
+			};
 		}
 	}
 }

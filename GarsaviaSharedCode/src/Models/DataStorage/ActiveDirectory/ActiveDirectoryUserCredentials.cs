@@ -27,5 +27,17 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory
 		/// </summary>
 		[JsonIgnore]
 		public string Password { get; set; }
+
+		/// <summary>
+		/// The user's first and last name, for the password checks; not stored.
+		/// </summary>
+		[JsonIgnore]
+		public string DisplayName { get; set; }
+
+		/// <summary>
+		/// The user's email address, for the password checks; not stored.
+		/// </summary>
+		[JsonIgnore]
+		public string Email { get; set; }
 	}
 }
