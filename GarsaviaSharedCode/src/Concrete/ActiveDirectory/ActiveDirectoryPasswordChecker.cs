@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GarsaviaSharedCode.Abstract;
 using GarsaviaSharedCode.Abstract.ActiveDirectory;
@@ -17,13 +18,27 @@ using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.Gars
 namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 {
 	/// <summary>
-	/// Checks a password against the user's policy: its length rules and the custom dictionary (unless
-	/// the policy looks at exposed passwords only), then the API's list of compromised passwords, and
-	/// with fuzzy matching also the password without its trailing digits and symbols. Each step is
-	/// told through the context's notifications; the password itself is never logged.
+	/// Checks a password against the user's policy: each rule it enables (length, character classes, the
+	/// user's login name, first and last name and email address, repeating characters) and the custom
+	/// dictionary, then the API's list of compromised passwords. Fuzzy matching undoes case and common leet
+	/// substitutions before the names, the dictionary words and the list are compared; root password
+	/// detection also looks the password up with its leading and trailing digits and symbols dropped. A
+	/// policy that looks at exposed passwords only counts the password itself in the list, not those
+	/// variants, which stand for the common passwords of cracking dictionaries. Each step is told through
+	/// the context's notifications; the password itself is never logged.
 	/// </summary>
 	public class ActiveDirectoryPasswordChecker : IActiveDirectoryPasswordChecker
 	{
+		/// <summary>
+		/// Shorter parts of a name (as "li" or "bo") are not looked for in the password.
+		/// </summary>
+		private const int MinimumNamePartLength = 3;
+
+		private static readonly Dictionary<char, char> LeetSubstitutions = new Dictionary<char, char>
+		{
+			{ '4', 'a' }, { '@', 'a' }, { '3', 'e' }, { '1', 'l' }, { '!', 'i' }, { '0', 'o' }, { '5', 's' }, { '$', 's' }, { '7', 't' }
+		};
+
 		private readonly IGarsaviaApiClient apiClient;
 		private readonly ICompositeSettingsProvider settingsProvider;
 		private readonly MonitoredUserEnumerator userEnumerator;
@@ -61,23 +76,27 @@ namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 			context.Notify(CheckPasswordOperationNotificationType.Verbose, $"Checking the password of {name} against the policy '{policy.DisplayName}'.");
 			var matches = new List<PasswordCheckMatchType>();
 			var rules = policy.PasswordPolicy;
-			if (!rules.ExposedPasswordsOnly)
-			{
-				CheckRules(context, rules, settings.CustomPasswordDictionary, password, matches);
-			}
+			CheckRules(context, rules, settings.CustomPasswordDictionary, password, matches);
 
 			string domain = settingsProvider.CurrentDomainDnsName;
-			string root = new string(password.Reverse().SkipWhile(ch => !char.IsLetter(ch)).Reverse().ToArray());
-			if (apiClient.IsPasswordCompromised(domain, PasswordCheckUsageType.PasswordChange, password, null))
+			bool Listed(string candidate) => candidate.Length > 0 && apiClient.IsPasswordCompromised(domain, PasswordCheckUsageType.PasswordChange, candidate, null);
+			string fuzzy = Normalize(password);
+			string root = new string(password.SkipWhile(ch => !char.IsLetter(ch)).Reverse().SkipWhile(ch => !char.IsLetter(ch)).Reverse().ToArray());
+			if (Listed(password))
 			{
 				matches.Add(PasswordCheckMatchType.Compromised);
 				context.Notify(CheckPasswordOperationNotificationType.Compromised, "The password was found among compromised passwords.");
 			}
-			else if (rules.FuzzyPasswordMatching && root.Length > 0 && root != password
-				&& apiClient.IsPasswordCompromised(domain, PasswordCheckUsageType.PasswordChange, root, null))
+			else if (!rules.ExposedPasswordsOnly && rules.FuzzyPasswordMatching && fuzzy != password && Listed(fuzzy))
 			{
 				matches.Add(PasswordCheckMatchType.FuzzyCompromised);
-				context.Notify(CheckPasswordOperationNotificationType.Compromised, "The password is a close variant of a compromised password.");
+				context.Notify(CheckPasswordOperationNotificationType.Compromised, "The password is a variant of a compromised password (case or common substitutions).");
+			}
+			else if (!rules.ExposedPasswordsOnly && rules.RootPasswordDetection && root != password
+				&& (Listed(root) || rules.FuzzyPasswordMatching && Normalize(root) != root && Listed(Normalize(root))))
+			{
+				matches.Add(PasswordCheckMatchType.RootPassword);
+				context.Notify(CheckPasswordOperationNotificationType.Compromised, "The root of the password, without its leading and trailing digits and symbols, is a compromised password.");
 			}
 			else
 			{
@@ -99,24 +118,63 @@ namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 		private static void CheckRules(CheckPasswordOperationContext context, PasswordPolicySettings rules, CustomPasswordDictionarySettings dictionary,
 			string password, List<PasswordCheckMatchType> matches)
 		{
-			if (rules.MinimumPasswordLengthPolicy.Enabled && password.Length < rules.MinimumPasswordLengthPolicy.MinimumLength)
+			void Reject(bool broken, PasswordCheckMatchType match, string message)
 			{
-				matches.Add(PasswordCheckMatchType.MinimumLength);
-				context.Notify(CheckPasswordOperationNotificationType.Error, $"The password is shorter than {rules.MinimumPasswordLengthPolicy.MinimumLength} characters.");
+				if (broken)
+				{
+					matches.Add(match);
+					context.Notify(CheckPasswordOperationNotificationType.Error, message);
+				}
 			}
-			if (rules.MaximumPasswordLengthPolicy.Enabled && password.Length > rules.MaximumPasswordLengthPolicy.MaximumLength)
-			{
-				matches.Add(PasswordCheckMatchType.MaximumLength);
-				context.Notify(CheckPasswordOperationNotificationType.Error, $"The password is longer than {rules.MaximumPasswordLengthPolicy.MaximumLength} characters.");
-			}
-			string word = dictionary?.Enabled == true
-				? dictionary.DictionaryEntries?.FirstOrDefault(x => !string.IsNullOrWhiteSpace(x) && password.IndexOf(x.Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
-				: null;
-			if (word != null)
-			{
-				matches.Add(PasswordCheckMatchType.LocalDictionary);
-				context.Notify(CheckPasswordOperationNotificationType.Error, $"The password contains the custom dictionary word '{word.Trim()}'.");
-			}
+
+			var user = context.User;
+			bool fuzzy = rules.FuzzyPasswordMatching;
+			int maxRepeats = rules.RepeatingCharacterBlockingMaxAllowed;
+			Reject(rules.MinimumPasswordLengthPolicy.Enabled && password.Length < rules.MinimumPasswordLengthPolicy.MinimumLength,
+				PasswordCheckMatchType.MinimumLength, $"The password is shorter than {rules.MinimumPasswordLengthPolicy.MinimumLength} characters.");
+			Reject(rules.MaximumPasswordLengthPolicy.Enabled && password.Length > rules.MaximumPasswordLengthPolicy.MaximumLength,
+				PasswordCheckMatchType.MaximumLength, $"The password is longer than {rules.MaximumPasswordLengthPolicy.MaximumLength} characters.");
+			Reject(rules.RequireOneLowercaseChar && !password.Any(char.IsLower), PasswordCheckMatchType.AtLeastOneLowercaseCharacter, "The password has no lowercase character.");
+			Reject(rules.RequireOneUppercaseChar && !password.Any(char.IsUpper), PasswordCheckMatchType.AtLeastOneUppercaseCharacter, "The password has no uppercase character.");
+			Reject(rules.RequireOneNumber && !password.Any(char.IsDigit), PasswordCheckMatchType.AtLeastOneNumber, "The password has no number.");
+			Reject(rules.RequireOneSymbol && password.All(char.IsLetterOrDigit), PasswordCheckMatchType.AtLeastOneSymbol, "The password has no symbol.");
+			Reject(rules.RepeatingCharacterBlockingEnabled && Regex.IsMatch(password, @"(.)\1{" + maxRepeats + "}"),
+				PasswordCheckMatchType.RepeatingCharacters, $"A character repeats more than {maxRepeats} times in a row.");
+			Reject(rules.UserNameBlocking && FindWithin(password, NameParts(user.SamAccountName), fuzzy) != null,
+				PasswordCheckMatchType.Username, "The password contains the user's login name.");
+			Reject(rules.UserDisplayNameBlocking && FindWithin(password, NameParts(user.DisplayName), fuzzy) != null,
+				PasswordCheckMatchType.DisplayName, "The password contains the user's first or last name.");
+			Reject(rules.UserEmailBlocking && !string.IsNullOrEmpty(user.Email) && FindWithin(password, new[] { user.Email, user.Email.Split('@')[0] }, fuzzy) != null,
+				PasswordCheckMatchType.Email, "The password contains the user's email address.");
+			string word = dictionary?.Enabled == true ? FindWithin(password, dictionary.DictionaryEntries, fuzzy) : null;
+			Reject(word != null, PasswordCheckMatchType.LocalDictionary, $"The password contains the custom dictionary word '{word}'.");
+		}
+
+		/// <summary>
+		/// The first of the words that the password holds, ignoring case; with fuzzy matching also after
+		/// common leet substitutions are undone on both.
+		/// </summary>
+		private static string FindWithin(string password, IEnumerable<string> words, bool fuzzy)
+		{
+			return words?.Select(x => x?.Trim()).FirstOrDefault(x => !string.IsNullOrEmpty(x)
+				&& (password.IndexOf(x, StringComparison.OrdinalIgnoreCase) >= 0 || fuzzy && Normalize(password).Contains(Normalize(x))));
+		}
+
+		/// <summary>
+		/// A name and its parts split at anything but letters and digits ("bob.nguyen", "bob", "nguyen").
+		/// </summary>
+		private static IEnumerable<string> NameParts(string name)
+		{
+			return string.IsNullOrWhiteSpace(name) ? new string[0]
+				: new[] { name }.Concat(Regex.Split(name, @"[^\p{L}\p{N}]+")).Where(x => x.Length >= MinimumNamePartLength);
+		}
+
+		/// <summary>
+		/// Lower case, with common leet substitutions undone ("g30RGi3" gives "georgie").
+		/// </summary>
+		private static string Normalize(string text)
+		{
+			return new string(text.ToLowerInvariant().Select(ch => LeetSubstitutions.TryGetValue(ch, out char letter) ? letter : ch).ToArray());
 		}
 
 		/// <summary>

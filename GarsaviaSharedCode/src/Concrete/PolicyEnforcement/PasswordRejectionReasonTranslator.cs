@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using GarsaviaSharedCode.Abstract.PolicyEnforcement;
 using GarsaviaSharedCode.Models.PolicyEnforcement;
@@ -5,7 +6,7 @@ using GarsaviaSharedCode.Models.PolicyEnforcement;
 namespace GarsaviaSharedCode.Concrete.PolicyEnforcement
 {
 	/// <summary>
-	/// Maps each kind of match to its rejection reason; both compromise matches are one reason. The
+	/// Maps each kind of match to its rejection reason; the compromise matches (exact, fuzzy, root) are one reason. The
 	/// matches carry no details, so every reason comes with null attributes.
 	/// </summary>
 	public class PasswordRejectionReasonTranslator : IPasswordRejectionReasonTranslator
@@ -20,19 +21,12 @@ namespace GarsaviaSharedCode.Concrete.PolicyEnforcement
 			return reasons;
 		}
 
+		/// <summary>
+		/// Each policy match is the reason of the same name; the others are compromise matches.
+		/// </summary>
 		private static PasswordRejectionReason Translate(PasswordCheckMatchType match)
 		{
-			switch (match)
-			{
-				case PasswordCheckMatchType.LocalDictionary:
-					return PasswordRejectionReason.LocalDictionary;
-				case PasswordCheckMatchType.MinimumLength:
-					return PasswordRejectionReason.MinimumLength;
-				case PasswordCheckMatchType.MaximumLength:
-					return PasswordRejectionReason.MaximumLength;
-				default:
-					return PasswordRejectionReason.Compromised;
-			}
+			return Enum.TryParse(match.ToString(), out PasswordRejectionReason reason) ? reason : PasswordRejectionReason.Compromised;
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 		Compromised,
 
 		/// <summary>
-		/// The password without its trailing digits and symbols is in that list.
+		/// The password, with case and common leet substitutions undone, is in that list.
 		/// </summary>
 		FuzzyCompromised,
 
@@ -23,5 +23,38 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 		MinimumLength,
 
 		MaximumLength,
+
+		/// <summary>
+		/// The password without its leading and trailing digits and symbols is in the list of compromised passwords.
+		/// </summary>
+		RootPassword,
+
+		AtLeastOneLowercaseCharacter,
+
+		AtLeastOneUppercaseCharacter,
+
+		AtLeastOneNumber,
+
+		AtLeastOneSymbol,
+
+		/// <summary>
+		/// The password holds the user's login name or a part of it.
+		/// </summary>
+		Username,
+
+		/// <summary>
+		/// The password holds the user's first or last name.
+		/// </summary>
+		DisplayName,
+
+		/// <summary>
+		/// The password holds the user's email address or the part before the @.
+		/// </summary>
+		Email,
+
+		/// <summary>
+		/// One character repeats in a row more often than the policy allows.
+		/// </summary>
+		RepeatingCharacters,
 	}
 }

@@ -18,5 +18,30 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 		MinimumLength,
 
 		MaximumLength,
+
+		AtLeastOneLowercaseCharacter,
+
+		AtLeastOneUppercaseCharacter,
+
+		AtLeastOneNumber,
+
+		AtLeastOneSymbol,
+
+		/// <summary>
+		/// The password holds the user's login name.
+		/// </summary>
+		Username,
+
+		/// <summary>
+		/// The password holds the user's first or last name.
+		/// </summary>
+		DisplayName,
+
+		/// <summary>
+		/// The password holds the user's email address.
+		/// </summary>
+		Email,
+
+		RepeatingCharacters,
 	}
 }

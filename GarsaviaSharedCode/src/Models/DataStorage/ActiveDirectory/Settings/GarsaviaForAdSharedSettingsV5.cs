@@ -62,6 +62,10 @@ namespace GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings
 		/// </summary>
 		public class PasswordPolicySettings
 		{
+			/// <summary>
+			/// Only passwords exposed in breaches count as compromised: the password itself, not its fuzzy or
+			/// root variants (the common passwords of cracking dictionaries). Shown as "Reject common passwords", inverted.
+			/// </summary>
 			public bool ExposedPasswordsOnly { get; set; }
 
 			public bool FuzzyPasswordMatching { get; set; }
