@@ -6,24 +6,21 @@ using GarsaviaSharedCode.Models.ActiveDirectory;
 namespace ZalroLia.Concrete
 {
 	/// <summary>
-	/// Removes a server's container, with its health records, from the directory.
+	/// Schedules a server's removal: its container, with its health records, is moved to a TRASH- container
+	/// that the service's trash disposal deletes later. Nothing is shown; a failure is thrown to the caller.
 	/// </summary>
 	public class ServerRemover : IServerRemover
 	{
-		private readonly IAdDataAccessProvider adDataAccessProvider;
+		private readonly IAdTemporaryStorageProvider temporaryStorageProvider;
 
-		public ServerRemover(IAdDataAccessProvider adDataAccessProvider)
+		public ServerRemover(IAdTemporaryStorageProvider temporaryStorageProvider)
 		{
-			this.adDataAccessProvider = adDataAccessProvider;
+			this.temporaryStorageProvider = temporaryStorageProvider;
 		}
 
 		public void RemoveServer(IWin32Window messageBoxParent, string machineId)
 		{
-			var dn = AdContainerId.GarsaviaServer(machineId).DistinguishedName.ToString();
-			if (adDataAccessProvider.ObjectExists(dn))
-			{
-				adDataAccessProvider.DeleteObject(dn, true);
-			}
+			temporaryStorageProvider.ReleaseSpecifiedContainer(AdContainerId.GarsaviaServer(machineId).DistinguishedName.ToString());
 		}
 	}
 }
