@@ -94,6 +94,8 @@ namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 			server.ServerName = dns.GetLocalHostName();
 			server.GarsaviaForAdVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			server.ServerOsVersion = Environment.OSVersion.VersionString;
+			// The record written at start is the first heartbeat, so a just-started server shows online at once.
+			server.LastHeartbeatUtc = DateTime.UtcNow;
 			adDataAccessProvider.WriteUrlPayload(serverDn, server);
 
 			// The per-user containers are named through a placeholder user; their parents are the lists.
