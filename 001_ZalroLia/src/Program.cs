@@ -27,6 +27,8 @@ namespace ZalroLia
 			{
 				return;
 			}
+			// The log verbosity chosen on General Settings.
+			GarsaviaSharedCode.Utilities.ApplyLogVerbosity(GarsaviaSharedCode.Utilities.ReadLogVerbosity());
 
 			try
 			{

@@ -18,6 +18,8 @@ namespace ObveRio
 			{
 				return 1;
 			}
+			// The log verbosity chosen on General Settings.
+			GarsaviaSharedCode.Utilities.ApplyLogVerbosity(GarsaviaSharedCode.Utilities.ReadLogVerbosity());
 
 			try
 			{
