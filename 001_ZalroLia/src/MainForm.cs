@@ -27,7 +27,7 @@ namespace ZalroLia
 			securityProblemHandler.MainFormView = this;
 
 			Text = "Garsavia for Active Directory";
-			ClientSize = new Size(1000, 700);
+			ClientSize = new Size(1047, 700);
 			StartPosition = FormStartPosition.CenterScreen;
 			panelHeader.Controls.Add(new Label { AutoSize = true, ForeColor = Color.White, Font = new Font(SystemFonts.DefaultFont.FontFamily, 12f, FontStyle.Bold), Location = new Point(10, 10), Text = "Garsavia for Active Directory" });
 			panelHeader.Controls.Add(labelVersion);
