@@ -618,7 +618,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.textBoxSearchUsername.Location = new System.Drawing.Point(1300, 58);
             this.textBoxSearchUsername.Margin = new System.Windows.Forms.Padding(6, 6, 6, 6);
             this.textBoxSearchUsername.MaximumSize = new System.Drawing.Size(496, 20);
-            this.textBoxSearchUsername.MinimumSize = new System.Drawing.Size(260, 20);
+            this.textBoxSearchUsername.MinimumSize = new System.Drawing.Size(130, 20);
             this.textBoxSearchUsername.Name = "textBoxSearchUsername";
             this.textBoxSearchUsername.Size = new System.Drawing.Size(276, 31);
             this.textBoxSearchUsername.TabIndex = 13;
@@ -627,10 +627,10 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             // 
             this.labelStaleData.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.labelStaleData.ForeColor = System.Drawing.Color.Red;
-            this.labelStaleData.Location = new System.Drawing.Point(456, 0);
+            this.labelStaleData.Location = new System.Drawing.Point(32, 50);
             this.labelStaleData.Margin = new System.Windows.Forms.Padding(6, 0, 6, 0);
             this.labelStaleData.Name = "labelStaleData";
-            this.labelStaleData.Size = new System.Drawing.Size(565, 54);
+            this.labelStaleData.Size = new System.Drawing.Size(420, 84);
             this.labelStaleData.TabIndex = 4;
             this.labelStaleData.Text = "This report\'s content is out of date. Click Refresh to regenerate the report.";
             this.labelStaleData.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
@@ -649,7 +649,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.panelHeader.Location = new System.Drawing.Point(0, 0);
             this.panelHeader.Margin = new System.Windows.Forms.Padding(6, 6, 6, 6);
             this.panelHeader.Name = "panelHeader";
-            this.panelHeader.Size = new System.Drawing.Size(1600, 119);
+            this.panelHeader.Size = new System.Drawing.Size(1600, 140);
             this.panelHeader.TabIndex = 5;
             // 
             // labelMonitoringPolicy
@@ -671,7 +671,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.comboBoxMonitoringPolicy.Location = new System.Drawing.Point(1300, 0);
             this.comboBoxMonitoringPolicy.Margin = new System.Windows.Forms.Padding(6, 6, 6, 6);
             this.comboBoxMonitoringPolicy.MaximumSize = new System.Drawing.Size(496, 0);
-            this.comboBoxMonitoringPolicy.MinimumSize = new System.Drawing.Size(260, 0);
+            this.comboBoxMonitoringPolicy.MinimumSize = new System.Drawing.Size(130, 0);
             this.comboBoxMonitoringPolicy.Name = "comboBoxMonitoringPolicy";
             this.comboBoxMonitoringPolicy.Size = new System.Drawing.Size(276, 33);
             this.comboBoxMonitoringPolicy.TabIndex = 3;
@@ -817,7 +817,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.dataGridViewColumnHeaderPolicyApplied.MinimumWidth = 10;
             this.dataGridViewColumnHeaderPolicyApplied.Name = "dataGridViewColumnHeaderPolicyApplied";
             this.dataGridViewColumnHeaderPolicyApplied.ReadOnly = true;
-            this.dataGridViewColumnHeaderPolicyApplied.Width = 115;
+            this.dataGridViewColumnHeaderPolicyApplied.Width = 80;
             // 
             // dataGridViewColumnHeaderOriginalActionTaken
             // 
@@ -826,7 +826,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.dataGridViewColumnHeaderOriginalActionTaken.MinimumWidth = 10;
             this.dataGridViewColumnHeaderOriginalActionTaken.Name = "dataGridViewColumnHeaderOriginalActionTaken";
             this.dataGridViewColumnHeaderOriginalActionTaken.ReadOnly = true;
-            this.dataGridViewColumnHeaderOriginalActionTaken.Width = 150;
+            this.dataGridViewColumnHeaderOriginalActionTaken.Width = 100;
             // 
             // dataGridViewColumnHeaderRemediationActionStatus
             // 
@@ -846,7 +846,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             dataGridViewCellStyle7.Alignment = System.Windows.Forms.DataGridViewContentAlignment.MiddleCenter;
             this.dataGridViewColumnHeaderMoreInfo.DefaultCellStyle = dataGridViewCellStyle7;
             this.dataGridViewColumnHeaderMoreInfo.HeaderText = "";
-            this.dataGridViewColumnHeaderMoreInfo.MinimumWidth = 10;
+            this.dataGridViewColumnHeaderMoreInfo.MinimumWidth = 70;
             this.dataGridViewColumnHeaderMoreInfo.Name = "dataGridViewColumnHeaderMoreInfo";
             this.dataGridViewColumnHeaderMoreInfo.ReadOnly = true;
             this.dataGridViewColumnHeaderMoreInfo.Text = "More info...";
@@ -863,7 +863,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.panelFooter.Location = new System.Drawing.Point(0, 563);
             this.panelFooter.Margin = new System.Windows.Forms.Padding(6, 6, 6, 6);
             this.panelFooter.Name = "panelFooter";
-            this.panelFooter.Size = new System.Drawing.Size(1600, 87);
+            this.panelFooter.Size = new System.Drawing.Size(1600, 150);
             this.panelFooter.TabIndex = 7;
             // 
             // labelSelectedCountValue
@@ -891,9 +891,8 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.panelCompromisedUserActions.Controls.Add(this.buttonSendUserNotificationEmail);
             this.panelCompromisedUserActions.Controls.Add(this.buttonDisableAccounts);
             this.panelCompromisedUserActions.Controls.Add(this.buttonForcePasswordChange);
-            this.panelCompromisedUserActions.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
-            this.panelCompromisedUserActions.Location = new System.Drawing.Point(746, 0);
+            this.panelCompromisedUserActions.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.panelCompromisedUserActions.Location = new System.Drawing.Point(746, 63);
             this.panelCompromisedUserActions.Margin = new System.Windows.Forms.Padding(6, 6, 6, 6);
             this.panelCompromisedUserActions.Name = "panelCompromisedUserActions";
             this.panelCompromisedUserActions.Size = new System.Drawing.Size(854, 87);

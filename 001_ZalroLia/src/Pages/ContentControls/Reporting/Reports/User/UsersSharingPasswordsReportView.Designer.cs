@@ -70,7 +70,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.panelHeader.Location = new System.Drawing.Point(0, 0);
             this.panelHeader.Margin = new System.Windows.Forms.Padding(6);
             this.panelHeader.Name = "panelHeader";
-            this.panelHeader.Size = new System.Drawing.Size(1600, 119);
+            this.panelHeader.Size = new System.Drawing.Size(1600, 140);
             this.panelHeader.TabIndex = 2;
             // 
             // buttonUpdateData
@@ -139,7 +139,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             this.textBoxSearchUsername.Location = new System.Drawing.Point(1300, 58);
             this.textBoxSearchUsername.Margin = new System.Windows.Forms.Padding(6);
             this.textBoxSearchUsername.MaximumSize = new System.Drawing.Size(496, 20);
-            this.textBoxSearchUsername.MinimumSize = new System.Drawing.Size(260, 20);
+            this.textBoxSearchUsername.MinimumSize = new System.Drawing.Size(130, 20);
             this.textBoxSearchUsername.Name = "textBoxSearchUsername";
             this.textBoxSearchUsername.Size = new System.Drawing.Size(276, 31);
             this.textBoxSearchUsername.TabIndex = 13;
@@ -148,10 +148,10 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             // 
             this.labelStaleData.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.labelStaleData.ForeColor = System.Drawing.Color.Red;
-            this.labelStaleData.Location = new System.Drawing.Point(456, 0);
+            this.labelStaleData.Location = new System.Drawing.Point(32, 50);
             this.labelStaleData.Margin = new System.Windows.Forms.Padding(6, 0, 6, 0);
             this.labelStaleData.Name = "labelStaleData";
-            this.labelStaleData.Size = new System.Drawing.Size(565, 54);
+            this.labelStaleData.Size = new System.Drawing.Size(420, 84);
             this.labelStaleData.TabIndex = 4;
             this.labelStaleData.Text = "This report\'s content is out of date. Click Refresh to regenerate the report.";
             this.labelStaleData.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
