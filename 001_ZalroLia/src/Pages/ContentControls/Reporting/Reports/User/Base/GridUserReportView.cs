@@ -51,6 +51,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User.Base
 			export.Click += (s, e) => controller.ExportToCsv();
 			var header = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true, Padding = new Padding(4) };
 			header.Controls.AddRange(new Control[] { Caption(filterCaption), FilterList, Caption("Search by username:"), search, update, export });
+			header.SetFlowBreak(FilterList, true);
 
 			var count = new Label { AutoSize = true };
 			var stale = new Label { AutoSize = true, ForeColor = Color.DarkOrange, Text = "The report data may be out of date. Click Update Data to refresh it." };
