@@ -230,6 +230,7 @@ namespace ZalroLia.Pages
             this.tabControlPolicySettings.Controls.Add(this.tabPagePasswordPolicies);
             this.tabControlPolicySettings.Location = new System.Drawing.Point(11, 110);
             this.tabControlPolicySettings.Name = "tabControlPolicySettings";
+            this.tabControlPolicySettings.Padding = new System.Drawing.Point(3, 3);
             this.tabControlPolicySettings.SelectedIndex = 0;
             this.tabControlPolicySettings.Size = new System.Drawing.Size(600, 375);
             this.tabControlPolicySettings.TabIndex = 3;
