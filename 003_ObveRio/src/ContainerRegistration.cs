@@ -164,6 +164,10 @@ namespace ObveRio
 			builder.RegisterType<GarsaviaAlertQueueDataAccess>().As<IGarsaviaAlertQueueDataAccess>().SingleInstance();
 			builder.RegisterType<RemoteCommandQueueProcessor>().As<IRemoteCommandQueueProcessor>().SingleInstance();
 			builder.RegisterType<CpmMonitoredUserEnumerator>().As<ICpmMonitoredUserEnumerator>().InstancePerDependency();
+			builder.RegisterType<CompromiseRemediationProvider>().As<ICompromiseRemediationProvider>().SingleInstance();
+			builder.RegisterType<DelayedRemediationCompromiseChecker>().As<IDelayedRemediationCompromiseChecker>().SingleInstance();
+			builder.RegisterType<UserCredentialChecker>().As<IUserCredentialChecker>().SingleInstance();
+			builder.RegisterType<DelayedRemediationProcessor>().As<IDelayedRemediationProcessor>().SingleInstance();
 		}
 
 		#endregion // Register Handlers

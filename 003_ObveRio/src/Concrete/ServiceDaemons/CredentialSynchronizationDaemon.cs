@@ -7,13 +7,15 @@ using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
 using GarsaviaSharedCode.Abstract.DotNetFramework;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.GarsaviaApi;
+using ObveRio.Models;
 
 namespace ObveRio.Concrete.ServiceDaemons
 
 {
     /// <summary>
     /// Daemon that runs the credential sync provider once a minute, but only while the APIs, the
-    /// directory and the API key are all usable.
+    /// directory and the API key are all usable. On the delegate server the sync is followed by the
+    /// daily Password Monitoring check and the deferred remediations.
     /// </summary>
     public class CredentialSynchronizationDaemon : ServiceDaemonBase<IDelayIntervalDaemonScheduler>
     {
@@ -21,28 +23,55 @@ namespace ObveRio.Concrete.ServiceDaemons
 
         private readonly ICredentialSynchronizationProvider provider;
 
+        private readonly ICompositeSettingsProvider settingsProvider;
+
+        private readonly Func<IManualResetEvent> eventFactory;
+
+        private readonly IUserCredentialChecker credentialChecker;
+
+        private readonly IDelayedRemediationProcessor remediationProcessor;
+
+        private readonly UserCredentialCheckerStateData checkerState = new UserCredentialCheckerStateData();
 
         public CredentialSynchronizationDaemon(Func<IMutex> mutexFactory, Func<IManualResetEvent> eventFactory,
             ITaskFactory taskFactory, ILoggerService loggerService, IServiceHealthStatus serviceHealthStatus,
             ICredentialSynchronizationProvider provider, IUnexpectedErrorHandler errorHandler,
             ICompositeSettingsProvider settingsProvider, IMachinePersistentSettings machinePersistentSettings,
-            IDelayIntervalDaemonScheduler scheduler)
+            IDelayIntervalDaemonScheduler scheduler, IUserCredentialChecker credentialChecker,
+            IDelayedRemediationProcessor remediationProcessor)
             : base(
                 mutexFactory, eventFactory, taskFactory, loggerService, errorHandler, settingsProvider,
                 machinePersistentSettings, scheduler)
         {
             this.serviceHealthStatus = serviceHealthStatus;
             this.provider = provider;
+            this.settingsProvider = settingsProvider;
+            this.eventFactory = eventFactory;
+            this.credentialChecker = credentialChecker;
+            this.remediationProcessor = remediationProcessor;
         }
 
         protected override bool NeedsToBeDelegate => false;
 
         /// <summary>
         /// The cancel token is handed on so the provider can stop mid-sync when the daemon shuts
-        /// down.
+        /// down; the checker is stopped through an event set by the same token.
         /// </summary>
-        protected override void Execute(DaemonExecuteImmediateArgs immediateArgs, CancellationToken cancelToken) 
-            => provider.Execute(cancelToken);
+        protected override void Execute(DaemonExecuteImmediateArgs immediateArgs, CancellationToken cancelToken)
+        {
+            provider.Execute(cancelToken);
+            if (settingsProvider.Load()?.SharedSettings?.IsMachineTheCurrentDelegate(MachinePersistentSettings.MachineId) != true)
+            {
+                return;
+            }
+
+            using (var cancelEvent = eventFactory())
+            using (cancelToken.Register(cancelEvent.Set))
+            {
+                credentialChecker.CheckAll(cancelEvent, checkerState);
+            }
+            remediationProcessor.ProcessDeferredRemediations(cancelToken);
+        }
 
         /// <summary>
         /// All three conditions must hold; an unreachable API, missing directory or any key status

@@ -36,10 +36,13 @@ namespace GarsaviaSharedCode.Concrete.PolicyEnforcement
 		}
 
 		public bool CreateCompromiseTrackingRecordImmediateDisableAccount(string accountName, string accountEmail, bool notifyAffectedUser, CompromiseAlertType compromiseType, string policyId, string policyName, IReadOnlyDictionary<PasswordRejectionReason, MatchAttributesBase> rejectionReasons)
-			=> CreateRecord(accountName, accountEmail, notifyAffectedUser, compromiseType, policyId, policyName, rejectionReasons, RemediationActionType.DisableAccount);
+			=> CreateCompromiseTrackingRecord(accountName, accountEmail, notifyAffectedUser, compromiseType, policyId, policyName, rejectionReasons, RemediationActionType.DisableAccount, 0);
 
 		public bool CreateCompromiseTrackingRecordImmediateForcePasswordChange(string accountName, string accountEmail, bool notifyAffectedUser, CompromiseAlertType compromiseType, string policyId, string policyName, IReadOnlyDictionary<PasswordRejectionReason, MatchAttributesBase> rejectionReasons)
-			=> CreateRecord(accountName, accountEmail, notifyAffectedUser, compromiseType, policyId, policyName, rejectionReasons, RemediationActionType.ForcePasswordChange);
+			=> CreateCompromiseTrackingRecord(accountName, accountEmail, notifyAffectedUser, compromiseType, policyId, policyName, rejectionReasons, RemediationActionType.ForcePasswordChange, 0);
+
+		public void UpdateCompromiseTrackingRecord(CompromiseTrackingItem item)
+			=> adDataAccessProvider.WriteUrlPayload(AdContainerId.GarsaviaCompromisedUser(FindAccount(item.AccountName).Attributes["objectGUID"].Value.AsNativeGuid()).DistinguishedName.ToString(), item);
 
 		public void DisableUserAccount(string accountName)
 		{
@@ -56,11 +59,11 @@ namespace GarsaviaSharedCode.Concrete.PolicyEnforcement
 		}
 
 		/// <summary>
-		/// The record holds the action taken at once as the first (automatic) history item. False when the
+		/// The record holds the policy's action as the first (automatic) history item. False when the
 		/// account is not found or the write fails.
 		/// </summary>
-		private bool CreateRecord(string accountName, string accountEmail, bool notifyAffectedUser, CompromiseAlertType compromiseType, string policyId, string policyName,
-			IReadOnlyDictionary<PasswordRejectionReason, MatchAttributesBase> rejectionReasons, RemediationActionType action)
+		public bool CreateCompromiseTrackingRecord(string accountName, string accountEmail, bool notifyAffectedUser, CompromiseAlertType compromiseType, string policyId, string policyName,
+			IReadOnlyDictionary<PasswordRejectionReason, MatchAttributesBase> rejectionReasons, RemediationActionType action, int delayHours)
 		{
 			try
 			{
@@ -75,9 +78,10 @@ namespace GarsaviaSharedCode.Concrete.PolicyEnforcement
 					EffectivePolicyId = policyId,
 					EffectivePolicyName = policyName,
 					ActionTaken = action,
+					DelayHours = delayHours,
 					NotifyAffectedUser = notifyAffectedUser,
 				};
-				item.ActionHistory.Add(new CompromiseActionHistoryItem { ActionTaken = action, NotifyAffectedUser = notifyAffectedUser });
+				item.ActionHistory.Add(new CompromiseActionHistoryItem { ActionTaken = action, DelayHours = delayHours, NotifyAffectedUser = notifyAffectedUser });
 				adDataAccessProvider.WriteUrlPayload(AdContainerId.GarsaviaCompromisedUser(nativeGuid).DistinguishedName.ToString(), item);
 				return true;
 			}

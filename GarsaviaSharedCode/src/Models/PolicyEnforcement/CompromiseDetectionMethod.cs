@@ -5,5 +5,9 @@ namespace GarsaviaSharedCode.Models.PolicyEnforcement
 	/// </summary>
 	public enum CompromiseDetectionMethod
 	{
+		/// <summary>
+		/// The service's daily check of a cached password hash (Password Monitoring).
+		/// </summary>
+		PasswordMonitoring,
 	}
 }
