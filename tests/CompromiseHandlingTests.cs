@@ -106,9 +106,9 @@ namespace Security.Tests
 		}
 
 		[Fact]
-		public void ManualOverrideIsAppliedRecordedInTheHistoryAndRemoved()
+		public void ManualOverrideIsAppliedRecordedInTheHistoryRemovedAndCancelsThePendingAction()
 		{
-			MonitorAliceAndErin(container, RemediationActionType.ForceNotificationEmail);
+			MonitorAliceAndErin(container, RemediationActionType.DelayedDisableAccount);
 			CheckAll(container);
 			Assert.False(IsDisabled(AliceDn));
 			// As the Compromised report's details dialog writes a Disable Account request.
@@ -123,6 +123,12 @@ namespace Security.Tests
 			Assert.Equal(("o1", "root"), (history.Last().Id, history.Last().OverrideRequestedBy));
 			Assert.Equal("User root manually disabled account.", new CompromisedItemActionHistoryExtractor().ExtractEventLogs(Record(Alice)).Last().Details);
 			Assert.Contains("alice.martin", Alerts("ManualActionTakenAlertPassword"));
+
+			// As the dialog's confirmation says, the request cancels the pending delayed action.
+			BackdateRecord(Alice);
+			container.Resolve<IDelayedRemediationProcessor>().ProcessDeferredRemediations(CancellationToken.None);
+			Assert.Equal(RemediationActionType.DelayedDisableAccount, Record(Alice).ActionTaken);
+			Assert.DoesNotContain("alice.martin", Alerts("DelayedActionTakenAlertPassword"));
 		}
 
 		/// <summary>

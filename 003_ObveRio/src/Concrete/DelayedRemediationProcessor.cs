@@ -41,11 +41,14 @@ namespace ObveRio.Concrete
 		}
 
 		/// <summary>
-		/// The action-taken alerts are pushed once the pass is done; resolved alerts stay queued.
+		/// The requests go first, as one that disables the account or forces a password change cancels a
+		/// pending delayed action. The action-taken alerts are pushed once the pass is done; resolved
+		/// alerts stay queued.
 		/// </summary>
 		public void ProcessDeferredRemediations(CancellationToken cancelToken)
 		{
-			int handled = ProcessDelayedActions(cancelToken) + ProcessOverrideRequests(cancelToken);
+			int handled = ProcessOverrideRequests(cancelToken);
+			handled += ProcessDelayedActions(cancelToken);
 			if (handled > 0)
 			{
 				alertQueue.PushCompromiseAndRemediationAlertsToDacQueue(cancelToken);
@@ -65,8 +68,9 @@ namespace ObveRio.Concrete
 			{
 				cancelToken.ThrowIfCancellationRequested();
 				var item = adDataAccessProvider.ReadUrlPayload<CompromiseTrackingItem>(record.DistinguishedName);
-				bool delayed = item?.ActionTaken == RemediationActionType.DelayedDisableAccount || item?.ActionTaken == RemediationActionType.DelayedForcePasswordChange;
-				if (!delayed || item.CompromiseDetectedAt?.AddHours(item.DelayHours) > dateTimeProvider.UtcNow)
+				bool pending = (item?.ActionTaken == RemediationActionType.DelayedDisableAccount || item?.ActionTaken == RemediationActionType.DelayedForcePasswordChange)
+					&& !item.ActionHistory.Any(x => x.Id != null && x.ActionTaken != RemediationActionType.NotifyUserAdditionalResources);
+				if (!pending || item.CompromiseDetectedAt?.AddHours(item.DelayHours) > dateTimeProvider.UtcNow)
 				{
 					continue;
 				}
