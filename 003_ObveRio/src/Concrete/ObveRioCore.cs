@@ -119,6 +119,9 @@ namespace ObveRio.Concrete
                 // telemetry report comes before any health state change.
                 this.telemetryReporter.Report();
 
+                // Its connectivity check syncs the account status for the first time, so the
+                // subscription handler is attached first and hears that first sync.
+                this.garsaviaLicenseManager.SubscriptionDetailsChanged += this.LicenseManagerOnSubscriptionDetailsChanged;
                 this.healthMonitor.ServiceStarting();
 
                 // Force a sync with the client at startup
@@ -150,7 +153,6 @@ namespace ObveRio.Concrete
                 this.settingsChangeMonitor.SettingsChanged += this.SettingsChangeMonitorOnSettingsChanged;
                 // Handlers are attached before the monitor starts so the first change it raises is
                 // not missed.
-                this.garsaviaLicenseManager.SubscriptionDetailsChanged += this.LicenseManagerOnSubscriptionDetailsChanged;
                 this.settingsChangeMonitor.Start();
 
                 // Error handlers are attached before any daemon starts so an error raised during
