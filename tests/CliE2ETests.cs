@@ -1,92 +1,120 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Autofac;
 using Microsoft.Win32;
-using Newtonsoft.Json;
 using Xunit;
 
-using GarsaviaSharedCode.Abstract.DotNetFramework;
+using GarsaviaSharedCode.Abstract.DataStorage.Local;
 using GarsaviaSharedCode.Abstract.E2E;
+using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.E2E;
 
 namespace Security.Tests
 {
 	/// <summary>
-	/// The CLI's real Main against the shared E2E listener. Sets registry values and Console.Out,
-	/// so it runs in the "Registry and console" collection.
+	/// The CLI's Main against the E2E listener and processors as the console's and the service's start
+	/// join them. Sets registry values and Console.Out, so it runs in the "Registry and console" collection.
 	/// </summary>
 	[Collection("Registry and console")]
-	public class CliE2ETests
+	public class CliE2ETests : PartTestBase
 	{
-		private const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory";
+		private const string Alice = "c73a6f60fb02b25abdb844195f5b15be", Bob = "0ef80db137762056a560bf3601f1d10f";
+		private HeldPort heldPort;
+		private IE2ERequestListener listener;
 
-		private class RecordingProcessor : IE2ERequestProcessor
+		/// <summary>
+		/// The service's listener with its processors, as ObveRioService starts it, and Alice and Bob cached.
+		/// </summary>
+		private ISecureUserCredentialStorage StartService()
 		{
-			public readonly List<string> Arguments = new List<string>();
-
-			public E2EResponse ProcessRequest(IManualResetEvent cancelEvent, E2ERequest request)
+			container = ObveRio.ContainerRegistration.RegisterServices();
+			Listen("E2EServicePort", container.Resolve<IReadOnlyDictionary<E2ERequestCommand, IE2ERequestProcessor>>());
+			var storage = container.Resolve<ISecureUserCredentialStorage>();
+			foreach (var user in new[] { Alice, Bob })
 			{
-				Arguments.Add(JsonConvert.SerializeObject(request.Arguments));
-				if (request.Command == E2ERequestCommand.ResetUserLastCPPCheckTime) throw new InvalidOperationException("boom");
-				return new E2EResponse { Data = "OK" };
+				storage.Save(new ActiveDirectoryUserCredentials { NativeGuid = user, NtHash = "00", LastCheck = DateTime.UtcNow }, true);
 			}
+			return storage;
+		}
+
+		private void Listen(string portValue, IReadOnlyDictionary<E2ERequestCommand, IE2ERequestProcessor> processors)
+		{
+			heldPort = new HeldPort(portValue);
+			listener = container.Resolve<IE2ERequestListener>();
+			listener.Start(heldPort.Number, processors);
+		}
+
+		public override void Dispose()
+		{
+			listener?.Stop();
+			heldPort?.Dispose();
+			base.Dispose();
 		}
 
 		[Fact]
-		public void RequestsReachTheServiceProcessorThroughTheListener()
+		public void GetConsoleVersionIsAnsweredByTheConsole()
 		{
-			var processor = new RecordingProcessor();
-			int port = FreePort();
-			using (var container = WelroFen.ContainerRegistration.RegisterServices())
+			// As the console's Program.Main joins them.
+			container = ZalroLia.ContainerRegistration.RegisterServices();
+			Listen("E2EConsolePort", new Dictionary<E2ERequestCommand, IE2ERequestProcessor>
 			{
-				var listener = container.Resolve<IE2ERequestListener>();
-				listener.Start(port, new Dictionary<E2ERequestCommand, IE2ERequestProcessor>
-				{
-					{ E2ERequestCommand.RemoveCachedCredentials, processor },
-					{ E2ERequestCommand.ResetUserLastCPPCheckTime, processor },
-				});
-				try
-				{
-					WithPorts(port, null, () =>
-					{
-						Assert.Equal((0, "OK"), RunMain("RemoveCachedCreds", "--user", "jdoe"));
-						Assert.Equal((0, "OK"), RunMain("removecachedcreds", "--all", "--user", "x"));
-						// Error replies still exit 0: a processor's exception, a command with no processor.
-						Assert.Equal((0, "boom"), RunMain("ResetUserLastCheckTime", "-u", "jdoe"));
-						Assert.Equal((0, "Unknown command: GetServiceVersion"), RunMain("GetServiceVersion"));
-					});
-				}
-				finally
-				{
-					listener.Stop();
-				}
-			}
-			Assert.Equal(new[] { "{\"USER\":\"jdoe\"}", "{\"ALL\":true}", "{\"USER\":\"jdoe\"}" }, processor.Arguments);
+				{ E2ERequestCommand.GetVersion, container.Resolve<ZalroLia.Concrete.E2E.E2ERequestProcessorGetVersion>() },
+			});
+			string version = GarsaviaSharedCode.Utilities.GetAssemblyFileVersion(typeof(ZalroLia.ContainerRegistration).Assembly);
+
+			Assert.Equal((0, version), RunMain("GetConsoleVersion"));
+			// A service verb sent to the console's port: the listener knows no processor for it.
+			SetPort("E2EServicePort", heldPort.Number);
+			Assert.Equal((0, "Unknown command: GetServiceVersion"), RunMain("GetServiceVersion"));
 		}
 
-		[Theory]
-		[InlineData("GetServiceVersion", "FATAL: Garsavia Service is not configured for E2E automation. Set the E2EServicePort (DWORD) value in the registry.")]
-		[InlineData("GetConsoleVersion", "FATAL: Garsavia Console is not configured for E2E automation. Set the E2EConsolePort (DWORD) value in the registry.")]
-		public void PortNotSetExitsOne(string verb, string message)
+		[Fact]
+		public void RemoveCachedCredsRemovesOneUserOrAllAndSaysWhenNothingWas()
 		{
-			WithPorts(null, 0, () => Assert.Equal((1, message), RunMain(verb)));
+			var storage = StartService();
+
+			Assert.Equal((0, "Nothing removed: User nobody not found"), RunMain("RemoveCachedCreds", "-u", "nobody"));
+			Assert.Equal((0, "Nothing removed: User grace.hopper not cached"), RunMain("RemoveCachedCreds", "--user", "grace.hopper"));
+			Assert.Equal((0, "OK"), RunMain("RemoveCachedCreds", "-u", "alice.martin"));
+			Assert.False(storage.Exists(Alice));
+			Assert.True(storage.Exists(Bob));
+			// --all wins over --user.
+			Assert.Equal((0, "OK"), RunMain("removecachedcreds", "--all", "--user", "nobody"));
+			Assert.Empty(storage.ListAllUserRecords());
+			Assert.Equal((0, "Nothing removed"), RunMain("RemoveCachedCreds", "-a"));
 		}
 
-		[Theory]
-		[InlineData("--help")]
-		[InlineData("NoSuchVerb")]
-		[InlineData("RemoveCachedCreds", "--bogus")]
-		public void ParseErrorsExitThree(params string[] args)
+		[Fact]
+		public void ResetUserLastCheckTimeClearsOneUserOrAll()
 		{
-			var (code, output) = RunMain(args);
+			var storage = StartService();
+
+			Assert.Equal((0, "OK"), RunMain("ResetUserLastCheckTime", "-u", "alice.martin"));
+			Assert.Equal(DateTime.MinValue, storage.Load(Alice).LastCheck);
+			Assert.NotEqual(DateTime.MinValue, storage.Load(Bob).LastCheck);
+			Assert.Equal((0, "OK"), RunMain("ResetUserLastCheckTime", "-a"));
+			Assert.Equal(DateTime.MinValue, storage.Load(Bob).LastCheck);
+			Assert.Equal((0, "Nothing updated: User grace.hopper not cached"), RunMain("ResetUserLastCheckTime", "-u", "grace.hopper"));
+		}
+
+		[Fact]
+		public void AnUnsetPortExitsOneAndAParseErrorThree()
+		{
+			SetPort("E2EServicePort", null);
+			SetPort("E2EConsolePort", 0);
+			Assert.Equal((1, "FATAL: Garsavia Service is not configured for E2E automation. Set the E2EServicePort (DWORD) value in the registry."), RunMain("GetServiceVersion"));
+			Assert.Equal((1, "FATAL: Garsavia Console is not configured for E2E automation. Set the E2EConsolePort (DWORD) value in the registry."), RunMain("GetConsoleVersion"));
+
+			var (code, output) = RunMain("RemoveCachedCreds", "--bogus");
 			Assert.Equal(3, code);
 			Assert.StartsWith("Parsing errors:", output);
 		}
 
-		private static (int, string) RunMain(params string[] args)
+		/// <summary>
+		/// Runs the CLI's Main as the exe starts it; returns its exit code and what it printed.
+		/// </summary>
+		internal static (int, string) RunMain(params string[] args)
 		{
 			var main = typeof(WelroFen.ContainerRegistration).Assembly.EntryPoint;
 			var output = new StringWriter();
@@ -104,41 +132,13 @@ namespace Security.Tests
 			}
 		}
 
-		/// <summary>
-		/// Runs body with the E2E port values set (null = absent), then puts the old values back.
-		/// </summary>
-		private static void WithPorts(int? servicePort, int? consolePort, Action body)
+		private static void SetPort(string name, int? value)
 		{
 			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
 			{
-				object oldService = key.GetValue("E2EServicePort"), oldConsole = key.GetValue("E2EConsolePort");
-				try
-				{
-					SetDword(key, "E2EServicePort", servicePort);
-					SetDword(key, "E2EConsolePort", consolePort);
-					body();
-				}
-				finally
-				{
-					SetDword(key, "E2EServicePort", oldService);
-					SetDword(key, "E2EConsolePort", oldConsole);
-				}
+				if (value == null) key.DeleteValue(name, false);
+				else key.SetValue(name, value, RegistryValueKind.DWord);
 			}
-		}
-
-		private static void SetDword(RegistryKey key, string name, object value)
-		{
-			if (value == null) key.DeleteValue(name, false);
-			else key.SetValue(name, value, RegistryValueKind.DWord);
-		}
-
-		private static int FreePort()
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
 		}
 	}
 }

@@ -1,15 +1,10 @@
 using Autofac;
 using GarsaviaSharedCode.Abstract.DataStorage;
-using GarsaviaSharedCode.Abstract.DataStorage.Local;
-using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
-using GarsaviaSharedCode.Models.E2E;
 using ObveRio;
-using ObveRio.Abstract;
-using ObveRio.Concrete.E2E.RequestProcessors;
 using System;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -23,52 +18,54 @@ namespace Security.Tests
 	[Collection("Registry and console")]
 	public class ServiceTests : ServiceTestBase
 	{
+		private readonly HeldPort relayPort;
+
+		/// <summary>
+		/// The relay's port is held until the relay listens (the base's is free for others to take meanwhile).
+		/// </summary>
+		public ServiceTests() => relayPort = new HeldPort("ServicePort");
+
+		public override void Dispose()
+		{
+			relayPort.Dispose();
+			base.Dispose();
+		}
+
 		[Fact]
-		public void CoreStartsTheRelayWhichAnswersTheTelemetryRequestThenStops()
+		public void ServiceStartsTheCoreAndItsE2EListenerAndStopsBoth()
 		{
 			var settingsProvider = container.Resolve<ICompositeSettingsProvider>();
 			var settings = settingsProvider.Load(true);
 			settings.SharedSettings.InitialSetupComplete = true;
 			settingsProvider.Save(settings);
+			string version = GarsaviaSharedCode.Utilities.GetAssemblyFileVersion(typeof(ObveRioService).Assembly);
 
-			var core = container.Resolve<IObveRioCore>();
-			core.Start();
-			string[] reply = SendToRelay(ServiceCommands.ReportTelemetry);
-			core.Stop();
-
-			Assert.Equal(new[] { "SERVICE ACK", "SERVICE OK" }, reply);
-			// One report at start, one for the request.
-			Assert.Equal(2, File.ReadAllLines(Path.Combine(temp, "api", "telemetry.jsonl")).Length);
-			Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port).Dispose());
-		}
-
-		[Fact]
-		public void RemoveCachedCredentialsAnswersForOneUserAllUsersAndUnknownOnes()
-		{
-			var storage = container.Resolve<ISecureUserCredentialStorage>();
-			var processor = container.Resolve<E2ERequestProcessorRemoveCachedCredentials>();
-			Func<string, object, E2EResponse> send = (key, value) =>
+			using (var e2ePort = new HeldPort("E2EServicePort"))
 			{
-				var request = new E2ERequest { Command = E2ERequestCommand.RemoveCachedCredentials };
-				request.Arguments.Add(key, value);
-				return processor.ProcessRequest(null, request);
-			};
-			foreach (var user in new[] { "c73a6f60fb02b25abdb844195f5b15be", "0ef80db137762056a560bf3601f1d10f" })
-			{
-				storage.Save(new ActiveDirectoryUserCredentials { NativeGuid = user, NtHash = "00" }, true);
+				// As mono-service starts and stops a service.
+				var service = new ObveRioService(container);
+				Action<string, object[]> call = (name, args) => typeof(ObveRioService).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, args);
+				call("OnStart", new object[] { new string[0] });
+				try
+				{
+					Assert.Equal(new[] { "SERVICE ACK", "SERVICE OK" }, SendToRelay(ServiceCommands.ReportTelemetry));
+					Assert.Equal((0, version), CliE2ETests.RunMain("GetServiceVersion"));
+				}
+				finally
+				{
+					call("OnStop", null);
+				}
+
+				// One report at start, one for the request.
+				Assert.Equal(2, File.ReadAllLines(Api("telemetry.jsonl")).Length);
+				Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", relayPort.Number).Dispose());
+				Assert.Equal(1, CliE2ETests.RunMain("GetServiceVersion").Item1);
 			}
-
-			Assert.Equal("Nothing removed: User nobody not found", send("USER", "nobody").Error);
-			Assert.Equal("Nothing removed: User grace.hopper not cached", send("USER", "grace.hopper").Error);
-			Assert.Equal("OK", send("USER", "alice.martin").Data);
-			Assert.False(storage.Exists("c73a6f60fb02b25abdb844195f5b15be"));
-			Assert.Equal("OK", send("ALL", true).Data);
-			Assert.Empty(storage.ListAllUserRecords());
-			Assert.Equal("Nothing removed", send("ALL", true).Error);
 		}
 
 		/// <summary>
-		/// Sends one request line as the relay's clients do (UTF-16) and reads the two reply lines.
+		/// Sends one request line as the relay's clients do (UTF-16) and reads the two reply lines,
+		/// trying again until the relay listens (the core starts it after its initial steps).
 		/// </summary>
 		private string[] SendToRelay(string request)
 		{
@@ -77,7 +74,7 @@ namespace Security.Tests
 			{
 				try
 				{
-					using (var client = new TcpClient("127.0.0.1", port))
+					using (var client = new TcpClient("127.0.0.1", relayPort.Number))
 					using (var stream = client.GetStream())
 					{
 						var line = Encoding.Unicode.GetBytes(request + "\r\n");
