@@ -3,174 +3,162 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Autofac;
 using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage;
+using GarsaviaSharedCode.Abstract.DataStorage.Local;
 using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
-using GarsaviaSharedCode.Concrete;
-using GarsaviaSharedCode.Concrete.Wrappers.DotNetFramework;
+using GarsaviaSharedCode.Abstract.DotNetFramework;
+using GarsaviaSharedCode.Constants;
 using GarsaviaSharedCode.Models;
+using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
+using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Settings;
+using GarsaviaSharedCode.Models.GarsaviaApi;
+using ObveRio.Abstract;
+using ObveRio.Concrete.ServiceDaemons;
 using Xunit;
-using ErrorEventArgs = GarsaviaSharedCode.Models.Events.ErrorEventArgs;
 
 namespace Security.Tests
 {
-	public class DaemonTests
+	/// <summary>
+	/// The service's daemons as its container builds them, each run for one pass of its loop (the step
+	/// it takes after each wait), so no test waits out a schedule.
+	/// </summary>
+	[Collection("Registry and console")]
+	public class DaemonTests : ServiceTestBase
 	{
-		private class Errors : IUnexpectedErrorHandler
-		{
-			public readonly List<Exception> Handled = new List<Exception>();
-			public void Handle(string source, Exception ex) { lock (Handled) Handled.Add(ex); }
-		}
+		private string MachineId => container.Resolve<IMachinePersistentSettings>().MachineId;
+
+		private IAdDataAccessProvider ActiveDirectory => container.Resolve<IAdDataAccessProvider>();
+
+		private IDaemon Daemon<T>() => container.Resolve<IEnumerable<IDaemon>>().OfType<T>().Cast<IDaemon>().Single();
 
 		/// <summary>
-		/// Counts the waits of the daemon's loop; one wait comes before each pass.
+		/// One pass of the daemon's loop; returns the error it raised, if any.
 		/// </summary>
-		private class CountingScheduler : IDelayIntervalDaemonScheduler
+		private static Exception RunPass(IDaemon daemon)
 		{
-			public readonly SemaphoreSlim Waits = new SemaphoreSlim(0);
-			public TimeSpan Delay;
-			public void RunAfterDelay(TimeSpan delay) => Delay = delay;
-			public TimeSpan GetDelayBeforeNextRun() { Waits.Release(); return Delay; }
+			Exception error = null;
+			EventHandler<GarsaviaSharedCode.Models.Events.ErrorEventArgs> handler = (s, e) => error = e.Exception;
+			daemon.Error += handler;
+			typeof(ServiceDaemonBase<IDelayIntervalDaemonScheduler>).GetMethod("RunOnce", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(daemon, null);
+			daemon.Error -= handler;
+			return error;
 		}
 
-		private class Settings : ICompositeSettingsProvider, IMachinePersistentSettings
+		private void SaveSettings(Action<GarsaviaForAdCompositeSettings> change)
 		{
-			public string DelegateId;
-			public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false)
-			{
-				var settings = new GarsaviaForAdCompositeSettings();
-				settings.SharedSettings.General.DelegateServerMachineId = DelegateId;
-				return settings;
-			}
-			public string MachineId => "me";
-			public string CurrentDomainDnsName => throw new NotImplementedException();
-			public void Save(GarsaviaForAdCompositeSettings settings) => throw new NotImplementedException();
-			public bool CanSave(List<string> errors = null) => throw new NotImplementedException();
-			public IEnumerable<GarsaviaAdServer> GetServerContainers(bool a, bool b, bool c) => throw new NotImplementedException();
-			public GarsaviaAdCurrentDelegate LoadCurrentDelegateData() => throw new NotImplementedException();
-			public TestingModeFlags TestingMode => TestingModeFlags.None;
-			public uint ServicePort => 0;
-			public uint E2EConsolePort => 0;
-			public uint E2EServicePort => 0;
-			public string MemberDomain => null;
-			public DateTime LastFilterEventTimestamp { get; set; }
-		}
-
-		private class TestDaemon : ServiceDaemonBase<IDelayIntervalDaemonScheduler>
-		{
-			public bool Delegate, Prerequisites = true, Throw;
-			public int Runs;
-			public CancellationToken LastToken;
-
-			public TestDaemon(Settings settings, IDelayIntervalDaemonScheduler scheduler, Errors errors)
-				: base(() => new MutexWrapper(), () => new ManualResetEventWrapper(), new TaskFactory(new TaskTracker(), errors),
-					new LoggerService(new DateTimeProvider()), errors, settings, settings, scheduler) { }
-
-			protected override bool NeedsToBeDelegate => Delegate;
-			protected override bool CheckPrerequisites() => Prerequisites;
-			protected override void ConfigureSchedule() => Scheduler.RunAfterDelay(TimeSpan.FromMilliseconds(10));
-
-			protected override void Execute(DaemonExecuteImmediateArgs immediateArgs, CancellationToken cancelToken)
-			{
-				LastToken = cancelToken;
-				Interlocked.Increment(ref Runs);
-				if (Throw) throw new InvalidOperationException("boom");
-			}
-		}
-
-		/// <summary>
-		/// Starts the daemon, lets it wait three times (two passes) and stops it.
-		/// </summary>
-		private static TestDaemon RunTwoPasses(Action<TestDaemon> setup, string delegateId, Errors errors, List<ErrorEventArgs> raised = null)
-		{
-			var scheduler = new CountingScheduler();
-			var daemon = new TestDaemon(new Settings { DelegateId = delegateId }, scheduler, errors);
-			setup(daemon);
-			if (raised != null) daemon.Error += (s, e) => { lock (raised) raised.Add(e); };
-			daemon.Start();
-			for (int i = 0; i < 3; i++) Assert.True(scheduler.Waits.Wait(TimeSpan.FromSeconds(10)));
-			daemon.Stop();
-			Assert.Equal(TimeSpan.FromMilliseconds(10), scheduler.Delay);
-			return daemon;
+			var provider = container.Resolve<ICompositeSettingsProvider>();
+			var settings = provider.Load(true);
+			change(settings);
+			provider.Save(settings);
 		}
 
 		[Fact]
-		public void Daemon_RunsOnItsScheduleAndStopsCleanly()
+		public void ServiceHealthDaemonStampsTheHeartbeatAndWritesTheHealthRecord()
 		{
-			var errors = new Errors();
-			TestDaemon daemon = RunTwoPasses(d => { }, null, errors);
-			int runs = daemon.Runs;
+			// As the core does before it starts the daemons.
+			Assert.True(((ITaskAction)container.Resolve<ICustomAdContainerInitializer>()
+				.EnsureInitializedAsync(CancellationToken.None, 5, () => { })).WaitFor(TimeSpan.FromSeconds(20)));
+			DateTime before = DateTime.UtcNow.AddSeconds(-1);
 
-			Assert.True(runs >= 2);
-			Assert.True(daemon.LastToken.IsCancellationRequested);
-			Thread.Sleep(50);
-			Assert.Equal(runs, daemon.Runs);
-			Assert.Empty(errors.Handled);
-			daemon.Dispose();
+			Assert.Null(RunPass(Daemon<ServiceHealthDaemon>()));
+
+			var server = ActiveDirectory.ReadUrlPayload<GarsaviaAdServer>(AdContainerId.GarsaviaServer(MachineId).DistinguishedName.ToString());
+			Assert.True(server.LastHeartbeatUtc >= before);
+			var health = ActiveDirectory.ReadUrlPayload<GarsaviaAdServiceHealth>(AdContainerId.GarsaviaServerHealthStatus(MachineId).DistinguishedName.ToString());
+			Assert.Equal(MachineId, health.Server.MachineId);
+			Assert.Equal(server.LastHeartbeatUtc, health.Server.LastHeartbeatUtc);
 		}
 
 		[Theory]
-		[InlineData(true, "other", true, false)]
-		[InlineData(true, "me", true, true)]
-		[InlineData(false, "other", true, true)]
-		[InlineData(false, "me", false, false)]
-		public void Daemon_SkipsWhenNotTheDelegateOrPrerequisitesFail(bool needsDelegate, string delegateId, bool prerequisites, bool runs)
+		[InlineData(false)]
+		[InlineData(true)]
+		public void TrashDisposalDaemonEmptiesTheTrashOnTheDelegateOnly(bool thisServerIsTheDelegate)
 		{
-			TestDaemon daemon = RunTwoPasses(d => { d.Delegate = needsDelegate; d.Prerequisites = prerequisites; }, delegateId, new Errors());
+			SaveSettings(s => s.SharedSettings.General.DelegateServerMachineId = thisServerIsTheDelegate ? MachineId : "another-server");
+			string root = AdContainerId.Garsavia().DistinguishedName.ToString();
+			foreach (string cn in new[] { "TRASH-x", "Keep" })
+			{
+				ActiveDirectory.WriteUrlPayload($"CN={cn},{root}", new GarsaviaAdMonitoredUserData { NativeGuid = cn });
+			}
+			container.Resolve<IServiceHealthMonitor>().PerformConnectivityCheck();
 
-			Assert.Equal(runs, daemon.Runs > 0);
+			Assert.Null(RunPass(Daemon<TrashedContainerDisposalDaemon>()));
+
+			Assert.Equal(!thisServerIsTheDelegate, ActiveDirectory.ObjectExists($"CN=TRASH-x,{root}"));
+			Assert.True(ActiveDirectory.ObjectExists($"CN=Keep,{root}"));
 		}
 
 		[Fact]
-		public void Daemon_ErrorInExecuteGoesToHandlerAndErrorEvent()
+		public void CredentialSynchronizationDaemonIsHeldBackByTheRefusedKey()
 		{
-			var errors = new Errors();
-			var raised = new List<ErrorEventArgs>();
-			TestDaemon daemon = RunTwoPasses(d => d.Throw = true, null, errors, raised);
+			SaveSettings(s =>
+			{
+				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1" };
+				policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { Path = "OU=Staff,DC=garsavia,DC=test" } };
+				s.SharedSettings.MonitoringPolicies.Add(policy);
+			});
+			// API and directory answer; the stand-in refuses the key.
+			container.Resolve<IServiceHealthMonitor>().PerformConnectivityCheck();
+			var status = container.Resolve<IServiceHealthStatus>();
+			Assert.True(status.AreApisReachable && status.IsActiveDirectoryAvailable);
+			Assert.NotEqual(ApiKeyStatus.Active, status.KeyStatus);
 
-			Assert.Equal(daemon.Runs, raised.Count);
-			Assert.True(raised.Count >= 2);
-			Assert.Equal("boom", raised[0].Exception.Message);
-			Assert.Same(raised[0].Exception, errors.Handled[0]);
+			Assert.Null(RunPass(Daemon<CredentialSynchronizationDaemon>()));
+
+			Assert.Empty(container.Resolve<ISecureUserCredentialStorage>().ListAllUserRecords());
 		}
 
 		[Fact]
-		public void LogArchiver_ZipsPreviousDaysAndPurgesOldestArchives()
+		public void RemoteOperationDaemonUploadsTheLogsArchiveAQueuedCommandAsksFor()
 		{
-			string folder = Path.Combine(Path.GetTempPath(), "logarchiver-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(LocalStorage.LogsFolder);
+			SaveSettings(s => s.SharedSettings.ApiKey = "key-in-the-archive");
+			Directory.CreateDirectory(Api(""));
+			File.WriteAllText(Api("remote-commands.json"), $"{{\"{MachineId}\": [{{\"Id\":\"c1\",\"Kind\":\"RetrieveLogs\"}}]}}");
+
+			Assert.Null(RunPass(Daemon<RemoteOperationDaemon>()));
+
+			using (var zip = ZipFile.OpenRead(Api("log-uploads/c1.zip")))
+			using (var reader = new StreamReader(zip.Entries.Single(e => e.FullName.Replace('\\', '/') == "Settings/GarsaviaForADSettings.json").Open()))
+			{
+				Assert.Contains("key-in-the-archive", reader.ReadToEnd());
+			}
+		}
+
+		[Fact]
+		public void LogArchiverZipsPreviousDaysAndPurgesOldestArchives()
+		{
+			string folder = Path.Combine(temp, "Logs");
 			string archive = Path.Combine(folder, "Archive");
 			Directory.CreateDirectory(archive);
-			try
+			DateTime today = DateTime.Today;
+			foreach (var (name, age) in new[] { ("a.log", 1), ("b.log", 1), ("c.log", 2), ("today.log", 0) })
 			{
-				DateTime today = DateTime.Today;
-				foreach (var (name, age) in new[] { ("a.log", 1), ("b.log", 1), ("c.log", 2), ("today.log", 0) })
-				{
-					string path = Path.Combine(folder, name);
-					File.WriteAllText(path, name);
-					File.SetLastWriteTime(path, today.AddDays(-age).AddHours(12));
-				}
-				foreach (string old in new[] { "2000-01-01", "2000-01-02", "2000-01-03" })
-				{
-					using (ZipFile.Open(Path.Combine(archive, $"Logs_{old}.zip"), ZipArchiveMode.Create)) { }
-				}
-
-				new LogArchiver(new DateTimeProvider(), new LoggerService(new DateTimeProvider())).ArchivePreviousAndPurgeOverflow(folder, 3);
-
-				Assert.Equal(new[] { "today.log" }, Directory.GetFiles(folder).Select(Path.GetFileName));
-				string yesterday = $"Logs_{today.AddDays(-1):yyyy-MM-dd}.zip";
-				Assert.Equal(new[] { "Logs_2000-01-03.zip", $"Logs_{today.AddDays(-2):yyyy-MM-dd}.zip", yesterday },
-					Directory.GetFiles(archive).Select(Path.GetFileName).OrderBy(x => x));
-				using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(archive, yesterday)))
-				{
-					Assert.Equal(new[] { "a.log", "b.log" }, zip.Entries.Select(x => x.Name).OrderBy(x => x));
-				}
+				string path = Path.Combine(folder, name);
+				File.WriteAllText(path, name);
+				File.SetLastWriteTime(path, today.AddDays(-age).AddHours(12));
 			}
-			finally
+			foreach (string old in new[] { "2000-01-01", "2000-01-02", "2000-01-03" })
 			{
-				Directory.Delete(folder, true);
+				using (ZipFile.Open(Path.Combine(archive, $"Logs_{old}.zip"), ZipArchiveMode.Create)) { }
+			}
+
+			container.Resolve<ILogArchiver>().ArchivePreviousAndPurgeOverflow(folder, 3);
+
+			Assert.Equal(new[] { "today.log" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+			string yesterday = $"Logs_{today.AddDays(-1):yyyy-MM-dd}.zip";
+			Assert.Equal(new[] { "Logs_2000-01-03.zip", $"Logs_{today.AddDays(-2):yyyy-MM-dd}.zip", yesterday },
+				Directory.GetFiles(archive).Select(Path.GetFileName).OrderBy(x => x));
+			using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(archive, yesterday)))
+			{
+				Assert.Equal(new[] { "a.log", "b.log" }, zip.Entries.Select(x => x.Name).OrderBy(x => x));
 			}
 		}
 	}
