@@ -1,53 +1,39 @@
-using System;
-using System.Security.Cryptography;
-using System.Text;
-using Garsavia.Config.Utility.Models;
+using Autofac;
+using GarsaviaSharedCode.Abstract.DataStorage;
+using GarsaviaSharedCode.Models.DataStorage.Local.Settings;
 using Microsoft.Win32;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace Security.Tests
 {
 	/// <summary>
-	/// The proxy tool's jobs, run through its own Main against the machine's registry.
+	/// The proxy tool's jobs, run through its own Main against the test run's registry; what it stores is
+	/// read back by the shared settings reader, as the service reads its proxy.
 	/// </summary>
 	[Collection("Registry and console")]
-	public class ConfigUtilityTests : IDisposable
+	public class ConfigUtilityTests : ServiceTestBase
 	{
-		private const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory\";
-		private readonly object savedValue;
-
 		public ConfigUtilityTests()
 		{
 			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
 			{
-				savedValue = key.GetValue("LocalSettings");
 				key.DeleteValue("LocalSettings", false);
-			}
-		}
-
-		public void Dispose()
-		{
-			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
-			{
-				if (savedValue != null) key.SetValue("LocalSettings", savedValue);
-				else key.DeleteValue("LocalSettings", false);
 			}
 		}
 
 		private static int Run(params string[] args)
 		{
-			var entry = typeof(GarsaviaForAdLocalSettings).Assembly.EntryPoint;
+			var entry = typeof(Garsavia.Config.Utility.Models.GarsaviaForAdLocalSettings).Assembly.EntryPoint;
 			return (int)entry.Invoke(null, new object[] { args });
 		}
 
-		private static GarsaviaForAdLocalSettings.GarsaviaForAdProxySettings StoredProxy()
+		private GarsaviaForAdLocalSettings.GarsaviaForAdProxySettings StoredProxy() => container.Resolve<ICompositeSettingsProvider>().Load().LocalSettings.ProxySettings;
+
+		private void AssertNothingStored()
 		{
 			using (var key = Registry.LocalMachine.OpenSubKey(ProductKey))
 			{
-				var cipher = Convert.FromBase64String((string)key.GetValue("LocalSettings"));
-				var json = Encoding.UTF8.GetString(ProtectedData.Unprotect(cipher, null, DataProtectionScope.LocalMachine));
-				return JsonConvert.DeserializeObject<GarsaviaForAdLocalSettings>(json).ProxySettings;
+				Assert.Null(key.GetValue("LocalSettings"));
 			}
 		}
 
@@ -55,10 +41,7 @@ namespace Security.Tests
 		public void NoArgumentsShowsUsageAndChangesNothing()
 		{
 			Assert.Equal(0, Run());
-			using (var key = Registry.LocalMachine.OpenSubKey(ProductKey))
-			{
-				Assert.Null(key.GetValue("LocalSettings"));
-			}
+			AssertNothingStored();
 		}
 
 		[Fact]
@@ -109,10 +92,7 @@ namespace Security.Tests
 			Assert.Equal(3, Run("proxy.local:3128", "alice", "  "));
 			Assert.Equal(1, Run("proxy.local:3128", "alice"));
 			Assert.Equal(1, Run("proxy.local:3128", "alice", "pw", "extra"));
-			using (var key = Registry.LocalMachine.OpenSubKey(ProductKey))
-			{
-				Assert.Null(key.GetValue("LocalSettings"));
-			}
+			AssertNothingStored();
 		}
 	}
 }

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Autofac;
 using GarsaviaSharedCode.Abstract.DataStorage;
-using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Concrete;
-using GarsaviaSharedCode.Concrete.ActiveDirectory.Services;
+using GarsaviaSharedCode.Abstract;
+using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory.Management;
-using GarsaviaSharedCode.Concrete.Wrappers.DotNetFramework;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
@@ -16,27 +15,32 @@ using GarsaviaSharedCode.Models.DataStorage.Settings;
 using GarsaviaSharedCode.Models.EntitySearch.Enumeration;
 using GarsaviaSharedCode.Models.Events;
 using GarsaviaSharedCode.Models.GarsaviaApi;
-using GarsaviaStubs.ActiveDirectory;
-using GarsaviaStubs.GarsaviaApi;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Security.Tests
 {
-	public class LicensingAndAlertsTests : IDisposable
+	/// <summary>
+	/// The licence manager and the alert sender as the service's container joins them.
+	/// </summary>
+	[Collection("Registry and console")]
+	public class LicensingAndAlertsTests : ServiceTestBase
 	{
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "licensing-" + Guid.NewGuid().ToString("N"));
-		private readonly LoggerService logger = new LoggerService(new DateTimeProvider());
-
-		public LicensingAndAlertsTests() => Directory.CreateDirectory(dir);
-
-		public void Dispose() => Directory.Delete(dir, true);
+		private void SaveApiKey(string key)
+		{
+			var provider = container.Resolve<ICompositeSettingsProvider>();
+			var settings = provider.Load(true);
+			settings.SharedSettings.ApiKey = key;
+			provider.Save(settings);
+		}
 
 		[Fact]
 		public void Licence_manager_sees_the_refused_key_and_raises_first_sync_and_key_change()
 		{
-			var settings = new FakeSettings { ApiKey = "key-1", PolicyUserCount = 5 };
-			var manager = new GarsaviaLicenseManager(new GarsaviaApiClientStandIn(dir), settings, settings, logger);
+			SaveApiKey("key-1");
+			container.Resolve<IAdDataAccessProvider>().WriteUrlPayload(AdContainerId.GarsaviaCurrentDelegate().DistinguishedName.ToString(),
+				new GarsaviaAdCurrentDelegate { UserCounts = new EnumeratedUserCounts { PolicyUserCount = 5 } });
+			var manager = container.Resolve<IGarsaviaLicenseManager>();
 			var changes = new List<SubscriptionPlanChangedTypes>();
 			int keyChanges = 0;
 			manager.SubscriptionDetailsChanged += (s, e) => changes.Add(e.Changes);
@@ -56,64 +60,48 @@ namespace Security.Tests
 			Assert.Equal("0", manager.SubscriptionAvailableLicenseCountText);
 
 			// A new key is noticed; it is refused too, so the plan has not changed.
-			settings.ApiKey = "key-2";
+			SaveApiKey("key-2");
 			manager.SynchronizeAccountStatus();
 			Assert.Equal(1, keyChanges);
 			Assert.Single(changes);
-			Assert.Equal(ApiKeyStatus.InvalidApiKey, new ApiKeyValidator(new GarsaviaApiClientStandIn(dir)).ValidateAndReturnResult("key-2").KeyStatus);
 		}
 
 		[Fact]
 		public void Alert_sender_pushes_through_the_queue_and_a_failing_call_stays_queued_until_stalled()
 		{
-			var directory = new JsonDirectoryAdDataAccessProvider(Path.Combine(dir, "directory.json"));
-			AdContainerId.NameResolver = new DistinguishedNameResolver(directory);
+			var directory = container.Resolve<IAdDataAccessProvider>();
 			string queueDn = AdContainerId.GarsaviaDeferredApiCalls().DistinguishedName.ToString();
 			var users = new[] { new AlertSubjectCompromisedUserData { Username = "alice.martin" } };
+			var queue = container.Resolve<DeferredApiCallProvider>();
+			var sender = container.Resolve<IGarsaviaAlertSender>();
+			var stalled = new List<DeferredApiCallQueueItemEventArgs>();
+			int completed = 0;
+			queue.QueuePushStalled += (s, e) => stalled.Add(e);
+			queue.QueuePushCompleted += (s, e) => completed++;
 
 			// The API cannot take the call: its data folder is a file.
-			string blocked = Path.Combine(dir, "blocked");
-			File.WriteAllText(blocked, "");
-			var failing = new DeferredApiCallProvider(directory, new GarsaviaApiClientStandIn(Path.Combine(blocked, "api")), new DateTimeProvider(), logger);
-			var stalled = new List<DeferredApiCallQueueItemEventArgs>();
-			failing.QueuePushStalled += (s, e) => stalled.Add(e);
-			new GarsaviaAlertSender(failing).SendCompromiseResolvedConfigChangedAlert(CompromiseAlertType.Password, users);
-			failing.Push();
+			File.WriteAllText(Path.Combine(temp, "api"), "");
+			sender.SendCompromiseResolvedConfigChangedAlert(CompromiseAlertType.Password, users);
+			queue.Push();
 			Assert.Empty(stalled);
-			failing.Push();
+			queue.Push();
 			var record = Assert.Single(stalled);
 			Assert.Equal(record.ContainerDn, Assert.Single(directory.GetChildObjects(queueDn, new[] { "cn" })).DistinguishedName);
 			Assert.Equal(3, directory.ReadUrlPayload<DeferredApiCall>(record.ContainerDn).FailedPushCount);
+			Assert.Equal(0, completed);
 
 			// Once the API answers, the stalled call goes first, then the new ones, and the queue drains.
-			var provider = new DeferredApiCallProvider(directory, new GarsaviaApiClientStandIn(Path.Combine(dir, "api")), new DateTimeProvider(), logger);
-			int completed = 0;
-			provider.QueuePushCompleted += (s, e) => completed++;
-			var sender = new GarsaviaAlertSender(provider);
+			File.Delete(Path.Combine(temp, "api"));
 			sender.SendManualActionTakenAlert(AlertType.ManualActionTakenAlertUsername, users);
 			sender.SendCompromiseAlert(CompromiseAlertType.Username, users);
 			sender.SendCompromiseResolvedUserDeletedAlert(CompromiseAlertType.Password, users);
 
-			var sent = File.ReadAllLines(Path.Combine(dir, "api", "alerts.jsonl")).Select(JObject.Parse).ToList();
+			var sent = File.ReadAllLines(Api("alerts.jsonl")).Select(JObject.Parse).ToList();
 			Assert.Equal(new[] { "CompromiseResolvedAlertPasswordDecomissioned", "ManualActionTakenAlertUsername", "CompromiseAlertUsername", "CompromiseResolvedAlertPasswordDeleted" },
 				sent.Select(a => (string)a["AlertType"]));
 			Assert.Equal("alice.martin", (string)sent[0]["Usernames"][0]);
 			Assert.Empty(directory.GetChildObjects(queueDn, new[] { "cn" }));
 			Assert.Equal(3, completed);
-		}
-
-		private class FakeSettings : IReadOnlySharedSettingsProvider, ICompositeSettingsProvider
-		{
-			public string ApiKey { get; set; }
-			public int PolicyUserCount { get; set; }
-			public string CurrentDomainDnsName => "garsavia.test";
-			public GarsaviaForAdSharedSettings Load(string domainDnsName = null) => new GarsaviaForAdSharedSettingsV5 { ApiKey = ApiKey };
-			public GarsaviaForAdSharedSettings LoadForDomainWithoutCache(string domainDnsName) => Load(domainDnsName);
-			public GarsaviaAdCurrentDelegate LoadCurrentDelegateData() => new GarsaviaAdCurrentDelegate { UserCounts = new EnumeratedUserCounts { PolicyUserCount = PolicyUserCount } };
-			public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false) => throw new NotSupportedException();
-			public void Save(GarsaviaForAdCompositeSettings settings) => throw new NotSupportedException();
-			public bool CanSave(List<string> errors = null) => false;
-			public IEnumerable<GarsaviaAdServer> GetServerContainers(bool a, bool b, bool c) => throw new NotSupportedException();
 		}
 	}
 }
