@@ -71,13 +71,10 @@ namespace Security.Tests
 			{
 				key.SetValue("LogVerbosity", 2, RegistryValueKind.DWord);
 			}
-			string serviceDir = Path.GetDirectoryName(Utilities.GetAssemblyFileLocation(typeof(ObveRio.ContainerRegistration).Assembly));
 			try
 			{
-				// As the service's Main: its own logging config (Info and worse), then the stored verbosity.
-				Assert.True(Utilities.InitializeLogging(serviceDir, "Garsavia for Active Directory", ProductKey, "ServiceLoggingConfigFile", "NLog.Service.config", "NLog.Service.Debug.config"));
-				Assert.False(LogManager.GetLogger("start").IsDebugEnabled);
-				Utilities.ApplyLogVerbosity(Utilities.ReadLogVerbosity());
+				// The service's start, as mono-service runs it; outside mono-service ServiceBase.Run returns at once.
+				Assert.Equal(0, typeof(ObveRio.ContainerRegistration).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
 
 				Assert.True(LogManager.GetLogger("start").IsDebugEnabled);
 			}
