@@ -1,28 +1,26 @@
-using Microsoft.Win32;
 using ObveRio;
-using System.Net;
-using System.Net.Sockets;
 
 namespace Security.Tests
 {
 	/// <summary>
-	/// The service's own container, with the relay on a free port of the test run's registry.
+	/// The service's own container, with the relay on a free port of the test run's registry, held until the
+	/// test ends.
 	/// </summary>
 	public abstract class ServiceTestBase : PartTestBase
 	{
-		protected readonly int port;
+		private readonly HeldPort relayPort = new HeldPort("ServicePort");
 
 		protected ServiceTestBase()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
-			{
-				key.SetValue("ServicePort", port, RegistryValueKind.DWord);
-			}
 			container = ContainerRegistration.RegisterServices();
+		}
+
+		protected int RelayPort => relayPort.Number;
+
+		public override void Dispose()
+		{
+			base.Dispose();
+			relayPort.Dispose();
 		}
 	}
 }

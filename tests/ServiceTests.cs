@@ -18,19 +18,6 @@ namespace Security.Tests
 	[Collection("Registry and console")]
 	public class ServiceTests : ServiceTestBase
 	{
-		private readonly HeldPort relayPort;
-
-		/// <summary>
-		/// The relay's port is held until the relay listens (the base's is free for others to take meanwhile).
-		/// </summary>
-		public ServiceTests() => relayPort = new HeldPort("ServicePort");
-
-		public override void Dispose()
-		{
-			relayPort.Dispose();
-			base.Dispose();
-		}
-
 		[Fact]
 		public void ServiceStartsTheCoreAndItsE2EListenerAndStopsBoth()
 		{
@@ -58,7 +45,7 @@ namespace Security.Tests
 
 				// One report at start, one for the request.
 				Assert.Equal(2, File.ReadAllLines(Api("telemetry.jsonl")).Length);
-				Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", relayPort.Number).Dispose());
+				Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", RelayPort).Dispose());
 				Assert.Equal(1, CliE2ETests.RunMain("GetServiceVersion").Item1);
 			}
 		}
@@ -74,7 +61,7 @@ namespace Security.Tests
 			{
 				try
 				{
-					using (var client = new TcpClient("127.0.0.1", relayPort.Number))
+					using (var client = new TcpClient("127.0.0.1", RelayPort))
 					using (var stream = client.GetStream())
 					{
 						var line = Encoding.Unicode.GetBytes(request + "\r\n");
