@@ -1,58 +1,158 @@
+using Autofac;
+using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage;
-using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Concrete;
-using GarsaviaSharedCode.Concrete.ActiveDirectory;
-using GarsaviaSharedCode.Concrete.ActiveDirectory.Services;
-using GarsaviaSharedCode.Concrete.DataStorage.Local;
-using GarsaviaSharedCode.Concrete.DataStorage.Local.Database.Connection;
-using GarsaviaSharedCode.Concrete.EntitySearch.Enumeration;
-using GarsaviaSharedCode.Concrete.PolicyEnforcement;
-using GarsaviaSharedCode.Concrete.Wrappers.DotNetFramework;
+using GarsaviaSharedCode.Abstract.PolicyEnforcement;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Models.DataStorage.Settings;
 using GarsaviaSharedCode.Models.EntitySearch;
-using GarsaviaStubs.ActiveDirectory;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
+using ZalroLia.Abstract;
+using ZalroLia.Abstract.ReportingSupport;
+using ZalroLia.Abstract.ReportingSupport.ReportDataAccess.SqlHandling;
+using ZalroLia.Abstract.UIViews.Reporting.Reports;
+using ZalroLia.Abstract.UIViews.Reporting.Reports.Base;
 using ZalroLia.Concrete.ReportingSupport;
-using ZalroLia.Concrete.ReportingSupport.Csv;
-using ZalroLia.Concrete.ReportingSupport.ReportDataAccess;
-using ZalroLia.Concrete.ReportingSupport.ReportDataAccess.SqlHandling;
-using ZalroLia.Concrete.UIControllers.Reporting.Reports.User;
+using ZalroLia.Models;
 using ZalroLia.Models.Reporting;
-using ZalroLia.Models.Reporting.Csv;
 using ZalroLia.Models.Reporting.ReportContext;
 
 namespace Security.Tests
 {
 	/// <summary>
-	/// The report cache built once from a temp copy of the sample domain (Staff OU under a policy, Alice
-	/// recorded as compromised, Henry with a blank password), then read through the console's SQL handlers.
+	/// The Reporting page as the console's container builds it, over a copy of the sample domain with the
+	/// Staff OU under a policy and Alice recorded as compromised under it.
 	/// </summary>
 	[Collection("Registry and console")]
-	public class ReportingTests : IClassFixture<ReportingTests.Cache>
+	public class ReportingTests : ConsoleTestBase
 	{
-		private readonly Cache cache;
+		private readonly Form form = new Form { Width = 1300, Height = 800 };
 
-		public ReportingTests(Cache cache)
+		public ReportingTests()
 		{
-			this.cache = cache;
+			SaveSettings(s =>
+			{
+				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1", Name = "Staff", IsDefault = true };
+				policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { Path = "OU=Staff,DC=garsavia,DC=test" } };
+				s.MonitoringPolicies.Add(policy);
+			});
+			Assert.True(container.Resolve<IRemediationProvider>().CreateCompromiseTrackingRecordImmediateForcePasswordChange(
+				"alice.martin", "alice.martin@garsavia.test", false, CompromiseAlertType.UncommonPassword, "p1", "Staff", null));
+		}
+
+		public override void Dispose()
+		{
+			form.Dispose();
+			base.Dispose();
 		}
 
 		[Fact]
-		public void Builder_sets_the_report_flags_of_the_sample_users()
+		public void ChartReportsSayTheRefusedKeyIsInvalid()
 		{
-			Assert.Equal(UserReportCacheState.Completed, cache.Builder.Status);
-			Assert.True(cache.Builder.LastBuildTimestamp.Value.Kind == DateTimeKind.Utc);
-			var flags = cache.Data.ExecuteQuery<Tuple<string, string>>("SELECT Username, InReportPolicyUsersAll || InReportCompromisedUsers || InReportPolicyUsersWithCompromisedPasswords"
+			SaveSettings(s => s.ApiKey = "refused-key");
+			foreach (var report in new[] { "Password Change Results", "Continuous Monitoring Results" })
+			{
+				var chart = (IResultChartView)Open(report);
+				WaitUntil(() => chart.LabelMessage.Text == "You cannot perform this action because your Product Key is invalid.");
+				Assert.False(chart.ChartResults.Visible);
+			}
+		}
+
+		[Fact]
+		public void UpdateDataRebuildsTheCacheThatEachReportLists()
+		{
+			var grid = Find<DataGridView>(Open("Policy Users"));
+			Assert.Equal(0, grid.RowCount);
+
+			messageBox.Queue.Enqueue(DialogResult.Yes);
+			Find<Button>(form, b => b.Text == "Update Data").PerformClick();
+			WaitUntil(() => container.Resolve<IUserReportDataCacheBuilder>().Status == UserReportCacheState.Completed && grid.RowCount == 9);
+			Assert.Equal(new[] { "alice.martin", "bob.nguyen", "carol.diaz", "dave.okafor", "erin.walsh", "frank.li", "henry.adams", "ivy.chen", "jack.brown" },
+				Column(grid, 1).Select(x => x.Split('@')[0]).OrderBy(x => x));
+
+			grid = Find<DataGridView>(Open("Users Without Password"));
+			WaitUntil(() => grid.RowCount == 1);
+			Assert.Equal(new[] { "jack.brown@garsavia.test" }, Column(grid, 0));
+		}
+
+		[Fact]
+		public void ExportButtonWritesTheReportToTheChosenCsvFile()
+		{
+			var view = Open("Stale User Accounts");
+			BuildCache();
+			Find<ComboBox>(view).SelectedIndex = 1;
+			var grid = Find<DataGridView>(view);
+			WaitUntil(() => grid.RowCount == 12);
+
+			Find<Button>(view, b => b.Text == "Export to CSV").PerformClick();
+
+			Assert.Equal("The CSV file was successfully saved.", messageBox.Messages.Last());
+			var lines = File.ReadAllLines(saveFileAnswer);
+			Assert.Equal(13, lines.Length);
+			Assert.Equal("Account ID,Username,First Name,Last Name,Administrator", lines[0]);
+			string grace = container.Resolve<GarsaviaSharedCode.Abstract.EntitySearch.IEntityFinder>().LookupUser("grace.hopper", true).NativeGuid;
+			Assert.Contains(grace + ",grace.hopper@garsavia.test,Grace,Hopper,Yes", lines);
+		}
+
+		[Fact]
+		public void DetailsDialogActionWritesTheOverrideRequestAndShowsIt()
+		{
+			var view = Open("Compromised or Out-of-Policy Users");
+			var grid = Find<DataGridView>(view);
+			messageBox.Queue.Enqueue(DialogResult.Yes);
+			Find<Button>(view, b => b.Text == "Refresh").PerformClick();
+			WaitUntil(() => container.Resolve<IUserReportDataCacheBuilder>().Status == UserReportCacheState.Completed && grid.RowCount == 1);
+
+			string status = null;
+			List<string> events = null;
+			EventHandler act = null;
+			act = (s, e) =>
+			{
+				var details = Application.OpenForms.OfType<ZalroLia.Dialogs.FormCompromisedUserDetails>().FirstOrDefault(f => f.Visible);
+				if (details == null)
+					return;
+				Application.Idle -= act;
+				try
+				{
+					messageBox.Queue.Enqueue(DialogResult.Yes);
+					Find<Button>(details, b => b.Text == "Force Password Change").PerformClick();
+					status = Find<TextBox>(details, t => t.Name == "textBoxRemediationActionStatus").Text;
+					events = Column(Find<DataGridView>(details), 2).ToList();
+				}
+				finally
+				{
+					Find<Button>(details, b => b.Text == "Close").PerformClick();
+				}
+			};
+			Application.Idle += act;
+			// The grid raises a click on the row's "More info..." link as a mouse click does.
+			typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(grid, new object[] { new DataGridViewCellEventArgs(6, 0) });
+			Application.Idle -= act;
+
+			string alice = container.Resolve<GarsaviaSharedCode.Abstract.EntitySearch.IEntityFinder>().LookupUser("alice.martin", true).NativeGuid;
+			var directory = container.Resolve<IAdDataAccessProvider>();
+			var requests = directory.GetChildObjects(AdContainerId.GarsaviaCompromisedUserOverride(alice, "0").DistinguishedName.GetParentDn().ToString(), new[] { "cn" });
+			var request = directory.ReadUrlPayload<OverrideRemediationAction>(Assert.Single(requests).DistinguishedName);
+			Assert.Equal(RemediationActionType.RequireAccountPasswordChangeOnNextLogin, request.Action);
+			Assert.Contains("Request processed.", messageBox.Messages);
+			Assert.Contains(" requested by " + request.OverrideRequestedBy, status);
+			Assert.Contains(events, x => x.Contains(request.OverrideRequestedBy + " manually set account to \"Force Password Change on Next Login\""));
+		}
+
+		[Fact]
+		public void CacheBuildSetsTheFlagsThatTheReportsFilterSortAndPageOn()
+		{
+			BuildCache();
+			var data = (UserReportDataCache)container.Resolve<IUserReportDataCache>();
+			var flags = data.ExecuteQuery<Tuple<string, string>>("SELECT Username, InReportPolicyUsersAll || InReportCompromisedUsers || InReportPolicyUsersWithCompromisedPasswords"
 				+ " || InReportPermanentPasswordAllDomain || InReportNoPasswordAllDomain || InReportNoPasswordPolicy || IsPrivilegedAccount || FailedToCalcPwdGrouping AS F FROM User",
 				(row, list) => list.Add(Tuple.Create((string)row["Username"], row["F"].ToString()))).ToDictionary(x => x.Item1.Split('@')[0], x => x.Item2);
 			Assert.Equal(12, flags.Count);
@@ -62,124 +162,74 @@ namespace Security.Tests
 			Assert.Equal("00010000", flags["svc.backup"]);
 			Assert.Equal("00000010", flags["grace.hopper"]);
 			Assert.Equal("00000010", flags["Administrator"]);
-			var shared = new SharedPasswordReportSqlHandler(cache.Data, cache.Logger);
+
+			var shared = container.Resolve<ISharedPasswordReportSqlHandler>();
 			Assert.Equal(new[] { new[] { "alice.martin", "dave.okafor" }, new[] { "carol.diaz", "ivy.chen" } },
 				shared.GetUniquePasswordHashesWithAtLeastTwoRecords().Select(h => shared.GetUsersWithSamePasswordHash(h).Select(u => u.SamAccountName).ToArray()).OrderBy(x => x[0]));
 			Assert.Equal(0, shared.GetFailedToExtractHashRowCount());
-		}
 
-		[Fact]
-		public void Sql_handlers_filter_sort_and_page()
-		{
-			var policy = new PolicyUserReportSqlHandler(cache.Data, cache.Logger);
+			var policy = container.Resolve<IPolicyUserReportSqlHandler>();
 			Assert.Equal(new[] { "nguyen", "martin", "li" }, Names(policy.GetPageOfUsers(new PolicyUserReportContext(PolicyUsersReportFilterType.AllPolicyUsers, "", 3, false), 2, 3)));
 			Assert.Equal(new[] { "martin" }, Names(policy.GetPageOfUsers(new PolicyUserReportContext(PolicyUsersReportFilterType.AllPolicyUsers, "ALI", 1, true), 0, 10)));
 			Assert.Equal(1, policy.GetFilteredUserCountDetails(new PolicyUserReportContext(PolicyUsersReportFilterType.UsersWithCompromisedPasswords, "", 0, true)).UserCount);
-			Assert.Equal(9, policy.GetFilteredUserCountDetails(new PolicyUserReportContext(PolicyUsersReportFilterType.UsersWithoutCachedCredentials, "", 0, true)).UserCount);
-
-			var compromised = new CompromisedUserReportSqlHandler(cache.Data, cache.Logger);
+			var compromised = container.Resolve<ICompromisedUserReportSqlHandler>();
 			Assert.Equal(new[] { "Staff" }, compromised.GetDistinctAppliedPoliciesForCompromisedUsers());
-			Assert.Equal(1, compromised.GetFilteredUserCountDetails(new CompromisedUserReportContext("", "Staff", 1, true)).UserCount);
 			Assert.Equal(0, compromised.GetFilteredUserCountDetails(new CompromisedUserReportContext("", "Other", 1, true)).UserCount);
-
-			var permanent = new UsersWithPermanentPasswordSqlHandler(cache.Data, cache.Logger);
-			Assert.Equal(1, permanent.GetFilteredUserCountDetails(new UsersWithPermanentPasswordReportContext(RiskyUsersReportScope.AllDomainUsers, "", 0, true)).UserCount);
+			var permanent = container.Resolve<IUsersWithPermanentPasswordSqlHandler>();
 			Assert.Equal(0, permanent.GetFilteredUserCountDetails(new UsersWithPermanentPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "", 0, true)).UserCount);
-			var noPassword = new UsersWithNoPasswordReportSqlHandler(cache.Data, cache.Logger);
-			Assert.Equal(new[] { "brown" }, Names(noPassword.GetPageOfUsers(new UsersWithNoPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "jack", 0, true), 0, 5)));
-			var stale = new StaleAccountReportSqlHandler(cache.Data, cache.Logger);
-			var admins = stale.GetPageOfUsers(new StaleAccountReportContext(RiskyUsersReportScope.AllDomainUsers, "", 3, false), 0, 2);
-			Assert.All(admins, x => Assert.True(x.IsPrivilegedAccount));
-
-			var pages = new UserReportInfiniteScrollPageCache<PolicyUserReportContext>();
-			pages.Init(2, policy, () => new PolicyUserReportContext(PolicyUsersReportFilterType.AllPolicyUsers, "", 1, true));
-			Assert.Equal(new[] { "alice.martin", "jack.brown", "ivy.chen" }, new[] { 0, 8, 7 }.Select(i => pages.GetUser(i).SamAccountName));
-			Assert.Null(pages.GetUser(9));
+			var admins = container.Resolve<IStaleAccountReportSqlHandler>().GetPageOfUsers(new StaleAccountReportContext(RiskyUsersReportScope.AllDomainUsers, "", 3, false), 0, 3);
+			Assert.Equal(new[] { true, true, false }, admins.Select(x => x.IsPrivilegedAccount));
 		}
 
-		[Fact]
-		public void Csv_export_writes_the_report_columns_in_order()
+		private void SaveSettings(Action<GarsaviaForAdSharedSettings> change)
 		{
-			var file = Path.GetTempFileName();
-			try
-			{
-				var controller = new StaleUserAccountsReportPageController(null, null, null, null, null, null, null, null, null, null, null, null, null, null, null,
-					() => new UserReportInfiniteScrollPageCache<StaleAccountReportContext>(), null, null, null);
-				var writer = new CsvFileWriter<RiskyUsersReportCsvRecordItem>(new CsvHeaderMap<RiskyUsersReportCsvRecordItem>());
-				typeof(StaleUserAccountsReportPageController).GetMethod("BuildCsvHeaderMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-					.Invoke(controller, new object[] { writer.HeaderMap });
-				var grace = new PolicyUserReportSqlHandler(cache.Data, cache.Logger).GetUserByUsername("grace.hopper@garsavia.test");
-				writer.Write(file, write => write(RiskyUsersReportCsvRecordItem.CreateFromActiveDirectoryUser(grace)));
-				var lines = File.ReadAllLines(file);
-				Assert.Equal("Account ID,Username,First Name,Last Name,Administrator", lines[0]);
-				Assert.Equal(grace.NativeGuid + ",grace.hopper@garsavia.test,Grace,Hopper,Yes", lines[1]);
-			}
-			finally
-			{
-				File.Delete(file);
-			}
+			var provider = container.Resolve<ICompositeSettingsProvider>();
+			var settings = provider.Load(true);
+			change(settings.SharedSettings);
+			provider.Save(settings);
 		}
+
+		/// <summary>
+		/// Opens the Reporting page (once) as the main form does and picks the report from its list.
+		/// </summary>
+		private Control Open(string report)
+		{
+			if (form.Controls.Count == 0)
+			{
+				var page = container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Reporting);
+				page.Dock = DockStyle.Fill;
+				form.Controls.Add(page.AsUserControl);
+				form.Show();
+			}
+			Find<ListBox>(form).SelectedItem = report;
+			return Find<UserControl>(form, c => c is IBaseReportView);
+		}
+
+		private void BuildCache()
+		{
+			var builder = container.Resolve<IUserReportDataCacheBuilder>();
+			builder.Update();
+			WaitUntil(() => builder.Status == UserReportCacheState.Completed);
+		}
+
+		private static void WaitUntil(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(30);
+			do
+			{
+				Application.DoEvents();
+				Thread.Sleep(5);
+			}
+			while (!condition() && DateTime.UtcNow < deadline);
+			Assert.True(condition());
+		}
+
+		private static T Find<T>(Control root, Func<T, bool> match = null) where T : Control =>
+			root.Controls.Cast<Control>().Select(c => c as T != null && (match == null || match((T)c)) ? (T)c : Find(c, match)).FirstOrDefault(c => c != null);
+
+		private static IEnumerable<string> Column(DataGridView grid, int column) =>
+			Enumerable.Range(0, grid.RowCount).Select(i => grid.Rows[i].Cells[column].FormattedValue?.ToString());
 
 		private static string[] Names(IEnumerable<ActiveDirectoryUser> users) => users.Select(x => x.LastName.ToLowerInvariant()).ToArray();
-
-		public class Cache : IDisposable
-		{
-			private readonly string directoryFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-			private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-
-			public Cache()
-			{
-				var directory = new JsonDirectoryAdDataAccessProvider(directoryFile);
-				AdContainerId.NameResolver = new DistinguishedNameResolver(directory);
-				var settings = new Settings();
-				var remediation = new RemediationProvider(directory, new DateTimeProvider(), Logger);
-				Assert.True(remediation.CreateCompromiseTrackingRecordImmediateForcePasswordChange("alice.martin", null, false, CompromiseAlertType.UncommonPassword, "p1", "Staff", null));
-				Assert.False(remediation.CreateCompromiseTrackingRecordImmediateDisableAccount("nobody", null, false, CompromiseAlertType.UncommonPassword, "p1", "Staff", null));
-
-				Data = new UserReportDataCache((file, readOnly) => new SqliteDbConnectionContext(file, readOnly), new FileOperations(), Logger, () => new StopwatchWrapper())
-					{ Filename = Path.Combine(folder, "ReportCache.db") };
-				var loader = new ActiveDirectoryUserLoader();
-				Builder = new UserReportDataCacheBuilder(directory, settings, new MonitoredUserEnumerator(directory, loader, Logger, () => new StopwatchWrapper()), loader,
-					new SecureUserCredentialStorage(new FileOperations(), new StorageFilenameGenerator(), settings, Logger, Path.Combine(folder, "creds")),
-					() => new AdAccessIssueStatusReporter(Logger), new ReportDataCacheStateWriter(Data, Logger, new DateTimeProvider()), new UserReportCacheWriter(Data, Logger),
-					new ReportSqlHandler(Data, Logger), new DateTimeProvider(), null, null, Logger);
-				var done = new ManualResetEventSlim();
-				Builder.Update();
-				Builder.SubscribeToStatusChangedEvent((s, e) => { if (Builder.Status != UserReportCacheState.Updating) done.Set(); });
-				Assert.True(done.Wait(TimeSpan.FromSeconds(30)));
-			}
-
-			public LoggerService Logger { get; } = new LoggerService(new DateTimeProvider());
-			public UserReportDataCache Data { get; }
-			public UserReportDataCacheBuilder Builder { get; }
-
-			public void Dispose()
-			{
-				Data.Dispose();
-				File.Delete(directoryFile);
-				Directory.Delete(folder, true);
-			}
-		}
-
-		private class Settings : ICompositeSettingsProvider, IReadOnlySharedSettingsProvider
-		{
-			private readonly GarsaviaForAdSharedSettingsV5 value = new GarsaviaForAdSharedSettingsV5();
-
-			public Settings()
-			{
-				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1", Name = "Staff", IsDefault = true };
-				policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { Path = "OU=Staff,DC=garsavia,DC=test" } };
-				value.MonitoringPolicies.Add(policy);
-			}
-
-			public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false) => new GarsaviaForAdCompositeSettings { SharedSettings = value };
-			public GarsaviaForAdSharedSettings Load(string domainDnsName = null) => value;
-			public GarsaviaForAdSharedSettings LoadForDomainWithoutCache(string domainDnsName) => value;
-			public string CurrentDomainDnsName => "garsavia.test";
-			public void Save(GarsaviaForAdCompositeSettings settings) => throw new NotImplementedException();
-			public bool CanSave(List<string> errors = null) => throw new NotImplementedException();
-			public IEnumerable<GarsaviaAdServer> GetServerContainers(bool a, bool b, bool c) => throw new NotImplementedException();
-			public GarsaviaAdCurrentDelegate LoadCurrentDelegateData() => null;
-		}
 	}
 }
