@@ -1,6 +1,7 @@
 using Autofac;
 using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage;
+using GarsaviaSharedCode.Abstract.EntitySearch;
 using GarsaviaSharedCode.Abstract.PolicyEnforcement;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.ActiveDirectory;
@@ -97,7 +98,7 @@ namespace Security.Tests
 			var lines = File.ReadAllLines(saveFileAnswer);
 			Assert.Equal(13, lines.Length);
 			Assert.Equal("Account ID,Username,First Name,Last Name,Administrator", lines[0]);
-			string grace = container.Resolve<GarsaviaSharedCode.Abstract.EntitySearch.IEntityFinder>().LookupUser("grace.hopper", true).NativeGuid;
+			string grace = container.Resolve<IEntityFinder>().LookupUser("grace.hopper", true).NativeGuid;
 			Assert.Contains(grace + ",grace.hopper@garsavia.test,Grace,Hopper,Yes", lines);
 		}
 
@@ -132,12 +133,12 @@ namespace Security.Tests
 				}
 			};
 			Application.Idle += act;
-			// The grid raises a click on the row's "More info..." link as a mouse click does.
+			// The grid raises the click on the row's "More info..." link as a mouse click on it does.
 			typeof(DataGridView).GetMethod("OnCellContentClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.Invoke(grid, new object[] { new DataGridViewCellEventArgs(6, 0) });
 			Application.Idle -= act;
 
-			string alice = container.Resolve<GarsaviaSharedCode.Abstract.EntitySearch.IEntityFinder>().LookupUser("alice.martin", true).NativeGuid;
+			string alice = container.Resolve<IEntityFinder>().LookupUser("alice.martin", true).NativeGuid;
 			var directory = container.Resolve<IAdDataAccessProvider>();
 			var requests = directory.GetChildObjects(AdContainerId.GarsaviaCompromisedUserOverride(alice, "0").DistinguishedName.GetParentDn().ToString(), new[] { "cn" });
 			var request = directory.ReadUrlPayload<OverrideRemediationAction>(Assert.Single(requests).DistinguishedName);
