@@ -1,5 +1,9 @@
 using System;
 using System.IO;
+using Xunit;
+
+// One test at a time: the tests share the process's environment, registry and message loop.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace System.Runtime.CompilerServices
 {
