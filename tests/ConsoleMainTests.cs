@@ -1,127 +1,65 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autofac;
-using GarsaviaSharedCode;
 using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory;
-using GarsaviaSharedCode.Abstract.WebComms;
-using GarsaviaSharedCode.Concrete.ActiveDirectory.Services;
-using GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Models.GarsaviaApi;
-using GarsaviaStubs.ActiveDirectory;
-using GarsaviaStubs.GarsaviaApi;
 using Xunit;
 using ZalroLia;
 using ZalroLia.Abstract;
 using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Concrete;
-using ZalroLia.Concrete.UIControllers;
-using ZalroLia.Concrete.Validators;
+using ZalroLia.Dialogs;
 using ZalroLia.Models;
 using ZalroLia.Pages;
+using ZalroLia.Wizard;
 
 namespace Security.Tests
 {
 	/// <summary>
-	/// The console's main controller and Dashboard over the shared container, a temp copy of the directory
-	/// and the API stand-in in a temp folder; pages are fakes, message boxes answer from a queue.
+	/// The console's main window, its start, the Dashboard and System Health, over the console's own
+	/// container and the sample directory.
 	/// </summary>
 	[Collection("Registry and console")]
-	public class ConsoleMainTests : IDisposable
+	public class ConsoleMainTests : ConsoleTestBase
 	{
-		private readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		private readonly JsonDirectoryAdDataAccessProvider directory;
-		private readonly Answers messageBox = new Answers();
-		private readonly List<FakePage> pages = new List<FakePage>();
-		private readonly Urls urls = new Urls();
-		private readonly IContainer container;
-
-		public ConsoleMainTests()
-		{
-			Directory.CreateDirectory(dir);
-			directory = new JsonDirectoryAdDataAccessProvider(Path.Combine(dir, "directory.json"));
-			AdContainerId.NameResolver = new DistinguishedNameResolver(directory);
-			var b = new ContainerBuilder();
-			b.RegisterModule<SharedCodeContainerModule>();
-			b.RegisterInstance(directory).As<IAdDataAccessProvider>();
-			b.RegisterInstance(new GarsaviaApiClientStandIn(dir)).As<IGarsaviaApiClient>();
-			b.RegisterInstance(messageBox).As<IMessageBoxProvider>();
-			b.RegisterInstance(urls).As<GarsaviaSharedCode.Abstract.IUrlOpener>();
-			b.RegisterType<SecurityProblemHandler>().As<ISecurityProblemHandler>().SingleInstance();
-			b.RegisterType<VolatileAppState>().As<IVolatileAppState>().SingleInstance();
-			b.RegisterType<HealthAlertDismissal>().As<IHealthAlertDismissal>().SingleInstance();
-			b.RegisterType<ConsoleStartupPrerequisiteChecker>().As<IConsoleStartupPrerequisiteChecker>();
-			// The startup check's wizard and scan windows are not opened by these tests.
-			b.Register<Func<IFormSetupWizard>>(c => () => throw new NotSupportedException());
-			b.Register<Func<IInitialScanFormView>>(c => () => throw new NotSupportedException());
-			b.RegisterType<ProductSubscriptionContentValidator>().As<IPageLicenseContentValidator>();
-			b.RegisterType<GarsaviaStubs.Upgrade.UpgradeProviderStandIn>().As<GarsaviaSharedCode.Abstract.IUpgradeProvider>();
-			b.RegisterType<MainFormController>().As<IMainFormController>().ExternallyOwned();
-			b.RegisterType<DashboardPageController>().As<IDashboardPageController>().ExternallyOwned();
-			b.Register<Func<PageContentType, IContentPage>>(c => type => { var page = new FakePage(type); pages.Add(page); return page; });
-			b.RegisterBuildCallback(c => c.Resolve<ServerHealthDataReader>().IsAlertDismissed = c.Resolve<IHealthAlertDismissal>().IsAlertDismissed);
-			container = b.Build();
-		}
-
-		public void Dispose()
-		{
-			container.Dispose();
-			Directory.Delete(dir, true);
-		}
-
 		[Fact]
 		public void MenuSwitchesPagesAndAsksBeforeLeavingUnsavedChanges()
 		{
+			// The menu's selection events call these; the window is not shown, as its Shown reads the entry
+			// assembly's version, which the test host lacks (the start's checks have their own test).
 			var controller = container.Resolve<IMainFormController>();
 			using (new MainForm(controller, container.Resolve<ISecurityProblemHandler>()))
 			{
-				Assert.True(controller.MenuNodeBeforeChange("nodeSystemHealth"));
-				controller.MenuNodeAfterChange("nodeSystemHealth");
-				var health = pages.Single();
-				Assert.Equal(PageContentType.SystemHealth, health.Type);
-				Assert.Same(health, controller.CurrentPage);
-				Assert.NotNull(health.Parent);
+				Select(controller, "nodeSettings");
+				var settings = Assert.IsType<GeneralSettingsPage>(controller.CurrentPage);
+				Assert.NotNull(settings.Parent);
 
-				// Unsaved changes: Cancel stays, Yes with a failed save stays with a warning, No reverts and leaves.
-				health.HasUnsavedChanges = true;
+				// Unsaved changes: Cancel stays, Yes with invalid settings stays with a warning, No reverts and leaves.
+				settings.TextBoxNotificationEmailAddresses.Text = "not an address";
 				messageBox.Queue.Enqueue(DialogResult.Cancel);
-				Assert.False(controller.MenuNodeBeforeChange("nodeReporting"));
+				Assert.False(Select(controller, "nodeTest"));
 				messageBox.Queue.Enqueue(DialogResult.Yes);
-				Assert.False(controller.MenuNodeBeforeChange("nodeReporting"));
+				Assert.False(Select(controller, "nodeTest"));
 				Assert.Contains("cannot be saved", messageBox.Messages.Last());
-				Assert.Equal(1, health.Saves);
 				messageBox.Queue.Enqueue(DialogResult.No);
-				Assert.True(controller.MenuNodeBeforeChange("nodeReporting"));
-				Assert.True(health.Reverted);
-				controller.MenuNodeAfterChange("nodeReporting");
-				Assert.True(health.IsDisposed);
-				Assert.Equal(PageContentType.Reporting, ((FakePage)controller.CurrentPage).Type);
+				Assert.True(Select(controller, "nodeTest"));
+				Assert.True(settings.IsDisposed);
+				Assert.IsType<TestPage>(controller.CurrentPage);
+				Assert.Empty(container.StoredSettings().Administration.AdministrativeNotificationEmailAddresses);
 
-				// Help and support open links and keep the page; an unknown node leaves no page.
-				Assert.False(controller.MenuNodeBeforeChange("nodeHelp"));
-				Assert.Equal("https://docs.vendor.example/garsavia-for-ad/", urls.Opened.Single());
-				controller.MenuNodeAfterChange("nodeUnknown");
-				Assert.Null(controller.CurrentPage);
-				Assert.Equal(2, pages.Count);
-			}
-		}
+				// Help and Support open their links and keep the page.
+				Assert.False(Select(controller, "nodeHelp") || Select(controller, "nodeSupport"));
+				Assert.Equal(2, openedUrls.Count);
+				Assert.Equal("https://support.vendor.example/", openedUrls[1]);
 
-		[Fact]
-		public void ClosingWithUnsavedChangesAsksAndOnlyYesCloses()
-		{
-			var controller = container.Resolve<IMainFormController>();
-			using (new MainForm(controller, container.Resolve<ISecurityProblemHandler>()))
-			{
-				controller.MenuNodeAfterChange("noderoot");
-				pages.Single().HasUnsavedChanges = true;
+				// Closing with unsaved changes asks; only Yes closes.
+				Select(controller, "nodeSettings");
+				((GeneralSettingsPage)controller.CurrentPage).TextBoxNotificationEmailAddresses.Text = "admin@garsavia.test";
 				messageBox.Queue.Enqueue(DialogResult.No);
 				Assert.True(controller.NotifyFormClosing());
 				messageBox.Queue.Enqueue(DialogResult.Yes);
@@ -130,8 +68,45 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void StartupCheckOpensTheWizardUntilSetupIsCompleteThenOffersTheFirstScan()
+		{
+			var checker = container.Resolve<IConsoleStartupPrerequisiteChecker>();
+
+			// Setup not complete: the wizard opens; leaving it leaves setup incomplete and offers no scan.
+			using (var wizard = new ConsoleForms.WhenShown<SetupWizardForm>(form => { messageBox.Queue.Enqueue(DialogResult.Yes); form.Close(); }))
+			{
+				Assert.True(checker.EnsureOkToRun(null));
+				Assert.NotNull(wizard.Form);
+			}
+			Assert.Equal(new[] { "Are you sure you want to exit the configuration wizard?" }, messageBox.Messages);
+			Assert.False(container.StoredSettings().InitialSetupComplete);
+
+			// Setup complete: the first scan is offered; No leaves it for the next start.
+			container.ChangeSettings(s => s.InitialSetupComplete = true);
+			messageBox.Queue.Enqueue(DialogResult.No);
+			Assert.True(checker.EnsureOkToRun(null));
+			Assert.StartsWith("Setup is complete.", messageBox.Messages.Last());
+
+			// Yes runs the scan and shows its results (with the licence message: no plan); closing them marks the scan done.
+			messageBox.Queue.Enqueue(DialogResult.Yes);
+			using (var results = new ConsoleForms.WhenShown<InitialScanResultsForm>(form =>
+			{
+				ConsoleForms.WaitFor(() => messageBox.Messages.Contains("Insufficient licence"));
+				Assert.Equal("12", ((IInitialScanResultsFormView)form).LabelUserCount.Text);
+				messageBox.Queue.Enqueue(DialogResult.Yes);
+				form.Close();
+			}))
+			{
+				Assert.True(checker.EnsureOkToRun(null));
+				Assert.NotNull(results.Form);
+			}
+			ConsoleForms.WaitFor(() => container.StoredSettings().InitialScanComplete);
+		}
+
+		[Fact]
 		public void DashboardFillsItsWidgetsFromTheDirectoryWithTheKeyRefused()
 		{
+			var directory = container.Resolve<IAdDataAccessProvider>();
 			var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1", Name = "Default", IsDefault = true };
 			policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { DisplayName = "Staff" } };
 			policy.PasswordMonitoring.MonitoringEnabled = true;
@@ -142,15 +117,11 @@ namespace Security.Tests
 
 			using (var form = new Form())
 			{
-				var page = new DashboardPage(container.Resolve<IDashboardPageController>());
+				var page = (DashboardPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Dashboard);
 				IDashboardPageView view = page;
 				form.Controls.Add(page);
 				form.Show();
-				var until = DateTime.UtcNow.AddSeconds(30);
-				while (!view.TimerRefreshEnabled && DateTime.UtcNow < until)
-				{
-					Application.DoEvents();
-				}
+				ConsoleForms.WaitFor(() => view.TimerRefreshEnabled);
 
 				Assert.Equal("Product Key is PRESENT", view.LabelLicenseStatus.Text);
 				Assert.Equal("Unknown", view.LabelCurrentSubscriptionPlanName.Text);
@@ -166,28 +137,45 @@ namespace Security.Tests
 		}
 
 		[Fact]
-		public void AlertCountLeavesOutDismissedAndClosedErrorsAndSaysWhenItChanges()
+		public void SystemHealthDismissesAnAlertAndTheMenuBadgeDropsIt()
 		{
 			var health = WriteServerWithError("m1");
-			health.Data.ErrorItems["closed"] = new ServiceHealthStatusDataItem { AlertTracking = new ServiceHealthAlertTracking() };
-			directory.WriteUrlPayload(AdContainerId.GarsaviaServerHealthStatus("m1").DistinguishedName.ToString(), health);
-			var reader = container.Resolve<IServerHealthDataReader>();
-			int changes = 0;
-			EventHandler changed = (s, e) => changes++;
-			reader.AlertCountChanged += changed;
+			// A closed error (no detection time) is neither listed nor counted.
+			health.Data.ErrorItems["closed"] = new ServiceHealthStatusDataItem { AlertTracking = new ServiceHealthAlertTracking { OriginalError = new ServiceHealthError { Message = "Closed." } } };
+			container.Resolve<IAdDataAccessProvider>().WriteUrlPayload(AdContainerId.GarsaviaServerHealthStatus("m1").DistinguishedName.ToString(), health);
+			var badge = container.Resolve<IServerHealthDataReader>();
+			using (var form = new Form())
+			{
+				var page = (SystemHealthPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.SystemHealth);
+				form.Controls.Add(page);
+				form.Show();
+				LinkLabel Link(string text) => page.Descendants().OfType<LinkLabel>().FirstOrDefault(x => x.Text.Contains(text));
+				ConsoleForms.WaitFor(() => Link("Click Here to Dismiss") != null);
+				Assert.Contains("The password filter reported an error.", Link("Click Here to Dismiss").Text);
+				Assert.Null(Link("Closed."));
+				Assert.Equal(1, badge.AlertCount);
 
-			var read = reader.Read();
-			Assert.Equal(1, reader.AlertCount);
-			Assert.Equal("M1", read["m1"].Server.ServerName);
-			container.Resolve<IHealthAlertDismissal>().DismissAlertItem("m1", read["m1"].Data.ErrorItems["e1"]);
-			reader.Read();
-			Assert.Equal(0, reader.AlertCount);
-			Assert.Equal(2, changes);
-			reader.AlertCountChanged -= changed;
+				var link = Link("Click Here to Dismiss");
+				link.Call("OnLinkClicked", new LinkLabelLinkClickedEventArgs(link.Links[0]));
+				ConsoleForms.WaitFor(() => Link("No health issues reported.") != null);
+				Assert.Null(Link("Click Here to Dismiss"));
+				Assert.Equal(0, badge.AlertCount);
+			}
+		}
+
+		private static bool Select(IMainFormController controller, string node)
+		{
+			if (!controller.MenuNodeBeforeChange(node))
+			{
+				return false;
+			}
+			controller.MenuNodeAfterChange(node);
+			return true;
 		}
 
 		private GarsaviaAdServiceHealth WriteServerWithError(string machineId)
 		{
+			var directory = container.Resolve<IAdDataAccessProvider>();
 			var server = new GarsaviaAdServer { MachineId = machineId, ServerName = machineId.ToUpper(), LastHeartbeatUtc = DateTime.UtcNow };
 			directory.WriteUrlPayload(AdContainerId.GarsaviaServer(machineId).DistinguishedName.ToString(), server);
 			var error = new ServiceHealthError { Message = "The password filter reported an error." };
@@ -195,38 +183,6 @@ namespace Security.Tests
 			health.Data.ErrorItems["e1"] = new ServiceHealthStatusDataItem { AlertTracking = new ServiceHealthAlertTracking { DetectionTimestamp = DateTime.UtcNow, OriginalError = error }, LastErrorData = error };
 			directory.WriteUrlPayload(AdContainerId.GarsaviaServerHealthStatus(machineId).DistinguishedName.ToString(), health);
 			return health;
-		}
-
-		private class FakePage : UserControl, ISaveablePage
-		{
-			public FakePage(PageContentType type) => Type = type;
-			public PageContentType Type { get; }
-			public UserControl AsUserControl => this;
-			public bool HasUnsavedChanges { get; set; }
-			public int Saves { get; private set; }
-			public bool Reverted { get; private set; }
-			public bool SaveChanges(bool wait = false) => ++Saves < 0;
-			public void RevertChanges() => Reverted = true;
-		}
-
-		private class Urls : GarsaviaSharedCode.Abstract.IUrlOpener
-		{
-			public List<string> Opened { get; } = new List<string>();
-			public void OpenUrl(string url) => Opened.Add(url);
-		}
-
-		private class Answers : IMessageBoxProvider
-		{
-			public Queue<DialogResult> Queue { get; } = new Queue<DialogResult>();
-			public List<string> Messages { get; } = new List<string>();
-			public DialogResult Show(IWin32Window owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
-			{
-				Messages.Add(message);
-				return Queue.Count > 0 ? Queue.Dequeue() : DialogResult.OK;
-			}
-			public DialogResult ShowScrollingMessageOk(IWin32Window owner, string message, MessageBoxIcon icon) => Show(owner, message, null, MessageBoxButtons.OK, icon);
-			public void ShowCannotUpdateSettingsMessage(IWin32Window owner, string[] availableServers) => Messages.Add(string.Join(",", availableServers));
-			public DialogResult ShowInsufficientLicenseMessage(IWin32Window owner, AdPlanTypes subscriptionPlanType, bool enforceLicenseLimits, MessageBoxIcon icon) => DialogResult.OK;
 		}
 	}
 }

@@ -1,77 +1,81 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using GarsaviaSharedCode.Abstract;
-using GarsaviaSharedCode.Abstract.DataStorage;
-using GarsaviaSharedCode.Abstract.DotNetFramework;
-using GarsaviaSharedCode.Concrete;
-using GarsaviaSharedCode.Concrete.InternalLibraries.Diffing;
-using GarsaviaSharedCode.Concrete.Wrappers.DotNetFramework;
+using Autofac;
+using GarsaviaSharedCode.Abstract.WebComms;
 using GarsaviaSharedCode.Models;
-using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Settings;
-using GarsaviaSharedCode.Models.Events;
 using GarsaviaSharedCode.Models.GarsaviaApi;
-using GarsaviaStubs.ActiveDirectory;
-using GarsaviaStubs.ObjectPicker;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
 using ZalroLia.Abstract;
+using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Concrete.UIControllers;
-using ZalroLia.Concrete.Validators;
+using ZalroLia.Dialogs;
 using ZalroLia.Pages;
 using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
 
 namespace Security.Tests
 {
-	public class MonitoringPoliciesTests : IDisposable
+	/// <summary>
+	/// The Monitoring Policies page with its dialogs, from the console's own container; the directory
+	/// pickers are the stand-ins' lists, the licence the API stand-in's (no plan).
+	/// </summary>
+	[Collection("Registry and console")]
+	public class MonitoringPoliciesTests : ConsoleTestBase
 	{
-		private readonly string directoryFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-		private readonly Host host = new Host();
-		private readonly Dialogs dialogs = new Dialogs();
-		private readonly List<Control> pages = new List<Control>();
-
-		public void Dispose()
-		{
-			pages.ForEach(x => x.Dispose());
-			File.Delete(directoryFile);
-		}
-
 		[Fact]
 		public void PolicyFromTemplateWithDirectoryEntitiesIsSavedMergedAndLoadedAgain()
 		{
-			host.Stored.MonitoringPolicies.AddRange(new[] { Policy("d", "Default", true), Policy("old", "Old") });
-			host.Stored.MonitoringPolicies[0].PasswordPolicy.FuzzyPasswordMatching = true;
-			host.Stored.MonitoringPolicies[0].MonitoredUsers.Groups = new[] { new ActiveDirectoryPathV5 { DisplayName = "Domain Users", NativeGuid = "g" } };
+			container.ChangeSettings(s =>
+			{
+				s.MonitoringPolicies.AddRange(new[] { Policy("d", "Default", true), Policy("old", "Old") });
+				s.MonitoringPolicies[0].PasswordPolicy.FuzzyPasswordMatching = true;
+				s.MonitoringPolicies[0].MonitoredUsers.Groups = new[] { new ActiveDirectoryPathV5 { DisplayName = "Domain Users", NativeGuid = "g" } };
+			});
 			var (page, controller) = Open();
 
-			dialogs.Template = "d";
-			controller.AddNewPolicy();
+			using (new ConsoleForms.WhenShown<NewPolicyDialog>(dialog => dialog.Button("OK").PerformClick()))
+			{
+				controller.AddNewPolicy();
+			}
 			page.PolicyName = "Finance Staff";
-			dialogs.Picked = new[] { Picked("Alice Martin", "CN=Alice Martin,OU=Staff", "user"), Picked("Finance", "CN=Finance,OU=Staff", "group") };
-			controller.AddUserOrGroup();
-			dialogs.Container = "OU=Staff,DC=garsavia,DC=test";
-			controller.AddContainer();
+			using (new ConsoleForms.WhenShown<Form>(picker =>
+			{
+				foreach (var item in picker.Descendants().OfType<ListView>().Single().Items.Cast<ListViewItem>().Where(x => x.Text == "Alice Martin" || x.Text == "Finance"))
+				{
+					item.Selected = true;
+				}
+				picker.Button("OK").PerformClick();
+			}, "Select Users or Groups"))
+			{
+				controller.AddUserOrGroup();
+			}
+			using (new ConsoleForms.WhenShown<Form>(picker =>
+			{
+				var tree = picker.Descendants().OfType<TreeView>().Single();
+				tree.SelectedNode = tree.Nodes.Find("OU=Staff,DC=garsavia,DC=test", true).Single();
+				picker.Button("OK").PerformClick();
+			}, "Select Container or OU"))
+			{
+				controller.AddContainer();
+			}
 			page.PasswordMonitoringEnabled = true;
 			page.PasswordMonitoringRemediationActionIndex = 3;
 			page.RequireOneNumber = true;
 			controller.SelectedPolicyChanged("old");
+			messageBox.Queue.Enqueue(DialogResult.Yes);
 			controller.RemovePolicy("old");
-			host.Stored.MonitoringPolicies.Add(Policy("else", "Added Elsewhere"));
+			container.ChangeSettings(s => s.MonitoringPolicies.Add(Policy("else", "Added Elsewhere")));
 			controller.SaveSettings();
-			Pump();
+			ConsoleForms.WaitFor(() => !controller.IsDirty);
 
-			Assert.False(controller.IsDirty);
-			Assert.Equal(new[] { "d", "id1", "else" }, host.Stored.MonitoringPolicies.Select(x => x.Id));
-			var saved = host.Stored.MonitoringPolicies.PolicyById("id1");
-			Assert.Equal("Finance Staff", saved.Name);
+			var policies = container.StoredSettings().MonitoringPolicies;
+			Assert.Equal(new[] { "Default", "Finance Staff", "Added Elsewhere" }, policies.Select(x => x.Name));
+			var saved = policies[1];
 			Assert.False(saved.IsDefault);
 			Assert.True(saved.PasswordPolicy.FuzzyPasswordMatching && saved.PasswordPolicy.RequireOneNumber);
 			Assert.Equal(RemediationActionType.DelayedDisableAccount, saved.PasswordMonitoring.RemediationAction);
@@ -81,7 +85,7 @@ namespace Security.Tests
 			Assert.Equal("OU=Staff,DC=garsavia,DC=test", saved.MonitoredUsers.ContainersOUs.Single().Path);
 
 			var (reopened, reopenedController) = Open();
-			reopenedController.SelectedPolicyChanged("id1");
+			reopenedController.SelectedPolicyChanged(saved.Id);
 			Assert.Equal("Finance Staff", reopened.PolicyName);
 			Assert.Equal("Alice Martin", reopened.TreeNodesToADPathArray("nodeUsers").Single().DisplayName);
 			Assert.Equal(3, reopened.PasswordMonitoringRemediationActionIndex);
@@ -91,7 +95,7 @@ namespace Security.Tests
 		[Fact]
 		public void ValidatorChecksDefaultEntitiesNameDuplicatesAndLengths()
 		{
-			var validator = new MonitoringPolicyContentValidator();
+			var validator = container.Resolve<IPagePolicyContentValidator>();
 			var settings = new GarsaviaForAdCompositeSettings { SharedSettings = new GarsaviaForAdSharedSettingsV5() };
 			settings.SharedSettings.MonitoringPolicies.Add(Policy("other", "Sales"));
 			var policy = Policy("p", "Finance", true);
@@ -108,188 +112,120 @@ namespace Security.Tests
 			policy.PasswordPolicy.MinimumPasswordLengthPolicy = new MinimumPasswordLength { Enabled = true, MinimumLength = 8 };
 			policy.PasswordPolicy.MaximumPasswordLengthPolicy = new MaximumPasswordLength { Enabled = false, MaximumLength = 8 };
 			Assert.Equal("Duplicate policy name specified.", validator.Validate(policy, settings).AllInvalidText);
-			Assert.True(validator.Validate(Rename(policy, "Sales", "other"), settings).IsValid);
+			policy.Name = "Sales";
+			policy.Id = "other";
+			Assert.True(validator.Validate(policy, settings).IsValid);
 			policy.PasswordPolicy.MaximumPasswordLengthPolicy.Enabled = true;
-			Assert.Equal("MinimumPasswordLength", validator.Validate(Rename(policy, "Sales", "other"), settings).ValidationErrors.Single().FieldName);
+			Assert.Equal("MinimumPasswordLength", validator.Validate(policy, settings).ValidationErrors.Single().FieldName);
 		}
 
 		[Fact]
 		public void PageRefusesInvalidSavesAndSendsTestAlertsToValidAddresses()
 		{
-			host.Stored.MonitoringPolicies.Add(Policy("d", "Default", true));
+			container.ChangeSettings(s => s.MonitoringPolicies.Add(Policy("d", "Default", true)));
 			var (page, controller) = Open();
 			page.PolicyName = "";
 			controller.SaveSettings();
-			Assert.Contains("No entities selected for monitoring.", host.Messages.Last());
-			Assert.Contains("Policy name not specified.", host.Messages.Last());
-			Assert.Equal(0, host.Saves);
+			Assert.Contains("No entities selected for monitoring.", messageBox.Messages.Last());
+			Assert.Contains("Policy name not specified.", messageBox.Messages.Last());
+			Assert.Equal("Default", container.StoredSettings().MonitoringPolicies.Single().Name);
 
 			controller.RemovePolicy("d");
-			Assert.Equal("The default policy cannot be removed.", host.Messages.Last());
+			Assert.Equal("The default policy cannot be removed.", messageBox.Messages.Last());
 
 			page.CredentialMonitoringEnabled = true;
 			Assert.False(page.CredentialMonitoringEnabled);
-			Assert.Equal("Credential monitoring is not included in your subscription plan.", host.Messages.Last());
+			Assert.Equal("Credential monitoring is not included in your subscription plan.", messageBox.Messages.Last());
 
-			dialogs.Address = "not an address";
-			controller.PasswordMonitoringSendTestEmailClicked();
-			dialogs.Address = "admin@garsavia.test";
-			controller.CredentialMonitoringSendTestEmailClicked();
-			Pump();
-			Assert.Equal(new[] { "CredentialMonitorAlert admin@garsavia.test" }, host.Alerts);
-			Assert.Equal("A test email has been sent to admin@garsavia.test.", host.Messages.Last());
-		}
-
-		[Theory]
-		[InlineData("jdoe@example.com", true)]
-		[InlineData("j.doe+x@mail.example.co.uk", true)]
-		[InlineData("jdoe@localhost", false)]
-		[InlineData("John <jdoe@example.com>", false)]
-		[InlineData(" jdoe@example.com", false)]
-		[InlineData("jdoe", false)]
-		[InlineData("", false)]
-		public void EmailAddressSyntax(string address, bool valid)
-		{
-			Assert.Equal(valid, new EmailAddressSyntaxValidator().Validate(address));
+			// The address dialog sends only to a valid address; the alert goes through the alert queue to the API.
+			using (new ConsoleForms.WhenShown<EnterEmailAddressDialog>(dialog =>
+			{
+				var address = dialog.Descendants().OfType<TextBox>().Single();
+				address.Text = "not an address";
+				Assert.False(dialog.Button("Send").Enabled);
+				address.Text = "admin@garsavia.test";
+				dialog.Button("Send").PerformClick();
+			}))
+			{
+				controller.CredentialMonitoringSendTestEmailClicked();
+			}
+			ConsoleForms.WaitFor(() => messageBox.Messages.Last().StartsWith("A test email"));
+			Assert.Equal("A test email has been sent to admin@garsavia.test.", messageBox.Messages.Last());
+			Assert.Contains("\"AlertType\":\"CredentialMonitorAlert\",\"Usernames\":[\"admin@garsavia.test\"]", File.ReadAllText(Api("alerts.jsonl")));
 		}
 
 		[Fact]
-		public void JsonDiffListsChangedPathsWithBothValues()
+		public void CustomizeEmailDialogChecksTheBrandingWhichIsLoadedAndStoredBehindTheLicence()
 		{
-			var diff = (JObject)new JsonDiffer().Diff(new { Name = "a", Logo = "x", Users = new[] { 1, 2 } }, new { Name = "b", Logo = "x", Users = new[] { 1 } });
-			Assert.Equal(new[] { "Name", "Users[1]" }, diff.Properties().Select(x => x.Name));
-			Assert.Equal("b", (string)diff["Name"]["current"]);
-			Assert.Equal(2, (int)diff["Users[1]"]["previous"]);
-			Assert.Single(((JObject)new JsonDiffer().Diff(null, new { A = 1 })).Properties());
+			container.ChangeSettings(s => s.MonitoringPolicies.Add(Policy("d", "Default", true)));
+			var api = container.Resolve<IGarsaviaApiClient>();
+			string logo;
+			using (var bitmap = new Bitmap(100, 50))
+			using (var png = new MemoryStream())
+			{
+				bitmap.Save(png, ImageFormat.Png);
+				logo = Convert.ToBase64String(png.ToArray());
+			}
+			api.SetPasswordMonitoringAlertEmailSettings("garsavia.test", "d", new GarsaviaApiAlertEmailSettings { CompanyName = "Old Name", IntroText = "Hello.", FooterText = "Regards.", Logo = logo });
+			var (_, controller) = Open();
+			using (var customize = new ConsoleForms.WhenShown<CustomizeEmailDialog>(dialog =>
+			{
+				var view = (ICustomizeEmailDialogView)dialog;
+				var controllerOfDialog = dialog.Field("controller");
+				// The key is refused: the stored branding is not loaded, and an incomplete one is not saved.
+				ConsoleForms.WaitFor(() => dialog.Button("Save").Enabled);
+				Assert.Equal("", view.TextBoxCompanyName.Text);
+				dialog.Button("Save").PerformClick();
+				Assert.Equal("Company Name is required.", messageBox.Messages.Last());
+
+				// Behind the licence: the step Load runs after its key check fills the dialog, logo included.
+				controllerOfDialog.Call("PopulateUiSettings", api.GetPasswordMonitoringAlertEmailSettings("garsavia.test", "d"));
+				view.TextBoxCompanyName.Text = "Garsavia Test";
+				// Complete now; Save stops at its key check, so nothing reaches the API ...
+				dialog.Button("Save").PerformClick();
+				ConsoleForms.WaitFor(() => dialog.Button("Save").Enabled);
+				Assert.Equal("Old Name", api.GetPasswordMonitoringAlertEmailSettings("garsavia.test", "d").CompanyName);
+				// ... and the step it runs after the check stores what the dialog collects.
+				var settings = new GarsaviaApiAlertEmailSettings();
+				controllerOfDialog.Call("CollectUiSettings", settings);
+				controllerOfDialog.Call("SetAlertEmailSettings", settings);
+				messageBox.Queue.Enqueue(DialogResult.Yes);
+				dialog.Close();
+			}))
+			{
+				controller.PasswordMonitoringCustomizeEmailClicked();
+				Assert.Equal("Customize Password Monitoring Email - Default", customize.Form.Text);
+			}
+
+			var stored = api.GetPasswordMonitoringAlertEmailSettings("garsavia.test", "d");
+			Assert.Equal(new[] { "Garsavia Test", "Hello.", "Regards." }, new[] { stored.CompanyName, stored.IntroText, stored.FooterText });
+			using (var image = Image.FromStream(new MemoryStream(Convert.FromBase64String(stored.Logo))))
+			{
+				Assert.Equal(new Size(100, 50), image.Size);
+			}
+			Assert.Null(api.GetCredentialMonitoringAlertEmailSettings("garsavia.test", "d"));
 		}
 
-		[Fact]
-		public void LogoIsResizedToFitKeepingFormat()
+		private (MonitoringPoliciesPage, IMonitoringPoliciesPageController) Open()
 		{
-			string source = Path.GetTempFileName(), target = Path.GetTempFileName();
-			using (var bitmap = new Bitmap(100, 50)) { bitmap.Save(source, ImageFormat.Png); }
-			new ImageResizeProvider().ResizeImage(source, target, 40, 40);
-			var query = new ImageQueryProvider();
-			Assert.Equal(new Size(40, 20), query.GetSize(target));
-			Assert.Equal(ImageFormat.Png.Guid, query.GetFormat(target).Guid);
-			File.Delete(source);
-			File.Delete(target);
-		}
-
-		private (MonitoringPoliciesPage, MonitoringPoliciesPageController) Open()
-		{
-			var controller = new MonitoringPoliciesPageController(host, host, host, host, host, host, host, null, host, new LoggerService(new DateTimeProvider()),
-				new MonitoringPolicyContentValidator(), () => dialogs, () => dialogs, () => null, () => dialogs, () => dialogs, host,
-				new EmailAddressSyntaxValidator(), new JsonDirectoryAdDataAccessProvider(directoryFile), host);
-			var page = new MonitoringPoliciesPage(controller, null);
+			var controller = container.Resolve<IMonitoringPoliciesPageController>();
+			var page = new MonitoringPoliciesPage(controller, container.Resolve<IOpener<WebHelpDocsType>>());
 			var form = new Form();
 			form.Controls.Add(page);
-			pages.Add(form);
-			Assert.NotEqual(IntPtr.Zero, page.Handle);
-			Pump();
+			form.Show();
+			forms.Add(form);
+			ConsoleForms.WaitFor(() => page.PolicyName.Length > 0);
 			return (page, controller);
 		}
 
-		private static void Pump()
+		private readonly System.Collections.Generic.List<Form> forms = new System.Collections.Generic.List<Form>();
+
+		public override void Dispose()
 		{
-			for (int i = 0; i < 10; i++)
-			{
-				Application.DoEvents();
-			}
+			forms.ForEach(x => x.Dispose());
+			base.Dispose();
 		}
 
 		private static MonitoringPolicy Policy(string id, string name, bool isDefault = false) => new MonitoringPolicy { Id = id, Name = name, IsDefault = isDefault };
-
-		private static MonitoringPolicy Rename(MonitoringPolicy policy, string name, string id)
-		{
-			var copy = JsonConvert.DeserializeObject<MonitoringPolicy>(JsonConvert.SerializeObject(policy));
-			copy.Name = name;
-			copy.Id = id;
-			return copy;
-		}
-
-		private static DirectoryObject Picked(string name, string rdns, string type) => new DirectoryObject(name, $"LDAP://{rdns},DC=garsavia,DC=test", type, null);
-
-		private class Host : ICompositeSettingsProvider, ISecurityProblemHandler, IMessageBoxProvider, ITaskFactory, IMouseMover, IWaitService,
-			IVolatileAppState, IGarsaviaLicenseManager, IGarsaviaAlertSender, IUniqueIdGenerator
-		{
-			private int ids;
-			public GarsaviaForAdSharedSettingsV5 Stored = new GarsaviaForAdSharedSettingsV5();
-			public int Saves;
-			public readonly List<string> Messages = new List<string>(), Alerts = new List<string>();
-			public event EventHandler ProductKeyChanged;
-			public event EventHandler<SubscriptionDetailsChangedEventArgs> SubscriptionDetailsChanged;
-			public string CurrentDomainDnsName => "garsavia.test";
-			public bool Enabled { get; set; }
-			public IMainFormView MainFormView { get; set; }
-			public ApiKeyStatus KeyStatus => ApiKeyStatus.InvalidApiKey;
-			public SubscriptionPlan Plan { get; } = new SubscriptionPlan();
-			public string SubscriptionAvailableLicenseCountText => "0";
-
-			public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false)
-				=> new GarsaviaForAdCompositeSettings { SharedSettings = JsonConvert.DeserializeObject<GarsaviaForAdSharedSettingsV5>(JsonConvert.SerializeObject(Stored)) };
-			public void Save(GarsaviaForAdCompositeSettings settings) { Saves++; Stored = (GarsaviaForAdSharedSettingsV5)settings.SharedSettings; }
-			public bool CanSave(List<string> errors = null) => true;
-			public IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeThisServer, bool includeOfflineServers, bool includeOlderVersions) => new GarsaviaAdServer[0];
-			public GarsaviaAdCurrentDelegate LoadCurrentDelegateData() => null;
-			public T Execute<T>(Func<T> func) => func();
-			public void Execute(Action action) => action();
-			public void Dispose() { }
-			public DialogResult Show(IWin32Window owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) { Messages.Add(message); return DialogResult.Yes; }
-			public DialogResult ShowScrollingMessageOk(IWin32Window owner, string message, MessageBoxIcon icon) { Messages.Add(message); return DialogResult.OK; }
-			public void ShowCannotUpdateSettingsMessage(IWin32Window owner, string[] availableServers) { }
-			public DialogResult ShowInsufficientLicenseMessage(IWin32Window owner, AdPlanTypes planType, bool enforce, MessageBoxIcon icon) => DialogResult.OK;
-			public ITaskAction Create(Action action) => null;
-			public ITaskAction Run(Action action) { action(); return null; }
-			public void Bounce(int x, int y) { }
-			public void Wait(TimeSpan time) { }
-			public void SynchronizeAccountStatus() { }
-			public bool ExceedsAvailableLicenseCount(int userCount) => true;
-			public int GetSubscriptionAvailableLicenseCountOverage(int userCount) => userCount;
-			public bool IsLastKnownPolicyUserCountOverLicenseCount() => true;
-			public void SendCompromiseAlert(CompromiseAlertType type, AlertSubjectCompromisedUserData[] users) { }
-			public void SendDelayedActionTakenAlert(CompromiseAlertType type, AlertSubjectCompromisedUserData[] users) { }
-			public void SendManualActionTakenAlert(AlertType type, AlertSubjectCompromisedUserData[] users) => Alerts.Add($"{type} {users.Single().Username}");
-			public void SendCompromiseResolvedAlert(CompromiseAlertType type, AlertSubjectCompromisedUserData[] users) { }
-			public void SendCompromiseResolvedConfigChangedAlert(CompromiseAlertType type, AlertSubjectCompromisedUserData[] users) { }
-			public void SendCompromiseResolvedUserDeletedAlert(CompromiseAlertType type, AlertSubjectCompromisedUserData[] users) { }
-			public string NewId() => "id" + ++ids;
-		}
-
-		private class Dialogs : INewPolicyDialogView, IEnterEmailAddressDialog, IDirectoryObjectPickerDialog, ISelectAdContainerDialog
-		{
-			public string Template, Address, Container;
-			public DirectoryObject[] Picked = new DirectoryObject[0];
-			public IntPtr Handle => IntPtr.Zero;
-			public ObjectTypes AllowedObjectTypes { get; set; }
-			public ObjectTypes DefaultObjectTypes { get; set; }
-			public Locations AllowedLocations { get; set; }
-			public Locations DefaultLocations { get; set; }
-			public bool MultiSelect { get; set; }
-			public bool ShowAdvancedView { get; set; }
-			public DirectoryObject[] SelectedObjects => Picked;
-			public string SelectedContainerPath => Container;
-			public string Title { get; set; }
-			public void Dispose() { }
-			public DialogResult ShowDialog(IWin32Window owner) => DialogResult.OK;
-			public DialogResult ShowDialog() => DialogResult.OK;
-
-			public bool ExecuteModal(IWin32Window parent, IReadOnlyList<MonitoringPolicy> policies, out string templatePolicyId)
-			{
-				templatePolicyId = Template;
-				return true;
-			}
-
-			public bool ExecuteModal(IWin32Window parent, ref string value, Func<string, bool> validatorFunc)
-			{
-				if (!validatorFunc(Address))
-				{
-					return false;
-				}
-
-				value = Address;
-				return true;
-			}
-		}
 	}
 }

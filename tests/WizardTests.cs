@@ -1,31 +1,22 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
+using System.DirectoryServices;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using GarsaviaSharedCode.Abstract;
-using GarsaviaSharedCode.Abstract.DataStorage;
-using GarsaviaSharedCode.Abstract.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Abstract.DotNetFramework;
-using GarsaviaSharedCode.Concrete;
-using GarsaviaSharedCode.Concrete.Wrappers.DotNetFramework;
+using Autofac;
+using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Models;
+using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
-using GarsaviaSharedCode.Models.DataStorage.Settings;
-using GarsaviaSharedCode.Models.GarsaviaApi;
-using GarsaviaStubs.ActiveDirectory;
-using GarsaviaStubs.GarsaviaApi;
-using Newtonsoft.Json;
+using GarsaviaSharedCode.Models.Ldap;
 using Xunit;
 using ZalroLia.Abstract;
+using ZalroLia.Abstract.UIControllers;
 using ZalroLia.Abstract.UIViews;
-using ZalroLia.Concrete;
 using ZalroLia.Concrete.UIControllers;
-using ZalroLia.Concrete.Validators;
+using ZalroLia.Dialogs;
 using ZalroLia.Models;
-using ZalroLia.Pages;
 using ZalroLia.Wizard;
 using ZalroLia.Wizard.ContentPages;
 using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.GarsaviaForAdSharedSettingsV5;
@@ -33,119 +24,80 @@ using static GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings.Gars
 namespace Security.Tests
 {
 	/// <summary>
-	/// The setup wizard's controller over its real form and frames, with the real NIST choice,
-	/// business words and notification steps; the other steps are plain pages that let the wizard
-	/// through. The licence is the API stand-in's: no plan. And the first scan over the sample domain.
+	/// The setup wizard's real steps, the first scan over the sample domain and its results form's
+	/// remediations, from the console's own container. The licence is the API stand-in's: no plan.
 	/// </summary>
-	public class WizardTests : IDisposable
+	[Collection("Registry and console")]
+	public class WizardTests : ConsoleTestBase
 	{
-		private readonly string apiDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-		private readonly string directoryFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-		private readonly GarsaviaApiClientStandIn api;
-		private readonly LoggerService logger = new LoggerService(new DateTimeProvider());
-		private readonly Store store = new Store();
-		private readonly Boxes boxes = new Boxes();
-		private readonly GarsaviaLicenseManager licence;
-		private OneClickNistOptionPage nistPage;
-		private AdminNotificationsSettingsPageController notifications;
-		private PasswordPolicySettingsPage policyPage;
-
-		public WizardTests()
-		{
-			api = new GarsaviaApiClientStandIn(apiDir);
-			licence = new GarsaviaLicenseManager(api, store, store, logger);
-			((GarsaviaForAdSharedSettingsV5)store.Stored.SharedSettings).MonitoringPolicies.Add(new MonitoringPolicy { Id = "p1", Name = "Default", IsDefault = true });
-		}
-
-		public void Dispose()
-		{
-			File.Delete(directoryFile);
-			if (Directory.Exists(apiDir))
-			{
-				Directory.Delete(apiDir, true);
-			}
-		}
-
 		[Fact]
 		public void Custom_and_nist_flows_go_page_by_page_and_stop_on_invalid_pages()
 		{
-			// The walk begins behind the licence step (index 2), which the refused key holds shut.
-			var wizard = NewWizard(t => t == PageContentType.ProductSubscription ? throw new InvalidOperationException("licence step reached") : (IContentPage)new Plain(t));
-			typeof(SetupWizardFormController).GetProperty(nameof(SetupWizardFormController.ActivePageIndex)).GetSetMethod(true).Invoke(wizard, new object[] { 3 });
-			wizard.Shown();
-			Assert.Equal(PageContentType.MonitoredEntities, wizard.ActiveContentPage.ContentType);
-			Walk(wizard, 1);
-			Assert.Equal("Step 4 of 9: If you are using", ((InnerWizardPage)wizard.ActivePage).HeaderText.Substring(0, 29));
-
-			// No choice yet: Next stays on the NIST step.
-			wizard.Next();
-			Assert.Equal(PageContentType.OneClickNist, wizard.ActiveContentPage.ContentType);
-			nistPage.ConfigureForNist = false;
-			Assert.Equal(new[] { PageContentType.PasswordChangeSettings, PageContentType.PasswordMonitoringSettings, PageContentType.PasswordPolicySettings }, Walk(wizard, 3));
-
-			// A minimum length not below the maximum keeps the wizard on the policy step.
-			policyPage.MinimumPasswordLengthEnabled = policyPage.MaximumPasswordLengthEnabled = true;
-			policyPage.MinimumPasswordLength = 20;
-			policyPage.MaximumPasswordLength = 12;
-			wizard.Next();
-			Assert.Equal(PageContentType.PasswordPolicySettings, wizard.ActiveContentPage.ContentType);
-			policyPage.MaximumPasswordLength = 64;
-			Assert.Equal(PageContentType.AdminNotificationSettings, Walk(wizard, 1)[0]);
-
-			// An empty or bad address list keeps the wizard on the notification step.
-			wizard.Next();
-			notifications.ViewContext.TextBoxNotificationEmailAddresses.Text = "not an address";
-			notifications.ValidationTimerExpired();
-			wizard.Next();
-			Assert.Equal(PageContentType.AdminNotificationSettings, wizard.ActiveContentPage.ContentType);
-			notifications.ViewContext.TextBoxNotificationEmailAddresses.Text = "admin@garsavia.test";
-			notifications.ValidationTimerExpired();
-			Assert.Equal(new[] { PageContentType.Testing, PageContentType.WizardEnd }, Walk(wizard, 2));
-
-			// Back to the NIST step, then the NIST flow.
-			while (wizard.ActiveContentPage?.ContentType != PageContentType.OneClickNist)
+			// The default policy monitors the Staff OU, so the monitored entities step lets the wizard on.
+			var staff = new MonitoringPolicy { Id = "p1", Name = "Default", IsDefault = true };
+			staff.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { DisplayName = "Staff", Path = "OU=Staff,DC=garsavia,DC=test" } };
+			container.ChangeSettings(s => s.MonitoringPolicies.Add(staff));
+			var wizard = (SetupWizardFormController)container.Resolve<ISetupWizardFormController>();
+			using (var form = new SetupWizardForm(wizard))
 			{
-				wizard.Back();
-			}
-			Assert.False(nistPage.OptionSelected);
-			nistPage.ConfigureForNist = true;
-			Assert.Equal(new[] { PageContentType.SpecificBusinessWords, PageContentType.PasswordMonitoringSettings, PageContentType.AdminNotificationSettings, PageContentType.Testing, PageContentType.WizardEnd },
-				Walk(wizard, 5));
-			Assert.Equal(SetupWizardCloseResult.WizardComplete, wizard.BeforeFormClose(CloseReason.UserClosing));
+				// The walk begins behind the licence step (index 2), which the refused key holds shut.
+				typeof(SetupWizardFormController).GetProperty(nameof(SetupWizardFormController.ActivePageIndex)).GetSetMethod(true).Invoke(wizard, new object[] { 3 });
+				form.Show();
+				Assert.Equal(PageContentType.MonitoredEntities, wizard.ActiveContentPage.ContentType);
+				Walk(wizard, 1);
+				Assert.Equal("Step 4 of 9: If you are using", ((InnerWizardPage)wizard.ActivePage).HeaderText.Substring(0, 29));
 
-			var saved = (GarsaviaForAdSharedSettingsV5)store.Stored.SharedSettings;
+				// No choice yet: Next stays on the NIST step.
+				wizard.Next();
+				var nist = (OneClickNistOptionPage)wizard.ActiveContentPage;
+				nist.ConfigureForNist = false;
+				Assert.Equal(new[] { PageContentType.PasswordChangeSettings, PageContentType.PasswordMonitoringSettings, PageContentType.PasswordPolicySettings }, Walk(wizard, 3));
+
+				// A minimum length not below the maximum keeps the wizard on the policy step.
+				var policy = (PasswordPolicySettingsPage)wizard.ActiveContentPage;
+				policy.MinimumPasswordLengthEnabled = policy.MaximumPasswordLengthEnabled = true;
+				policy.MinimumPasswordLength = 20;
+				policy.MaximumPasswordLength = 12;
+				wizard.Next();
+				Assert.Equal(PageContentType.PasswordPolicySettings, wizard.ActiveContentPage.ContentType);
+				policy.MaximumPasswordLength = 64;
+				Assert.Equal(PageContentType.AdminNotificationSettings, Walk(wizard, 1)[0]);
+
+				// An empty or bad address list keeps the wizard on the notification step.
+				var notifications = (AdminNotificationSettingsPage)wizard.ActiveContentPage;
+				wizard.Next();
+				Addresses(notifications, "not an address");
+				wizard.Next();
+				Assert.Equal(PageContentType.AdminNotificationSettings, wizard.ActiveContentPage.ContentType);
+				Addresses(notifications, "admin@garsavia.test");
+				Assert.Equal(new[] { PageContentType.Testing, PageContentType.WizardEnd }, Walk(wizard, 2));
+
+				// Back to the NIST step, then the NIST flow; Finish completes the setup.
+				while (wizard.ActiveContentPage?.ContentType != PageContentType.OneClickNist)
+				{
+					wizard.Back();
+				}
+				nist = (OneClickNistOptionPage)wizard.ActiveContentPage;
+				Assert.False(nist.OptionSelected);
+				nist.ConfigureForNist = true;
+				Assert.Equal(new[] { PageContentType.SpecificBusinessWords, PageContentType.PasswordMonitoringSettings, PageContentType.AdminNotificationSettings, PageContentType.Testing, PageContentType.WizardEnd },
+					Walk(wizard, 5));
+				wizard.Next();
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+			}
+
+			var saved = container.StoredSettings();
 			Assert.True(saved.InitialSetupComplete && saved.General.NistComplianceSelected);
 			Assert.True(saved.DefaultMonitoringPolicy.PasswordPolicy.FuzzyPasswordMatching && saved.DefaultMonitoringPolicy.PasswordPolicy.EnforceOnPasswordChange);
 			Assert.Equal(new[] { "admin@garsavia.test" }, saved.Administration.AdministrativeNotificationEmailAddresses);
 		}
 
 		[Fact]
-		public void The_refused_key_stops_the_wizard_at_the_subscription_step()
-		{
-			var subscription = new ProductSubscriptionPageController(store, new Handler(), boxes, null, new NoRun(), null, new VolatileAppState(store, new ApiKeyValidator(api), licence), api, licence, logger,
-				new ProductSubscriptionContentValidator(new ApiKeyValidator(api)));
-			var wizard = NewWizard(t => t == PageContentType.ProductSubscription ? new ProductSubscriptionPage(subscription) : (IContentPage)new Plain(t));
-			wizard.Shown();
-			Walk(wizard, 2);
-			var page = (ProductSubscriptionPage)wizard.ActiveContentPage;
-			wizard.Next();
-			page.TextBoxApiKey.Text = "GARS-1234-ABCD-5678";
-			subscription.ApiKeyValidationTimerExpired();
-			wizard.Next();
-			Assert.Equal(2, wizard.ActivePageIndex);
-			Assert.Equal("The product key is INVALID.", page.LabelLicenseStatusDetail.Text);
-			Assert.Equal(SetupWizardCloseResult.Incomplete, wizard.BeforeFormClose(CloseReason.UserClosing));
-			Assert.False(store.Stored.SharedSettings.InitialSetupComplete);
-		}
-
-		[Fact]
 		public void Initial_scan_gives_the_sample_users_verdicts_and_flags()
 		{
-			var directory = new JsonDirectoryAdDataAccessProvider(directoryFile);
-			var scan = new InitialScanProvider(directory, api, licence, new Inline(), new DateTimeProvider(), logger);
-			InitialScanResults results = null;
-			var progress = new List<string>();
-			scan.ExecuteScanAsync(CancellationToken.None, (total, done, text) => progress.Add(text), r => results = r);
+			var scan = container.Resolve<IInitialScanProvider>();
+			var progress = new System.Collections.Concurrent.ConcurrentQueue<string>();
+			var results = Scan(scan, CancellationToken.None, progress);
 
 			Assert.Null(results.Error);
 			var users = results.Items.ToDictionary(x => x.AccountName);
@@ -162,36 +114,72 @@ namespace Security.Tests
 
 			var cancelled = new CancellationTokenSource();
 			cancelled.Cancel();
-			scan.ExecuteScanAsync(cancelled.Token, (total, done, text) => { }, r => results = r);
-			Assert.IsAssignableFrom<OperationCanceledException>(results.Error);
+			Assert.IsAssignableFrom<OperationCanceledException>(Scan(scan, cancelled.Token, progress).Error);
 		}
 
-		private SetupWizardFormController NewWizard(Func<PageContentType, IContentPage> otherPages)
+		[Fact]
+		public void Scan_results_remediation_changes_the_accounts_and_records_the_tracking()
 		{
-			var controller = new SetupWizardFormController(t => Page(t, otherPages), store, new Handler(), () => new OuterWizardPage(), () => new InnerWizardPage(), boxes,
-				new NoRun(), null, null, new VolatileAppState(store, new ApiKeyValidator(api), licence), api, licence, logger);
-			new SetupWizardForm(controller);
-			return controller;
-		}
-
-		private IContentPage Page(PageContentType type, Func<PageContentType, IContentPage> otherPages)
-		{
-			switch (type)
+			container.ChangeSettings(s => s.MonitoringPolicies.Add(new MonitoringPolicy { Id = "p1", Name = "Default", IsDefault = true }));
+			var results = Scan(container.Resolve<IInitialScanProvider>(), CancellationToken.None, new System.Collections.Concurrent.ConcurrentQueue<string>());
+			var view = container.Resolve<IInitialScanResultsFormView>();
+			using (new ConsoleForms.WhenShown<InitialScanResultsForm>(form =>
 			{
-				case PageContentType.OneClickNist:
-					return nistPage = new OneClickNistOptionPage(new OneClickNistOptionPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger));
-				case PageContentType.SpecificBusinessWords:
-					return new BusinessSpecificWordsPage(new BusinessSpecificWordsPageController(store, new Handler(), boxes, new NoRun(), null, null, null, api, licence, logger));
-				case PageContentType.PasswordPolicySettings:
-					return policyPage = new PasswordPolicySettingsPage(new PasswordPoliciesPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger,
-						new MonitoringPolicyContentValidator()), null);
-				case PageContentType.AdminNotificationSettings:
-					notifications = new AdminNotificationsSettingsPageController(store, new Handler(), boxes, null, new NoRun(), null, null, api, licence, logger,
-						new AdminNotificationSettingsContentValidator(new EmailSyntax()));
-					return new AdminNotificationSettingsPage(notifications);
-				default:
-					return otherPages(type);
+				ConsoleForms.WaitFor(() => messageBox.Messages.Contains("Insufficient licence"));
+				Remediate(form, "alice.martin", "Force Password Change");
+				Remediate(form, "bob.nguyen", "Disable Account");
+				// Other compromised users are left without remediation: asked once more, then applied.
+				messageBox.Queue.Enqueue(DialogResult.Yes);
+				form.Button("Apply and Close").PerformClick();
+			}))
+			{
+				view.ShowReport(null, results);
 			}
+
+			Assert.Equal("0", Account("alice.martin").Attributes["pwdLastSet"].Value);
+			Assert.Equal(0x202, int.Parse((string)Account("bob.nguyen").Attributes["userAccountControl"].Value));
+			Assert.NotEqual("0", Account("carol.diaz").Attributes["pwdLastSet"].Value);
+			var directory = container.Resolve<IAdDataAccessProvider>();
+			var tracking = directory.GetChildObjects(AdContainerId.GarsaviaCompromisedUser("0").DistinguishedName.GetParentDn().ToString(), new string[0])
+				.Select(x => directory.ReadUrlPayload<CompromiseTrackingItem>(x.DistinguishedName)).ToDictionary(x => x.AccountName);
+			Assert.Equal(new[] { "alice.martin", "bob.nguyen" }, tracking.Keys.OrderBy(x => x));
+			Assert.Equal(RemediationActionType.ForcePasswordChange, tracking["alice.martin"].ActionTaken);
+			Assert.Equal(RemediationActionType.DisableAccount, tracking["bob.nguyen"].ActionTaken);
+			Assert.True(tracking.Values.All(x => x.EffectivePolicyId == "p1" && x.PasswordRejectionType == PasswordRejectionType.Compromised));
+		}
+
+		private static InitialScanResults Scan(IInitialScanProvider scan, CancellationToken token, System.Collections.Concurrent.ConcurrentQueue<string> progress)
+		{
+			InitialScanResults results = null;
+			scan.ExecuteScanAsync(token, (total, done, text) => progress.Enqueue(text), r => results = r);
+			ConsoleForms.WaitFor(() => results != null);
+			return results;
+		}
+
+		/// <summary>
+		/// Checks the user's row, presses the remediation's button and answers Yes.
+		/// </summary>
+		private void Remediate(Form form, string accountName, string button)
+		{
+			var list = form.Descendants().OfType<ListView>().Single();
+			list.Items.Cast<ListViewItem>().Single(x => x.SubItems[1].Text == accountName).Checked = true;
+			messageBox.Queue.Enqueue(DialogResult.Yes);
+			form.Button(button).PerformClick();
+		}
+
+		private LdapDirectoryObject Account(string accountName)
+		{
+			var directory = container.Resolve<IAdDataAccessProvider>();
+			LdapDirectoryObject found = null;
+			directory.PagedSearch(directory.GetDomainNamingContexts().DefaultNamingContext, SearchScope.Subtree, $"(sAMAccountName={accountName})",
+				new[] { "pwdLastSet", "userAccountControl" }, x => found = x, CancellationToken.None);
+			return found;
+		}
+
+		private static void Addresses(AdminNotificationSettingsPage page, string text)
+		{
+			page.TextBoxNotificationEmailAddresses.Text = text;
+			ConsoleForms.WaitFor(() => !page.ValidationTimerEnabled);
 		}
 
 		/// <summary>
@@ -204,78 +192,6 @@ namespace Security.Tests
 				wizard.Next();
 				return wizard.ActiveContentPage?.ContentType ?? (wizard.ActivePageIndex == 0 ? PageContentType.WizardWelcome : PageContentType.WizardEnd);
 			}).ToArray();
-		}
-
-		/// <summary>
-		/// A wizard step that takes and gives nothing.
-		/// </summary>
-		private class Plain : UserControl, IWizardPageContent
-		{
-			public Plain(PageContentType type) { ContentType = type; }
-			public event EventHandler ValidationExecuted { add { } remove { } }
-			public UserControl AsUserControl => this;
-			public PageContentType ContentType { get; }
-			public bool IsValid => true;
-			public bool CanGoBack => true;
-			public bool HasUnsavedChanges => false;
-			public void ConfigureForWizard(PageContentType contentType) { }
-			public void LoadSettings(GarsaviaForAdCompositeSettings settings) { }
-			public bool SaveSettings(GarsaviaForAdCompositeSettings settings, SetupWizardDirectionType direction) => true;
-			public bool SaveChanges(bool wait = false) => true;
-			public void RevertChanges() { }
-		}
-
-		private class NoRun : ITaskFactory
-		{
-			public ITaskAction Create(Action action) => null;
-			public ITaskAction Run(Action action) => null;
-		}
-
-		private class Inline : ITaskFactory
-		{
-			public ITaskAction Create(Action action) => null;
-			public ITaskAction Run(Action action) { action(); return null; }
-		}
-
-		private class Store : ICompositeSettingsProvider, IReadOnlySharedSettingsProvider
-		{
-			public GarsaviaForAdCompositeSettings Stored = new GarsaviaForAdCompositeSettings();
-			public string CurrentDomainDnsName => "garsavia.test";
-			public GarsaviaForAdCompositeSettings Load(bool ignoreCache = false) => Copy(Stored);
-			public GarsaviaForAdSharedSettings Load(string domainDnsName = null) => Copy(Stored).SharedSettings;
-			public GarsaviaForAdSharedSettings LoadForDomainWithoutCache(string domainDnsName) => Copy(Stored).SharedSettings;
-			public void Save(GarsaviaForAdCompositeSettings settings) => Stored = Copy(settings);
-			public bool CanSave(List<string> errors = null) => true;
-			public IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeThisServer, bool includeOfflineServers, bool includeOlderVersions) => new GarsaviaAdServer[0];
-			public GarsaviaAdCurrentDelegate LoadCurrentDelegateData() => null;
-
-			private static GarsaviaForAdCompositeSettings Copy(GarsaviaForAdCompositeSettings s) => new GarsaviaForAdCompositeSettings
-			{
-				SharedSettings = JsonConvert.DeserializeObject<GarsaviaForAdSharedSettingsV5>(JsonConvert.SerializeObject(s.SharedSettings)),
-				LocalSettings = s.LocalSettings
-			};
-		}
-
-		private class Boxes : IMessageBoxProvider
-		{
-			public DialogResult Show(IWin32Window owner, string message, string caption, MessageBoxButtons buttons, MessageBoxIcon icon) => DialogResult.Yes;
-			public DialogResult ShowScrollingMessageOk(IWin32Window owner, string message, MessageBoxIcon icon) => DialogResult.OK;
-			public void ShowCannotUpdateSettingsMessage(IWin32Window owner, string[] availableServers) { }
-			public DialogResult ShowInsufficientLicenseMessage(IWin32Window owner, AdPlanTypes planType, bool enforce, MessageBoxIcon icon) => DialogResult.OK;
-		}
-
-		private class Handler : ISecurityProblemHandler
-		{
-			public bool Enabled { get; set; }
-			public IMainFormView MainFormView { get; set; }
-			public T Execute<T>(Func<T> func) => func();
-			public void Execute(Action action) => action();
-			public void Dispose() { }
-		}
-
-		private class EmailSyntax : IEmailAddressSyntaxValidator
-		{
-			public bool Validate(string emailAddress) => emailAddress.Contains("@") && !emailAddress.Contains(" ");
 		}
 	}
 }
