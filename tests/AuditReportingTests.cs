@@ -65,24 +65,43 @@ namespace Security.Tests
 				return reader.ReadToEnd().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Select(x => (string)JObject.Parse(x)["Message"]).ToArray();
 		}
 
+		/// <summary>
+		/// An HTTP listener on a free loopback port; a port taken between the probe and the start is probed again.
+		/// </summary>
+		private static HttpListener ListenOnAFreePort(out string url)
+		{
+			while (true)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/siem/";
+				probe.Stop();
+				var listener = new HttpListener();
+				listener.Prefixes.Add(url);
+				try
+				{
+					listener.Start();
+					return listener;
+				}
+				catch (Exception e) when (e is HttpListenerException || e is SocketException)
+				{
+					listener.Close();
+				}
+			}
+		}
+
 		[Fact]
 		public void StartAndStopPostTheirAuditEventsToTheCrowdstrikeSiemWithTheKey()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string url = $"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/siem/";
-			probe.Stop();
-			SaveSettings(s =>
-			{
-				s.SharedSettings.General.CrowdstrikeSiemEnabled = true;
-				s.SharedSettings.General.CrowdstrikeSiemApiUrl = url;
-				s.SharedSettings.General.CrowdstrikeSiemApiKey = "siem-key";
-			});
 			var posts = new ConcurrentQueue<string>();
-			using (var listener = new HttpListener())
+			using (var listener = ListenOnAFreePort(out string url))
 			{
-				listener.Prefixes.Add(url);
-				listener.Start();
+				SaveSettings(s =>
+				{
+					s.SharedSettings.General.CrowdstrikeSiemEnabled = true;
+					s.SharedSettings.General.CrowdstrikeSiemApiUrl = url;
+					s.SharedSettings.General.CrowdstrikeSiemApiKey = "siem-key";
+				});
 				Task.Run(() =>
 				{
 					while (true)
