@@ -51,14 +51,6 @@ namespace Security.Tests
 			return error;
 		}
 
-		private void SaveSettings(Action<GarsaviaForAdCompositeSettings> change)
-		{
-			var provider = container.Resolve<ICompositeSettingsProvider>();
-			var settings = provider.Load(true);
-			change(settings);
-			provider.Save(settings);
-		}
-
 		[Fact]
 		public void ServiceHealthDaemonStampsTheHeartbeatAndWritesTheHealthRecord()
 		{
@@ -81,7 +73,7 @@ namespace Security.Tests
 		[InlineData(true)]
 		public void TrashDisposalDaemonEmptiesTheTrashOnTheDelegateOnly(bool thisServerIsTheDelegate)
 		{
-			SaveSettings(s => s.SharedSettings.General.DelegateServerMachineId = thisServerIsTheDelegate ? MachineId : "another-server");
+			container.ChangeSettings(s => s.General.DelegateServerMachineId = thisServerIsTheDelegate ? MachineId : "another-server");
 			string root = AdContainerId.Garsavia().DistinguishedName.ToString();
 			foreach (string cn in new[] { "TRASH-x", "Keep" })
 			{
@@ -98,11 +90,11 @@ namespace Security.Tests
 		[Fact]
 		public void CredentialSynchronizationDaemonIsHeldBackByTheRefusedKey()
 		{
-			SaveSettings(s =>
+			container.ChangeSettings(s =>
 			{
 				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1" };
 				policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { Path = "OU=Staff,DC=garsavia,DC=test" } };
-				s.SharedSettings.MonitoringPolicies.Add(policy);
+				s.MonitoringPolicies.Add(policy);
 			});
 			// API and directory answer; the stand-in refuses the key.
 			container.Resolve<IServiceHealthMonitor>().PerformConnectivityCheck();
@@ -119,7 +111,7 @@ namespace Security.Tests
 		public void RemoteOperationDaemonUploadsTheLogsArchiveAQueuedCommandAsksFor()
 		{
 			Directory.CreateDirectory(LocalStorage.LogsFolder);
-			SaveSettings(s => s.SharedSettings.ApiKey = "key-in-the-archive");
+			container.ChangeSettings(s => s.ApiKey = "key-in-the-archive");
 			Directory.CreateDirectory(Api(""));
 			File.WriteAllText(Api("remote-commands.json"), $"{{\"{MachineId}\": [{{\"Id\":\"c1\",\"Kind\":\"RetrieveLogs\"}}]}}");
 

@@ -30,14 +30,6 @@ namespace Security.Tests
 
 		private IAdDataAccessProvider Directory => container.Resolve<IAdDataAccessProvider>();
 
-		private void SaveSettings(Action<GarsaviaForAdSharedSettings> change)
-		{
-			var provider = container.Resolve<ICompositeSettingsProvider>();
-			var settings = provider.Load(true);
-			change(settings.SharedSettings);
-			provider.Save(settings);
-		}
-
 		[Fact]
 		public void ContainerInitializerCreatesTheContainersBeforeTheStartupWorkAndReleasedContainersGoToTrash()
 		{
@@ -63,7 +55,7 @@ namespace Security.Tests
 		[Fact]
 		public void CredentialStorageSavesLoadsAndDeletesUnderItsLocksAndIsRepairedForANewKey()
 		{
-			SaveSettings(s => s.ApiKey = "key");
+			container.ChangeSettings(s => s.ApiKey = "key");
 			var storage = container.Resolve<ISecureUserCredentialStorage>();
 			var alice = new ActiveDirectoryUserCredentials { NativeGuid = AliceGuid, SamAccountName = "alice.martin", NtHash = "aa" };
 			Assert.Equal(SaveCredentialResult.OK, storage.Save(alice, false));
@@ -87,7 +79,7 @@ namespace Security.Tests
 			Assert.Equal(new[] { "dictionary", "user" }, order);
 
 			// A new account key makes the record unreadable until the service's rebuilder repairs it from the old key.
-			SaveSettings(s => s.ApiKey = "new-key");
+			container.ChangeSettings(s => s.ApiKey = "new-key");
 			Assert.Null(storage.Load(AliceGuid));
 			Assert.True(((ITaskAction)container.Resolve<ICredentialCacheRebuilder>().RebuildCredentialCache("key", "new-key", CancellationToken.None)).WaitFor(TimeSpan.FromSeconds(10)));
 			Assert.Equal("aa", storage.Load(AliceGuid).NtHash);
@@ -100,7 +92,7 @@ namespace Security.Tests
 		[Fact]
 		public void CredentialSyncFillsTheStorageWithThePolicyUsersAndTheirHashes()
 		{
-			SaveSettings(s =>
+			container.ChangeSettings(s =>
 			{
 				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1" };
 				policy.MonitoredUsers.Groups = new[] { new ActiveDirectoryPathV5 { Path = "LDAP://dc01/CN=Finance,OU=Staff,DC=garsavia,DC=test" } };

@@ -38,7 +38,7 @@ namespace Security.Tests
 
 		public ReportingTests()
 		{
-			SaveSettings(s =>
+			container.ChangeSettings(s =>
 			{
 				var policy = new GarsaviaForAdSharedSettingsV5.MonitoringPolicy { Id = "p1", Name = "Staff", IsDefault = true };
 				policy.MonitoredUsers.ContainersOUs = new[] { new ActiveDirectoryPathV5 { Path = "OU=Staff,DC=garsavia,DC=test" } };
@@ -57,7 +57,7 @@ namespace Security.Tests
 		[Fact]
 		public void ChartReportsSayTheRefusedKeyIsInvalid()
 		{
-			SaveSettings(s => s.ApiKey = "refused-key");
+			container.ChangeSettings(s => s.ApiKey = "refused-key");
 			foreach (var report in new[] { "Password Change Results", "Continuous Monitoring Results" })
 			{
 				var chart = (IResultChartView)Open(report);
@@ -180,14 +180,6 @@ namespace Security.Tests
 			Assert.Equal(0, permanent.GetFilteredUserCountDetails(new UsersWithPermanentPasswordReportContext(RiskyUsersReportScope.AllPolicyUsers, "", 0, true)).UserCount);
 			var admins = container.Resolve<IStaleAccountReportSqlHandler>().GetPageOfUsers(new StaleAccountReportContext(RiskyUsersReportScope.AllDomainUsers, "", 3, false), 0, 3);
 			Assert.Equal(new[] { true, true, false }, admins.Select(x => x.IsPrivilegedAccount));
-		}
-
-		private void SaveSettings(Action<GarsaviaForAdSharedSettings> change)
-		{
-			var provider = container.Resolve<ICompositeSettingsProvider>();
-			var settings = provider.Load(true);
-			change(settings.SharedSettings);
-			provider.Save(settings);
 		}
 
 		/// <summary>

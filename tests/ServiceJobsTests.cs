@@ -34,14 +34,6 @@ namespace Security.Tests
 	{
 		private string MachineId => container.Resolve<IMachinePersistentSettings>().MachineId;
 
-		private void SaveSettings(Action<GarsaviaForAdCompositeSettings> change)
-		{
-			var provider = container.Resolve<ICompositeSettingsProvider>();
-			var settings = provider.Load(true);
-			change(settings);
-			provider.Save(settings);
-		}
-
 		[Fact]
 		public void AlertQueueBatchesDropsResolvedAlertsAndPushesOneBatch()
 		{
@@ -66,10 +58,10 @@ namespace Security.Tests
 		public void RunningCoreRecountsUsersOnTheFirstSubscriptionSyncAndReportsTelemetryOnAKeyChange()
 		{
 			SetTestingMode(TestingModeFlags.UseFastDaemonSchedule);
-			SaveSettings(s =>
+			container.ChangeSettings(s =>
 			{
-				s.SharedSettings.InitialSetupComplete = true;
-				s.SharedSettings.General.DelegateServerMachineId = MachineId;
+				s.InitialSetupComplete = true;
+				s.General.DelegateServerMachineId = MachineId;
 			});
 			var directory = container.Resolve<IAdDataAccessProvider>();
 			string delegateDn = AdContainerId.GarsaviaCurrentDelegate().DistinguishedName.ToString();
@@ -96,7 +88,7 @@ namespace Security.Tests
 					for (int i = 0; !heard.Wait(1500); i++)
 					{
 						Assert.True(i < 20, "The core's start did not finish.");
-						SaveSettings(s => s.SharedSettings.ApiKey = "key-" + i);
+						container.ChangeSettings(s => s.ApiKey = "key-" + i);
 					}
 
 					// The refused key has no licences, so no policy user is licensed or protected.
@@ -104,7 +96,7 @@ namespace Security.Tests
 					Assert.Equal((0, 0, 5, 12), (counts.ProtectedUserCount, counts.LicensedUserCount, counts.UnlicensedUserCount, counts.UnprotectedUserCount));
 
 					// One report at start, one for the new key.
-					SaveSettings(s => s.SharedSettings.ApiKey = "changed-key");
+					container.ChangeSettings(s => s.ApiKey = "changed-key");
 					licenseManager.SynchronizeAccountStatus();
 					Assert.True(SpinWait.SpinUntil(() => lines() == 2, TimeSpan.FromSeconds(20)));
 				}
