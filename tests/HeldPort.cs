@@ -19,7 +19,7 @@ namespace Security.Tests
 			socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 			socket.Bind(new IPEndPoint(IPAddress.Loopback, 0));
 			Number = ((IPEndPoint)socket.LocalEndPoint).Port;
-			using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory"))
+			using (var key = Registry.LocalMachine.CreateSubKey(GarsaviaSharedCode.Constants.LocalStorage.CurrentRegistryRoot))
 			{
 				key.SetValue(registryValue, Number, RegistryValueKind.DWord);
 			}

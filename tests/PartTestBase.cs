@@ -12,7 +12,7 @@ namespace Security.Tests
 	public abstract class PartTestBase : IDisposable
 	{
 		private static readonly string[] Variables = { "GARSAVIA_DIRECTORY_FILE", "GARSAVIA_API_STANDIN_DIR", "GARSAVIA_CREDENTIAL_FOLDER" };
-		protected const string ProductKey = @"SOFTWARE\WOW6432Node\Garsavia\Garsavia for Active Directory";
+		protected const string ProductKey = GarsaviaSharedCode.Constants.LocalStorage.CurrentRegistryRoot;
 		protected readonly string temp = Path.Combine(TestRun.Folder, Guid.NewGuid().ToString("N"));
 		protected IContainer container;
 

@@ -99,7 +99,10 @@ namespace ObveRio.Concrete
 			}
 		}
 
-		private static CompromiseAlertType AlertTypeOf(CompromiseTrackingItem item)
+		/// <summary>
+		/// The alert kind of a tracking record: a user name in an exposed dataset, else the password.
+		/// </summary>
+		internal static CompromiseAlertType AlertTypeOf(CompromiseTrackingItem item)
 			=> item.CompromiseType == CompromiseAlertType.ExposedDataset ? CompromiseAlertType.Username : CompromiseAlertType.Password;
 	}
 }

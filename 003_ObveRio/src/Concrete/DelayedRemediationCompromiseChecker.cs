@@ -75,7 +75,7 @@ namespace ObveRio.Concrete
 			}
 
 			temporaryStorageProvider.ReleaseSpecifiedContainer(dn);
-			alertQueue.EnqueueCompromiseResolvedAlert(item.CompromiseType == CompromiseAlertType.ExposedDataset ? CompromiseAlertType.Username : CompromiseAlertType.Password,
+			alertQueue.EnqueueCompromiseResolvedAlert(CompromiseRemediationProvider.AlertTypeOf(item),
 				new AlertSubjectCompromisedUserData { Username = item.AccountName });
 		}
 	}

@@ -49,6 +49,11 @@ namespace GarsaviaSharedCode.Abstract
 		/// </summary>
 		protected abstract bool NeedsToBeDelegate { get; }
 
+		/// <summary>
+		/// True when the stored settings name this machine as the delegate server.
+		/// </summary>
+		protected bool IsMachineTheCurrentDelegate() => settingsProvider.Load()?.SharedSettings?.IsMachineTheCurrentDelegate(MachinePersistentSettings.MachineId) == true;
+
 		protected abstract void Execute(DaemonExecuteImmediateArgs immediateArgs, CancellationToken cancelToken);
 
 		/// <summary>
@@ -116,7 +121,7 @@ namespace GarsaviaSharedCode.Abstract
 			string name = GetType().Name;
 			try
 			{
-				if (NeedsToBeDelegate && settingsProvider.Load()?.SharedSettings?.IsMachineTheCurrentDelegate(MachinePersistentSettings.MachineId) != true)
+				if (NeedsToBeDelegate && !IsMachineTheCurrentDelegate())
 				{
 					loggerService.Trace(LogEventCategory.Background, LogEventFunctionalArea.Service, $"{name} skipped: this server is not the delegate.");
 					return;

@@ -23,8 +23,6 @@ namespace ObveRio.Concrete.ServiceDaemons
 
         private readonly ICredentialSynchronizationProvider provider;
 
-        private readonly ICompositeSettingsProvider settingsProvider;
-
         private readonly Func<IManualResetEvent> eventFactory;
 
         private readonly IUserCredentialChecker credentialChecker;
@@ -45,7 +43,6 @@ namespace ObveRio.Concrete.ServiceDaemons
         {
             this.serviceHealthStatus = serviceHealthStatus;
             this.provider = provider;
-            this.settingsProvider = settingsProvider;
             this.eventFactory = eventFactory;
             this.credentialChecker = credentialChecker;
             this.remediationProcessor = remediationProcessor;
@@ -60,7 +57,7 @@ namespace ObveRio.Concrete.ServiceDaemons
         protected override void Execute(DaemonExecuteImmediateArgs immediateArgs, CancellationToken cancelToken)
         {
             provider.Execute(cancelToken);
-            if (settingsProvider.Load()?.SharedSettings?.IsMachineTheCurrentDelegate(MachinePersistentSettings.MachineId) != true)
+            if (!IsMachineTheCurrentDelegate())
             {
                 return;
             }
