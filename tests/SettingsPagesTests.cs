@@ -5,6 +5,9 @@ using System.Windows.Forms;
 using Autofac;
 using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Abstract.DataStorage;
+using GarsaviaSharedCode.Abstract.DataStorage.Local.Settings;
+using GarsaviaSharedCode.Models.ActiveDirectory;
+using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.Settings;
 using GarsaviaSharedCode.Models.DataStorage.Local.Settings;
 using GarsaviaSharedCode.Models.GarsaviaApi;
@@ -93,6 +96,25 @@ namespace Security.Tests
 				page.WhitelistedCredentialProviderGuids = new[] { guid };
 				Assert.True(page.SaveChanges());
 				Assert.Equal(new[] { guid }, container.StoredSettings().General.WhitelistedCredentialProviderGuids);
+			}
+		}
+
+		[Fact]
+		public void General_settings_list_this_server_and_another_online_one_as_delegate_candidates()
+		{
+			string machineId = container.Resolve<IMachinePersistentSettings>().MachineId;
+			foreach (string id in new[] { machineId, "peer" })
+			{
+				container.Resolve<IAdDataAccessProvider>().WriteUrlPayload(AdContainerId.GarsaviaServer(id).DistinguishedName.ToString(),
+					new GarsaviaAdServer { MachineId = id, ServerName = id.ToUpper(), GarsaviaForAdVersion = "1.0.0.0", LastHeartbeatUtc = DateTime.UtcNow });
+			}
+			container.ChangeSettings(s => s.General.DelegateServerMachineId = machineId);
+			using (var form = new Form())
+			{
+				var page = Show<GeneralSettingsPage>(form, PageContentType.GeneralSettings);
+				var servers = (ComboBox)page.Descendants().Single(x => x.Name == "comboBoxDelegateServer");
+				Assert.Equal(new[] { machineId.ToUpper(), "PEER" }.OrderBy(x => x), servers.Items.Cast<GarsaviaAdServer>().Select(x => x.ServerName).OrderBy(x => x));
+				Assert.Equal(machineId, page.DelegateServer);
 			}
 		}
 

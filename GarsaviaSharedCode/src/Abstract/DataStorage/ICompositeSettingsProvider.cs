@@ -30,7 +30,7 @@ namespace GarsaviaSharedCode.Abstract.DataStorage
 		/// <summary>
 		/// The server records of the domain.
 		/// </summary>
-		IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeThisServer, bool includeOfflineServers, bool includeOlderVersions);
+		IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeOfflineServers, bool includeThisServer, bool includeOlderVersions);
 
 		GarsaviaAdCurrentDelegate LoadCurrentDelegateData();
 	}

@@ -118,7 +118,7 @@ namespace GarsaviaSharedCode.Concrete.DataStorage
 			return !problems.Any();
 		}
 
-		public IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeThisServer, bool includeOfflineServers, bool includeOlderVersions)
+		public IEnumerable<GarsaviaAdServer> GetServerContainers(bool includeOfflineServers, bool includeThisServer, bool includeOlderVersions)
 		{
 			string serversDn = AdContainerId.GarsaviaServer("0").DistinguishedName.GetParentDn().ToString();
 			var servers = adDataAccessProvider.GetChildObjects(serversDn, new string[0])

@@ -24,7 +24,7 @@ namespace GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory.Management
 
 		public void Validate()
 		{
-			var byVersion = settingsProvider.GetServerContainers(true, false, true)
+			var byVersion = settingsProvider.GetServerContainers(false, true, true)
 				.GroupBy(x => Version.TryParse(x.GarsaviaForAdVersion, out var v) ? $"{v.Major}.{v.Minor}" : x.GarsaviaForAdVersion)
 				.ToList();
 			if (byVersion.Count > 1)
