@@ -5,8 +5,6 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using Xunit;
 
 namespace Security.Tests
@@ -47,33 +45,6 @@ namespace Security.Tests
 				Assert.Equal(2, File.ReadAllLines(Api("telemetry.jsonl")).Length);
 				Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", RelayPort).Dispose());
 				Assert.Equal(1, CliE2ETests.RunMain("GetServiceVersion").Item1);
-			}
-		}
-
-		/// <summary>
-		/// Sends one request line as the relay's clients do (UTF-16) and reads the two reply lines,
-		/// trying again until the relay listens (the core starts it after its initial steps).
-		/// </summary>
-		private string[] SendToRelay(string request)
-		{
-			var deadline = DateTime.UtcNow.AddSeconds(20);
-			while (true)
-			{
-				try
-				{
-					using (var client = new TcpClient("127.0.0.1", RelayPort))
-					using (var stream = client.GetStream())
-					{
-						var line = Encoding.Unicode.GetBytes(request + "\r\n");
-						stream.Write(line, 0, line.Length);
-						var reader = new StreamReader(stream, Encoding.UTF8);
-						return new[] { reader.ReadLine(), reader.ReadLine() };
-					}
-				}
-				catch (SocketException) when (DateTime.UtcNow < deadline)
-				{
-					Thread.Sleep(200);
-				}
 			}
 		}
 	}

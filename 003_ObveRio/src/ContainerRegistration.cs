@@ -91,6 +91,9 @@ namespace ObveRio
 		private static void RegisterRequestProcessors(ContainerBuilder builder)
 		{
 			builder.RegisterType<ReportTelemetryRequestProcessor>().Keyed<IRequestProcessor>(ServiceCommands.ReportTelemetry).InstancePerDependency();
+			builder.RegisterType<InitializeChangeNotifyRequestProcessor>().Keyed<IRequestProcessor>(ServiceCommands.InitializeChangeNotify).InstancePerDependency();
+			builder.RegisterType<PasswordFilterRequestProcessor>().Keyed<IRequestProcessor>(ServiceCommands.PasswordFilter).InstancePerDependency();
+			builder.RegisterType<ChangePasswordNotifyRequestProcessor>().Keyed<IRequestProcessor>(ServiceCommands.ChangePasswordNotify).InstancePerDependency();
 			// Autofac's own Func<string, T> would pass the string to a constructor, so the lookup
 			// by key is registered explicitly; an unknown request line gives null.
 			builder.Register<Func<string, IRequestProcessor>>(c =>

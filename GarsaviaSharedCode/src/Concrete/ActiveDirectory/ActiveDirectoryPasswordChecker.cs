@@ -187,18 +187,11 @@ namespace GarsaviaSharedCode.Concrete.ActiveDirectory
 				return settings.DefaultMonitoringPolicy;
 			}
 
-			string policyName = null;
 			var statusReporter = statusReporterFactory();
 			statusReporter.Begin(AdAccessSource.TestPasswordLookup);
-			userEnumerator.EnumerateUsers(settings, statusReporter, CancellationToken.None, user =>
-			{
-				if (string.Equals(user.NativeGuid, context.User.NativeGuid, StringComparison.OrdinalIgnoreCase))
-				{
-					policyName = user.EffectivePolicyName;
-				}
-			});
+			var policy = userEnumerator.FindEffectivePolicy(settings, context.User.NativeGuid, statusReporter, CancellationToken.None);
 			statusReporter.End();
-			return policyName == null ? null : settings.EnabledMonitoringPolicies.FirstOrDefault(x => x.DisplayName == policyName);
+			return policy;
 		}
 	}
 }

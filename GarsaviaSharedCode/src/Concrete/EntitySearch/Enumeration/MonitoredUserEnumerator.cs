@@ -84,6 +84,23 @@ namespace GarsaviaSharedCode.Concrete.EntitySearch.Enumeration
 			return domainUserCount;
 		}
 
+		/// <summary>
+		/// The enabled policy the user is under, or null.
+		/// </summary>
+		public GarsaviaForAdSharedSettingsV5.MonitoringPolicy FindEffectivePolicy(GarsaviaForAdSharedSettings settings, string nativeGuid,
+			IAdAccessIssueStatusReporter ldapObjectSkipper, CancellationToken cancelToken)
+		{
+			string policyName = null;
+			EnumerateUsers(settings, ldapObjectSkipper, cancelToken, user =>
+			{
+				if (string.Equals(user.NativeGuid, nativeGuid, StringComparison.OrdinalIgnoreCase))
+				{
+					policyName = user.EffectivePolicyName;
+				}
+			});
+			return policyName == null ? null : settings.EnabledMonitoringPolicies.FirstOrDefault(x => x.DisplayName == policyName);
+		}
+
 		private IEnumerable<string> PolicyUserDns(GarsaviaForAdSharedSettingsV5.MonitoredEntities entities, Dictionary<string, ActiveDirectoryUser> users, CancellationToken cancelToken)
 		{
 			foreach (var entry in entities.Users)
