@@ -40,12 +40,12 @@ namespace Security.Tests
 		}
 
 		/// <summary>
-		/// Starts the core, waits until its start audit event has gone out, and stops it.
+		/// Starts the core, waits until its start has finished and its start audit event has gone out, and stops it.
 		/// </summary>
 		private void StartAndStopCore(Func<bool> startEventSent)
 		{
 			var core = container.Resolve<IObveRioCore>();
-			core.Start();
+			StartCore(core.Start);
 			try
 			{
 				Assert.True(SpinWait.SpinUntil(startEventSent, TimeSpan.FromSeconds(20)));

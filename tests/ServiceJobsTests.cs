@@ -77,34 +77,23 @@ namespace Security.Tests
 				using (var reader = new StreamReader(new FileStream(Api("telemetry.jsonl"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
 					return reader.ReadToEnd().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length;
 			};
-			using (var heard = new ManualResetEventSlim())
+			// The start hooks the core to the licence events and syncs the account status (the first sync).
+			StartCore(core.Start);
+			try
 			{
-				container.Resolve<IGarsaviaSettingsChangeMonitor>().SettingsChanged += (s, e) => heard.Set();
-				core.Start();
-				try
-				{
-					// The start hooks the core to the licence events, syncs the account status (the first sync)
-					// and starts the settings monitor: once the monitor hears a change, the start is done.
-					for (int i = 0; !heard.Wait(1500); i++)
-					{
-						Assert.True(i < 20, "The core's start did not finish.");
-						container.ChangeSettings(s => s.ApiKey = "key-" + i);
-					}
+				// The refused key has no licences, so no policy user is licensed or protected.
+				var counts = directory.ReadUrlPayload<GarsaviaAdCurrentDelegate>(delegateDn).UserCounts;
+				Assert.Equal((0, 0, 5, 12), (counts.ProtectedUserCount, counts.LicensedUserCount, counts.UnlicensedUserCount, counts.UnprotectedUserCount));
 
-					// The refused key has no licences, so no policy user is licensed or protected.
-					var counts = directory.ReadUrlPayload<GarsaviaAdCurrentDelegate>(delegateDn).UserCounts;
-					Assert.Equal((0, 0, 5, 12), (counts.ProtectedUserCount, counts.LicensedUserCount, counts.UnlicensedUserCount, counts.UnprotectedUserCount));
-
-					// One report at start, one for the new key.
-					container.ChangeSettings(s => s.ApiKey = "changed-key");
-					licenseManager.SynchronizeAccountStatus();
-					Assert.True(SpinWait.SpinUntil(() => lines() == 2, TimeSpan.FromSeconds(20)));
-				}
-				finally
-				{
-					core.Stop();
-					SetTestingMode(null);
-				}
+				// One report at start, one for the new key.
+				container.ChangeSettings(s => s.ApiKey = "changed-key");
+				licenseManager.SynchronizeAccountStatus();
+				Assert.True(SpinWait.SpinUntil(() => lines() == 2, TimeSpan.FromSeconds(20)));
+			}
+			finally
+			{
+				core.Stop();
+				SetTestingMode(null);
 			}
 		}
 

@@ -1,3 +1,6 @@
+using NLog;
+using NLog.Config;
+using NLog.Targets;
 using ObveRio;
 using System;
 using System.IO;
@@ -5,6 +8,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Xunit;
 
 namespace Security.Tests
 {
@@ -15,6 +19,8 @@ namespace Security.Tests
 	public abstract class ServiceTestBase : PartTestBase
 	{
 		private readonly HeldPort relayPort = new HeldPort("ServicePort");
+		private LoggingRule startWatch;
+		private bool ownLogConfiguration;
 
 		protected ServiceTestBase()
 		{
@@ -50,8 +56,42 @@ namespace Security.Tests
 			}
 		}
 
+		/// <summary>
+		/// Starts the core (by its Start or the service's OnStart) and waits until that start has finished: the core
+		/// starts its relay, settings monitor and daemons in a task after Start returns, and its last step logs
+		/// "All service daemons started". A stop before that stops what is not yet running and then waits for it.
+		/// The log rule stays until the test ends, so the stop's log entries go out as the start's did.
+		/// </summary>
+		protected void StartCore(Action start)
+		{
+			var started = new ManualResetEventSlim();
+			startWatch = new LoggingRule("Garsavia", LogLevel.Info, new MethodCallTarget("CoreStarted", (entry, parameters) =>
+			{
+				if (entry.Message == "All service daemons started")
+					started.Set();
+			}));
+			ownLogConfiguration = LogManager.Configuration == null;
+			var configuration = LogManager.Configuration ?? new LoggingConfiguration();
+			configuration.LoggingRules.Add(startWatch);
+			if (ownLogConfiguration)
+				LogManager.Configuration = configuration;
+			else
+				LogManager.ReconfigExistingLoggers();
+
+			start();
+			Assert.True(started.Wait(TimeSpan.FromSeconds(60)), "The core's start did not finish.");
+		}
+
 		public override void Dispose()
 		{
+			if (startWatch != null)
+			{
+				LogManager.Configuration?.LoggingRules.Remove(startWatch);
+				if (ownLogConfiguration)
+					LogManager.Configuration = null;
+				else
+					LogManager.ReconfigExistingLoggers();
+			}
 			base.Dispose();
 			relayPort.Dispose();
 		}

@@ -30,7 +30,7 @@ namespace Security.Tests
 				// As mono-service starts and stops a service.
 				var service = new ObveRioService(container);
 				Action<string, object[]> call = (name, args) => typeof(ObveRioService).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, args);
-				call("OnStart", new object[] { new string[0] });
+				StartCore(() => call("OnStart", new object[] { new string[0] }));
 				try
 				{
 					Assert.Equal(new[] { "SERVICE ACK", "SERVICE OK" }, SendToRelay(ServiceCommands.ReportTelemetry));
