@@ -31,7 +31,7 @@ namespace Security.Tests
 
 		/// <summary>
 		/// Sends the request line and the lines of its values as the relay's clients do (UTF-16) and reads
-		/// the two reply lines, trying again until the relay listens (the core starts it after its initial steps).
+		/// the two reply lines, trying again until the relay listens (it binds in a task of its own after its Start returns).
 		/// </summary>
 		protected string[] SendToRelay(string request, params string[] values)
 		{
