@@ -132,7 +132,7 @@ namespace ZalroLia.Concrete
                 {
                     logger.Error(LogEventCategory.Database, LogEventFunctionalArea.Database, ex,
                         $"Failed to commit db transaction: {ex.Message}");
-                    
+                    throw;
                 }
                 finally
                 {
@@ -201,7 +201,10 @@ namespace ZalroLia.Concrete
                     logger.Error(LogEventCategory.Database, LogEventFunctionalArea.Database, ex,
                         $"Report cache error: {ex.Message}");
 
-                    RollbackUpdate();
+                    if (currentTransaction != null)
+                    {
+                        RollbackUpdate();
+                    }
 
                     // The rollback has already cleared currentTransaction, so the caller may call
                     // BuildStarting again after handling the rethrown exception.
