@@ -35,7 +35,7 @@ namespace ZalroLia.Concrete.ReportingSupport.ReportDataAccess.SqlHandling
         protected override bool ConfigureFiltersDefault(DatabaseFilterBuilder fb, MonitoredUserReportContext context)
         {
             var inclusionFieldName = this.GetReportInclusionFieldName(context);
-            fb.UsingOperator(DbFilterExpressionOperator.And).AddCriterion(inclusionFieldName, DbFilterCriterionOperator.Equals, true);
+            fb.UsingOperator(DbFilterExpressionOperator.And).AddCriterion(inclusionFieldName, DbFilterCriterionOperator.EqualTo, true);
 
             // An empty or whitespace search adds no criterion, so every row in the filter is
             // returned.
@@ -54,7 +54,7 @@ namespace ZalroLia.Concrete.ReportingSupport.ReportDataAccess.SqlHandling
         protected override bool ConfigureFiltersForTotalReportRowCount(DatabaseFilterBuilder fb, MonitoredUserReportContext context)
         {
             var inclusionFieldName = this.GetReportInclusionFieldName(context);
-            fb.UsingOperator(DbFilterExpressionOperator.And).AddCriterion(inclusionFieldName, DbFilterCriterionOperator.Equals, true);
+            fb.UsingOperator(DbFilterExpressionOperator.And).AddCriterion(inclusionFieldName, DbFilterCriterionOperator.EqualTo, true);
             return true;
         }
 
