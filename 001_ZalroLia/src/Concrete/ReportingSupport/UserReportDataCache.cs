@@ -149,9 +149,10 @@ namespace ZalroLia.Concrete.ReportingSupport
                 }
                 catch (Exception ex)
                 {
-                    // A failed commit is logged and not rethrown; the caller gets no exception and
-                    // the transaction is still disposed and cleared.
+                    // A failed commit is logged and rethrown to the caller; the transaction is
+                    // still disposed and cleared.
                     this.logger.Error(LogEventCategory.Console, LogEventFunctionalArea.Data, ex, $"Failed to commit db transaction: {ex.Message}");
+                    throw;
                 }
                 finally
                 {
@@ -174,7 +175,7 @@ namespace ZalroLia.Concrete.ReportingSupport
                 }
                 catch (Exception ex)
                 {
-                    // A failed rollback is logged and not rethrown, matching CommitTransaction.
+                    // A failed rollback is logged and not rethrown.
                     this.logger.Error(LogEventCategory.Console, LogEventFunctionalArea.Data, ex, $"Failed to rollback db transaction: {ex.Message}");
                 }
                 finally

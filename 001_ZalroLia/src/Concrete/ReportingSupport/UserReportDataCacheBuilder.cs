@@ -238,13 +238,15 @@ namespace ZalroLia.Concrete.ReportingSupport
                     stateWriter.BuildCancelled();
                     return;
                 }
-                cacheWriter.CommitUpdate();
             }
             catch
             {
                 cacheWriter.RollbackUpdate();
                 throw;
             }
+            // Outside the try: a failed commit has already ended the transaction, so there is
+            // nothing left to roll back.
+            cacheWriter.CommitUpdate();
 
             stateWriter.CreateIndexes();
             stateWriter.BuildCompleted();

@@ -38,7 +38,6 @@ namespace ZalroLia.Concrete.ReportingSupport.ReportDataAccess
                 UpdateBuildMetadata(false, null);
                 Cache.ExecuteNonQuery($"DELETE FROM {UserReportDbSchema.TableNames.User}");
                 Cache.ExecuteNonQuery($"DELETE FROM {UserReportDbSchema.TableNames.SharedPasswordGroups}");
-                CommitUpdate();
             }
             catch (Exception ex)
             {
@@ -46,6 +45,8 @@ namespace ZalroLia.Concrete.ReportingSupport.ReportDataAccess
                 RollbackUpdate();
                 throw;
             }
+            // A failed commit has already ended the transaction, so it is not rolled back.
+            CommitUpdate();
         }
 
         public void BuildCompleted() => UpdateBuildMetadata(true, dateTimeProvider.UtcNow);
