@@ -117,7 +117,7 @@ namespace ZalroLia.Concrete
                         notifier.InsufficientFileSystemPermissionError -= NotifierOnInsufficientFileSystemPermissionError;
                         notifier.InsufficientLdapPermissionError -= NotifierOnInsufficientLdapPermissionError;
                     }
-                    else if(enabledRefCount == 1)
+                    else if(value && enabledRefCount == 1)
                     {
                         registryErrorShown = false;
                         filesystemErrorShown = false;
