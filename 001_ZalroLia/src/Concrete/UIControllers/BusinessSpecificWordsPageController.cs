@@ -38,7 +38,8 @@ namespace ZalroLia.Concrete.UIControllers
                 ViewContext?.InvokeAsync(() =>
                 {
                     SetWaitCursor(false);
-                    LoadSettings(settings);
+                    if (settings != null)
+                        LoadSettings(settings);
                 });
             });
         }
@@ -56,8 +57,9 @@ namespace ZalroLia.Concrete.UIControllers
             TaskFactory.Run(() =>
             {
                 var storedSettings = TryLoadSettings();
-                // If the load fails, nothing is saved, but the dirty flag is still cleared below.
-                if (storedSettings?.SharedSettings != null)
+                // If the load fails, nothing is saved and the dirty flag is kept.
+                var loaded = storedSettings?.SharedSettings != null;
+                if (loaded)
                 {
                     MergeSettings(pageSettings, storedSettings);
 
@@ -68,7 +70,8 @@ namespace ZalroLia.Concrete.UIControllers
                 {
                     SetWaitCursor(false);
 
-                    IsDirty = false;
+                    if (loaded)
+                        IsDirty = false;
                 });
             });
         }
@@ -76,7 +79,7 @@ namespace ZalroLia.Concrete.UIControllers
         public override void LoadSettings(GarsaviaForAdCompositeSettings settings)
         {
             // Assumes the shared settings are V5, since the cast throws for any other type. A null
-            // settings argument, such as after a failed load, also throws here.
+            // settings argument also throws here.
             ViewContext.BusinessSpecificWordsEntries = ((GarsaviaForAdSharedSettingsV5)settings.SharedSettings).CustomPasswordDictionary.DictionaryEntries;
             IsDirty = false;
 
