@@ -151,6 +151,7 @@ namespace ZalroLia.Concrete.UIControllers
 
                 TaskFactory.Run(() =>
                 {
+                    var saved = false;
                     try
                     {
                         try
@@ -161,6 +162,7 @@ namespace ZalroLia.Concrete.UIControllers
                                 // Cleared only after a successful call, so closing the dialog
                                 // afterwards does not prompt about discarding changes.
                                 dirty = false;
+                                saved = true;
                             }
                         }
                         finally
@@ -177,13 +179,13 @@ namespace ZalroLia.Concrete.UIControllers
                             }
                         }
 
-                        if (formClosed)
+                        if (formClosed || !saved)
                         {
                             return;
                         }
 
-                        // Runs on the background thread, not marshalled to the UI thread.
-                        saveSuccessAction?.Invoke();
+                        // Posted to the UI thread, and only after settings were stored.
+                        ViewContext?.InvokeAsync(() => saveSuccessAction?.Invoke());
                     }
                     catch (Exception ex)
                     {
@@ -192,9 +194,8 @@ namespace ZalroLia.Concrete.UIControllers
                             return;
                         }
 
-                        // A failed save also clears dirty, so closing after the warning will not
-                        // ask to discard.
-                        dirty = false;
+                        // A failed save leaves dirty as it was, so closing after the warning still
+                        // asks to discard.
                         ViewContext?.InvokeAsync(() =>
                         {
                             ShowValidationWarning("There was a problem saving your changes: " + ex.Message);
