@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Autofac;
@@ -133,6 +134,23 @@ namespace Security.Tests
 				Assert.Equal("ALICE", view.LabelCompromisedPasswordsStatusBody.Text);
 				Assert.Equal("No users have out-of-policy passwords", view.LabelOutOfPolicyPasswordsStatusHeader.Text);
 				Assert.False(view.PanelCompromisedCredentials.Visible);
+			}
+		}
+
+		[Fact]
+		public void DashboardThatCannotLoadTheSettingsSaysSoAndRefreshesAgain()
+		{
+			File.WriteAllText(Path.Combine(temp, "directory.json"), "not a directory");
+			using (var form = new Form())
+			{
+				var page = (DashboardPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Dashboard);
+				IDashboardPageView view = page;
+				form.Controls.Add(page);
+				form.Show();
+				// The refresh timer comes back once the load has ended, failed as it is.
+				ConsoleForms.WaitFor(() => view.TimerRefreshEnabled);
+
+				Assert.Equal("Cannot load settings.", view.LabelMonitoringStatus.Text);
 			}
 		}
 

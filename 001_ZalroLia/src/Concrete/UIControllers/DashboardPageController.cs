@@ -263,6 +263,9 @@ namespace ZalroLia.Concrete.UIControllers
                             ViewContext.LabelMonitoringStatus.Text = @"Cannot load settings.";
                             ViewContext.LabelNistStatusHeader.Text = @"Cannot load settings.";
                             ViewContext.LabelCompromisedPasswordsStatusHeader.Text = @"Cannot load settings.";
+
+                            // No widget runs on this path, so the six widget counts are released here.
+                            IncLoadTaskCount(-6);
                         }
                     });
                 }
@@ -423,13 +426,15 @@ namespace ZalroLia.Concrete.UIControllers
                 }
                 else
                 {
-                    // This branch sets control properties directly from the background task rather
-                    // than through InvokeAsync.
-                    ViewContext.PanelCompromisedPasswordsStatusBar.BackColor = Colors.Controls.Background;
-                    ViewContext.LabelCompromisedPasswordsStatusHeader.Text = @"Password Monitoring is NOT ENABLED on any policy";
+                    // This branch sets control properties on the UI thread through InvokeAsync.
+                    ViewContext?.InvokeAsync(() =>
+                    {
+                        ViewContext.PanelCompromisedPasswordsStatusBar.BackColor = Colors.Controls.Background;
+                        ViewContext.LabelCompromisedPasswordsStatusHeader.Text = @"Password Monitoring is NOT ENABLED on any policy";
 
-                    ViewContext.PanelOutOfPolicyPasswordsStatusBar.BackColor = Colors.Controls.Background;
-                    ViewContext.LabelOutOfPolicyPasswordsStatusHeader.Text = @"Password Monitoring is NOT ENABLED on any policy";
+                        ViewContext.PanelOutOfPolicyPasswordsStatusBar.BackColor = Colors.Controls.Background;
+                        ViewContext.LabelOutOfPolicyPasswordsStatusHeader.Text = @"Password Monitoring is NOT ENABLED on any policy";
+                    });
 
                     // Releases both password-widget counts at once, because
                     // LoadRejectionReasonTypeSpecificPasswordStatus is not called on this path.
