@@ -35,8 +35,11 @@ namespace ZalroLia.Concrete.UIControllers
         public void Dispose()
         {
             // Also cleared here so a later IsRunning call reports no scan.
-            cancelTokenSource?.Dispose();
-            cancelTokenSource = null;
+            lock(syncObject) {
+                cancelTokenSource?.Cancel();
+                cancelTokenSource?.Dispose();
+                cancelTokenSource = null;
+            }
         }
 
         public void Cancel()
@@ -58,11 +61,17 @@ namespace ZalroLia.Concrete.UIControllers
         /// </summary>
         public bool NotifyFormClosing()
         {
-            if (!IsRunning()) {
+            lock(syncObject) {
+                if (!IsRunning()) {
+                    return false;
+                }
+                // A "Yes" here signals the token before the form closes.
+                if (!ConfirmCancelScan()) {
+                    return true;
+                }
+                cancelTokenSource.Cancel();
                 return false;
             }
-            // A "Yes" here does not signal the token; the form simply closes.
-            return !ConfirmCancelScan();
         }
 
         public void Start()
