@@ -486,10 +486,14 @@ namespace ZalroLia.Concrete.UIControllers
 
                 // The directory change is made only when the tracking record was created, so
                 // auditing never lacks a record for a disabled account; a false result skips the
-                // disable with no error raised.
+                // disable and raises an error.
                 if (success)
                 {
                     this.remediationProvider.DisableUserAccount(user.AccountName);
+                }
+                else
+                {
+                    throw new InvalidOperationException("Unable to create the compromise tracking record for the user.");
                 }
             }
             else if (user.SelectedRemediation == InitialScanRemediationKind.ForcePasswordChange)
@@ -503,6 +507,10 @@ namespace ZalroLia.Concrete.UIControllers
                     // As with disabling, the password reset is only forced once its tracking
                     // record exists.
                     this.remediationProvider.ForcePasswordChangeOnUserAccount(user.AccountName);
+                }
+                else
+                {
+                    throw new InvalidOperationException("Unable to create the compromise tracking record for the user.");
                 }
             }
         }
