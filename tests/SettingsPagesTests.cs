@@ -159,9 +159,9 @@ namespace Security.Tests
 				// Behind the licence: what the Test button starts after its key check, on the page's own
 				// controller: the worker's check, then its completion on the page.
 				var controller = page.Field("controller");
-				controller.Field("passwordChecker", ((Func<IActiveDirectoryPasswordChecker>)controller.Field("passwordChangeCheckerFactory"))());
-				controller.Field("passwordCheckContext", new CheckPasswordOperationContext(null, null, null, null, false, false));
-				var work = new DoWorkEventArgs(new PasswordCheckParams { UsernameToCheck = "alice.martin", PasswordToCheck = "Password123!" });
+				var checker = ((Func<IActiveDirectoryPasswordChecker>)controller.Field("passwordChangeCheckerFactory"))();
+				var work = new DoWorkEventArgs(Tuple.Create(new PasswordCheckParams { UsernameToCheck = "alice.martin", PasswordToCheck = "Password123!" },
+					checker, new CheckPasswordOperationContext(null, null, null, null, false, false)));
 				controller.Call("backgroundWorkerTester_DoWork", null, work);
 				controller.Call("backgroundWorkerTester_RunWorkerCompleted", null, new RunWorkerCompletedEventArgs(work.Result, null, false));
 				Assert.True(page.LabelTestResult.Visible && page.PictureBoxBad.Visible);

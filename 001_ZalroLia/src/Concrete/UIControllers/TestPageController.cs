@@ -185,7 +185,7 @@ namespace ZalroLia.Concrete.UIControllers
                     worker.RunWorkerCompleted += backgroundWorkerTester_RunWorkerCompleted;
                     // The username and password are copied into the params here, so DoWork never
                     // reads the text boxes from the worker thread.
-                    worker.RunWorkerAsync(input);
+                    worker.RunWorkerAsync(Tuple.Create(input, passwordChecker, passwordCheckContext));
                 }
             }
         }
@@ -278,15 +278,18 @@ namespace ZalroLia.Concrete.UIControllers
             statusReporter.Begin(AdAccessSource.TestPasswordLookup);
             try
             {
-                if (e.Argument is PasswordCheckParams checkParams)
+                var workArgs = e.Argument as Tuple<PasswordCheckParams, IActiveDirectoryPasswordChecker, CheckPasswordOperationContext>;
+                if (workArgs?.Item1 is PasswordCheckParams checkParams)
                 {
+                    var checker = workArgs.Item2;
+                    var checkContext = workArgs.Item3;
                     // A null credential means the name matched no SAM account name, UPN or native
                     // GUID. That case is reported as "did not check" rather than as an error.
                     var credential = credentialBuilder.BuildBySamAccountNameUpnOrNativeGuid(checkParams.UsernameToCheck, statusReporter);
                     if (credential != null)
                     {
                         credential.Password = checkParams.PasswordToCheck;
-                        passwordCheckContext.User = credential;
+                        checkContext.User = credential;
 
                         // Settings are loaded lazily the first time a test runs when
                         // SetCurrentSettings has not supplied them, and are then kept for later
@@ -295,9 +298,9 @@ namespace ZalroLia.Concrete.UIControllers
                         {
                             settings = TryLoadSettings(false);
                         }
-                        passwordCheckContext.CompositeSettings = settings;
+                        checkContext.CompositeSettings = settings;
 
-                        e.Result = passwordChecker.CheckPasswordOperation(passwordCheckContext);
+                        e.Result = checker.CheckPasswordOperation(checkContext);
                     }
                     else
                     {
