@@ -531,6 +531,12 @@ namespace ZalroLia.Pages.ContentControls.Reporting
 
             // get the user for the row of this cell
             ActiveDirectoryUser u = this.controller.GetUser(e.RowIndex);
+            if (u == null)
+            {
+                // no user for this row, use default drawing
+                e.Handled = false;
+                return;
+            }
 
             // get the background color for the cell
             Color c1;
