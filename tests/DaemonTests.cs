@@ -58,6 +58,11 @@ namespace Security.Tests
 			Assert.True(((ITaskAction)container.Resolve<ICustomAdContainerInitializer>()
 				.EnsureInitializedAsync(CancellationToken.None, 5, () => { })).WaitFor(TimeSpan.FromSeconds(20)));
 			DateTime before = DateTime.UtcNow.AddSeconds(-1);
+			// The password filter's log, here one of the test's own, with a failure written just now.
+			string filterLog = Path.Combine(temp, "GarsaviaFilter.txt");
+			File.WriteAllLines(filterLog, new[] { "Log File : GarsaviaFilter.txt",
+				"    :" + DateTime.Now.ToString("M.d.yyyy H:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture) + ": GarsaviaFilter FAILURE Error occurred during Opening" });
+			container.Resolve<IFilterLogIngester>().Field("filterLogFilename", filterLog);
 
 			Assert.Null(RunPass(Daemon<ServiceHealthDaemon>()));
 
@@ -66,6 +71,7 @@ namespace Security.Tests
 			var health = ActiveDirectory.ReadUrlPayload<GarsaviaAdServiceHealth>(AdContainerId.GarsaviaServerHealthStatus(MachineId).DistinguishedName.ToString());
 			Assert.Equal(MachineId, health.Server.MachineId);
 			Assert.Equal(server.LastHeartbeatUtc, health.Server.LastHeartbeatUtc);
+			Assert.Contains(health.Data.ErrorItems.Values, x => x.LastErrorData.Message == "The password filter reported an error: GarsaviaFilter FAILURE Error occurred during Opening");
 		}
 
 		[Theory]

@@ -220,10 +220,10 @@ namespace ObveRio.Concrete
 				var components = line.Split( new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
 
 				// Entries look like ":4.16.2019 9:31:09.000: ...", where components[0] is the
-				// leading colon, [1] the month.day.year date and [2] the time.
+				// leading colon with the month.day.year date and [1] the time.
 				if( components.Length >= 3 )
 				{
-					var dateComponent = components[1];
+					var dateComponent = components[0].TrimStart( ':' );
 					var dateComponents = dateComponent.Split( new[] { '.' }, StringSplitOptions.RemoveEmptyEntries );
 
 					if( dateComponents.Length == 3 )
@@ -232,24 +232,24 @@ namespace ObveRio.Concrete
 						var day = int.Parse( dateComponents[1] );
 						var year = int.Parse( dateComponents[2] );
 
-						var timeComponent = components[2];
+						var timeComponent = components[1];
 						var timeComponents = timeComponent.Split( new[] { ':' }, StringSplitOptions.RemoveEmptyEntries );
 
-						// "9:31:09.000:" splits into hour, minute and "09.000", so int.Parse
-						// throws on the seconds part and the catch below returns null.
+						// "9:31:09.000:" splits into hour, minute and "09.000"; the milliseconds
+						// after the dot are dropped from the seconds part.
 						if( timeComponents.Length == 3 )
 						{
 							var hour = int.Parse( timeComponents[0] );
 							var minute = int.Parse( timeComponents[1] );
-							var second = int.Parse( timeComponents[2] );
+							var second = int.Parse( timeComponents[2].Split( '.' )[0] );
 
 							// this is what the Filter writes, so no need to convert local to UTC here
 							var currentEntryTimestamp = new DateTime( year, month, day, hour, minute, second,
 								DateTimeKind.Local );
 
-							// The +3 counts one separating space after each of the three parts;
+							// The +2 counts one separating space after each of the two parts;
 							// this assumes single spaces between them.
-							var remainingIndex = components[0].Length + components[1].Length + components[2].Length + 3;
+							var remainingIndex = components[0].Length + components[1].Length + 2;
 							line = line.Substring( remainingIndex );
 
 							return currentEntryTimestamp;
