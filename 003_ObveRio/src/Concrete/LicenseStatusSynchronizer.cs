@@ -224,7 +224,7 @@ namespace ObveRio.Concrete
     {
       // A user with no monitoring data is recorded as NaughtyList; a null user gives a null GUID,
       // which UpdateMonitoredUserRecord ignores.
-      UpdateMonitoredUserRecord(user?.NativeGuid, user?.MonitoringData.ProtectionStatus ?? UserProtectionStatusType.NaughtyList);
+      UpdateMonitoredUserRecord(user?.NativeGuid, user?.MonitoringData?.ProtectionStatus ?? UserProtectionStatusType.NaughtyList);
     }
 
     private void PolicyUserProtectedStatusUpdated(string nativeGuid, string monitoringEnabledId, UserProtectionStatusType protectionStatus)
