@@ -85,7 +85,8 @@ namespace ZalroLia.Concrete.UIControllers
             TaskFactory.Run(() =>
             {
                 var storedSettings = TryLoadSettings();
-                if (storedSettings?.SharedSettings?.MonitoringPolicies.PolicyById(pagePolicy.Id) != null)
+                var loaded = storedSettings?.SharedSettings?.MonitoringPolicies.PolicyById(pagePolicy.Id) != null;
+                if (loaded)
                 {
                     MergeSettings(pagePolicy, delegateServer ?? storedSettings.SharedSettings.General.DelegateServerMachineId, storedSettings);
                     TrySaveSettings(storedSettings);
@@ -94,7 +95,8 @@ namespace ZalroLia.Concrete.UIControllers
                 ViewContext?.InvokeAsync(() =>
                 {
                     SetWaitCursor(false);
-                    IsDirty = false;
+                    if (loaded)
+                        IsDirty = false;
                 });
             });
         }
