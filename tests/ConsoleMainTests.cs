@@ -93,7 +93,7 @@ namespace Security.Tests
 			using (var results = new ConsoleForms.WhenShown<InitialScanResultsForm>(form =>
 			{
 				ConsoleForms.WaitFor(() => messageBox.Messages.Contains("Insufficient licence"));
-				Assert.Equal("12", ((IInitialScanResultsFormView)form).LabelUserCount.Text);
+				Assert.Equal("12", form.LabelUserCount.Text);
 				messageBox.Queue.Enqueue(DialogResult.Yes);
 				form.Close();
 			}))

@@ -4,6 +4,7 @@ using GarsaviaSharedCode.Abstract.ActiveDirectory;
 using GarsaviaSharedCode.Concrete.DataStorage.ActiveDirectory;
 using GarsaviaSharedCode.Models.ActiveDirectory;
 using GarsaviaSharedCode.Models.DataStorage.ActiveDirectory;
+using GarsaviaSharedCode.Models.Logging;
 using Microsoft.Win32;
 using NLog;
 using ObveRio.Abstract;
@@ -69,7 +70,7 @@ namespace Security.Tests
 		{
 			using (var key = Registry.LocalMachine.CreateSubKey(ProductKey))
 			{
-				key.SetValue("LogVerbosity", 2, RegistryValueKind.DWord);
+				key.SetValue("LogVerbosity", (int)LogVerbosity.Diagnostic, RegistryValueKind.DWord);
 			}
 			try
 			{

@@ -16,7 +16,7 @@ namespace GarsaviaSharedCode
 		{
 			using (var key = Registry.LocalMachine.OpenSubKey(LocalStorage.CurrentRegistryRoot))
 			{
-				return key?.GetValue(LogVerbosityValue) is int value && value >= 0 && value <= 2 ? (LogVerbosity)value : LogVerbosity.Normal;
+				return key?.GetValue(LogVerbosityValue) is int value && value >= (int)LogVerbosity.Minimal && value <= (int)LogVerbosity.Diagnostic ? (LogVerbosity)value : LogVerbosity.Normal;
 			}
 		}
 
