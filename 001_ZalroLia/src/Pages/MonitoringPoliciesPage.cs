@@ -761,13 +761,13 @@ namespace ZalroLia.Pages
             control.AsControl.Focus();
  
             // also have to convert the client coords of the current control to client coords of the control parent
-            Point tempP = this.PointToClient(control.AsControl.Parent.PointToScreen(control.Location));
+            Point location = this.PointToClient(control.AsControl.Parent.PointToScreen(control.Location));
             // Places the tooltip just under the control's bottom edge. point is then added as an
             // extra offset. Example: a control at (10,20) in a parent whose client origin sits at
             // (100,50) in the page, with height 20 and point (5,0), gives (110,70), then (110,90),
             // then (115,90).
-            tempP.Y += control.Height;
-            this.toolTipValidationIssues.Show(text, this, new Point(tempP.X + point.X, tempP.Y + point.Y), duration);
+            location.Y += control.Height;
+            this.toolTipValidationIssues.Show(text, this, new Point(location.X + point.X, location.Y + point.Y), duration);
         }
 
         /// <summary>

@@ -111,19 +111,19 @@ namespace ZalroLia.Pages.ContentControls.Monitoring
 		public GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.ActiveDirectoryPath[] TreeNodesToADPathArray(string rootNodeName)
 		{
 			GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.ActiveDirectoryPath[] paths;
-			TreeNode nodeUsers = this.treeViewEntities.Nodes[rootNodeName];
-			if (nodeUsers != null)
+			TreeNode rootNode = this.treeViewEntities.Nodes[rootNodeName];
+			if (rootNode != null)
 			{
-				paths = new GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.ActiveDirectoryPath[nodeUsers.Nodes.Count];
-				for (int i = 0; i < nodeUsers.Nodes.Count; i++)
+				paths = new GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.ActiveDirectoryPath[rootNode.Nodes.Count];
+				for (int i = 0; i < rootNode.Nodes.Count; i++)
 				{
 					paths[i] = new GarsaviaSharedCode.Models.DataStorage.ActiveDirectory.ActiveDirectoryPath
 					{
-						DisplayName = nodeUsers.Nodes[i].Text
+						DisplayName = rootNode.Nodes[i].Text
 					};
 					// A node without an AdAccountInfo tag yields a path that has only a display
 					// name.
-					if (nodeUsers.Nodes[i].Tag != null && (nodeUsers.Nodes[i].Tag is AdAccountInfo accountInfo))
+					if (rootNode.Nodes[i].Tag != null && (rootNode.Nodes[i].Tag is AdAccountInfo accountInfo))
 					{
 						paths[i].NativeGuid = accountInfo.NativeGuid;
 					}
