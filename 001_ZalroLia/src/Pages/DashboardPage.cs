@@ -148,7 +148,7 @@ namespace ZalroLia.Pages
 		private Panel Section(Panel parent = null)
 		{
 			var panel = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoSize = true, Margin = new Padding(0, 0, 0, 12) };
-			(parent ?? (Control)flow).Controls.Add(panel);
+			(parent ?? flow).Controls.Add(panel);
 			return panel;
 		}
 

@@ -101,7 +101,7 @@ namespace ZalroLia.Pages.ContentControls
                 // the port at 0, which ApplyEmailServerSettings later shows as 25.
                 int.TryParse(maskedTextBoxPort.Text, out int smtpPort);
 
-                var data = new GarsaviaApiEmailServerSettingsData()
+                return new GarsaviaApiEmailServerSettingsData()
                 {
                     SmtpHost                = textBoxHost.Text,
                     SmtpPort                = smtpPort,
@@ -110,8 +110,6 @@ namespace ZalroLia.Pages.ContentControls
                     Password                = textBoxPassword.Text,
                     Secure                  = checkBoxSecureConnectionEnabled.Checked
                 };
-
-                return data;
             }
         }
 

@@ -99,7 +99,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
         #region Constructors
 
         public CompromisedUsersView(ICompromisedUsersViewController controller)
-            : base ( (IBaseUserReportCacheWithPagingViewController) controller)
+            : base(controller)
         {
             this.controller = controller;
 
@@ -192,7 +192,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
         private void dataGridViewUsers_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             // Index 0 is the checkbox header column
-            if (e.ColumnIndex != 0)
+            if (e.ColumnIndex != CheckboxColumnIndex)
             {
                 controller.Sort(e.ColumnIndex);
             }
@@ -369,7 +369,7 @@ namespace ZalroLia.Pages.ContentControls.Reporting.Reports.User
             selectAllCheckBox.Size = new Size(14, 14);
 
             // Align the checkbox to the header and center in the column
-            var colHeaderRectangle = dataGridViewUsers.GetCellDisplayRectangle(0, -1, true);
+            var colHeaderRectangle = dataGridViewUsers.GetCellDisplayRectangle(CheckboxColumnIndex, -1, true);
             // Centres the 14x14 box in the header cell using integer division. For example, with
             // the 25-pixel column: X = 0 + (25 - 14) / 2 = 5. The position is computed once, which
             // holds because column 0 is not resizable.
