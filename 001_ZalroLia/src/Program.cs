@@ -56,8 +56,8 @@ namespace ZalroLia
 			}
 			catch (Exception ex)
 			{
-				var LS = new LoggerService(new DateTimeProvider());
-				LS.Fatal(ex, "Console registration / critical error: " + ex.Message);
+				var logger = new LoggerService(new DateTimeProvider());
+				logger.Fatal(ex, "Console registration / critical error: " + ex.Message);
 				MessageBox.Show("Garsavia for Active Directory encountered a critical error and must close. Details: " + ex.Message, "Garsavia for Active Directory", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}

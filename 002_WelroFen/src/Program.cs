@@ -49,9 +49,9 @@ namespace WelroFen
 						if(notParsed != null)
 						{
 							Console.WriteLine("Parsing errors:");
-							foreach (var errorType in notParsed.Errors)
+							foreach (var error in notParsed.Errors)
 							{
-								Console.WriteLine(errorType.Tag.ToString());
+								Console.WriteLine(error.Tag.ToString());
 							}
 
 							// Exit code 3 for parse errors, which includes help requests since
@@ -69,8 +69,8 @@ namespace WelroFen
 			catch (Exception ex)
 			{
 				Console.WriteLine(ex.ToString());
-				var LS = new LoggerService(new DateTimeProvider());
-				LS.Fatal(ex, "Service registration / critical error: " + ex.Message);
+				var logger = new LoggerService(new DateTimeProvider());
+				logger.Fatal(ex, "Service registration / critical error: " + ex.Message);
 				// Exit code 100 for any exception that escapes registration or command dispatch.
 				return 100;
 			}

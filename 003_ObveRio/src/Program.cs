@@ -33,8 +33,8 @@ namespace ObveRio
 			catch (Exception ex)
 			{
 				Console.WriteLine(ex.ToString());
-				var LS = new LoggerService(new DateTimeProvider());
-				LS.Fatal(ex, "Service registration / critical error: " + ex.Message);
+				var logger = new LoggerService(new DateTimeProvider());
+				logger.Fatal(ex, "Service registration / critical error: " + ex.Message);
 				return 100;
 			}
 		}

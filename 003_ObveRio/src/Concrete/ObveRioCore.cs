@@ -41,7 +41,7 @@ namespace ObveRio.Concrete
         private readonly ISubscriptionDetailsChangeProcessor subscriptionDetailsChangeProcessor;
         private readonly IGarsaviaLicenseManager garsaviaLicenseManager;
         private readonly ITaskFactory taskFactory;
-        private CancellationTokenSource cancelToken;
+        private CancellationTokenSource cancelTokenSource;
 
         public ObveRioCore(ILoggerService loggerService, ICustomAdContainerInitializer containerInitializer, IObveRioRelay serviceRelay,
             ICredStoreMigrator credStoreMigrator, IServiceHealthMonitor healthMonitor, ICompositeSettingsProvider settingsProvider, IGarsaviaSettingsChangeMonitor settingsChangeMonitor,
@@ -71,7 +71,7 @@ namespace ObveRio.Concrete
             this.taskFactory = taskFactory;
             // Created once per instance and never replaced, so after Stop has cancelled it the
             // startup callback and subscription syncs stay cancelled for the life of this object.
-            this.cancelToken = new CancellationTokenSource();
+            this.cancelTokenSource = new CancellationTokenSource();
         }
 
         public void Dispose()
@@ -79,7 +79,7 @@ namespace ObveRio.Concrete
             // Unsubscribed here rather than in Stop because it is subscribed outside the startup
             // callback and stays active across Stop.
             this.garsaviaLicenseManager.ProductKeyChanged -= this.GarsaviaLicenseManagerOnProductKeyChanged;
-            this.cancelToken.Dispose();
+            this.cancelTokenSource.Dispose();
             foreach (IDaemon daemon in this.daemons)
             {
                 daemon.Dispose();
@@ -103,10 +103,10 @@ namespace ObveRio.Concrete
 
             // Ensure that the garsavia container exists, and that the OU, GPOs, etc are created
             // Yes, this is run in a separate task.
-            this.containerInitializer.EnsureInitializedAsync(this.cancelToken.Token, 5, () =>
+            this.containerInitializer.EnsureInitializedAsync(this.cancelTokenSource.Token, 5, () =>
             {
                 // Check if the service is "cancelling" before starting new operations
-                if (this.cancelToken.Token.IsCancellationRequested)
+                if (this.cancelTokenSource.Token.IsCancellationRequested)
                 {
                     // Stop may already have been requested while the container was being
                     // initialized; returning here keeps telemetry, migration and daemons from
@@ -129,10 +129,10 @@ namespace ObveRio.Concrete
 
                 // Migration takes the token and may run long, so cancellation is checked again
                 // right after it.
-                this.credStoreMigrator.Migrate(this.cancelToken.Token);
+                this.credStoreMigrator.Migrate(this.cancelTokenSource.Token);
 
                 // Check again if the service is "cancelling" before starting new operations
-                if (this.cancelToken.Token.IsCancellationRequested)
+                if (this.cancelTokenSource.Token.IsCancellationRequested)
                 {
                     // Nothing below has been started yet, so Stop can tear everything down safely
                     // even if this path returns early.
@@ -187,7 +187,7 @@ namespace ObveRio.Concrete
             this.loggerService.Info(LogEventCategory.Shutdown, LogEventFunctionalArea.Undefined, "Stop service daemons");
 
             // cancel all tasks
-            this.cancelToken?.Cancel();
+            this.cancelTokenSource?.Cancel();
             // Follows the cancel so session cleanup sees the token already cancelled.
             this.adDataAccessSessionManager.NotifyCancelSessionCleanupOperations();
 
@@ -239,7 +239,7 @@ namespace ObveRio.Concrete
             this.loggerService.Debug(LogEventCategory.Runtime, LogEventFunctionalArea.Configuration, "GARSAVIA SUBSCRIPTION DETAILS CHANGE. [" + Enum.GetName(typeof(SubscriptionPlanChangedTypes), e.Changes) + "]");
             // Passes the core token, so once Stop has cancelled it any sync started here receives
             // an already-cancelled token.
-            this.subscriptionDetailsChangeProcessor.SyncUserCountsIfNeeded(e.Changes, this.cancelToken.Token);
+            this.subscriptionDetailsChangeProcessor.SyncUserCountsIfNeeded(e.Changes, this.cancelTokenSource.Token);
         }
 
         private void GarsaviaLicenseManagerOnProductKeyChanged(object sender, EventArgs e)

@@ -116,8 +116,8 @@ namespace ObveRio.Concrete
                                 try
                                 {
                                     ISocket client = this.listener.Accept();
-                                    IObveRioRequestHandler processor = this.requestHandlerFactory.Invoke();
-                                    ITask requestThread = processor.HandleRequest(this.cancelTokenSource.Token, client);
+                                    IObveRioRequestHandler handler = this.requestHandlerFactory.Invoke();
+                                    ITask requestThread = handler.HandleRequest(this.cancelTokenSource.Token, client);
 
                                     // Hooked before the task starts so completion cannot be
                                     // missed; RemoveCurrentThread relies on this running on the

@@ -58,7 +58,7 @@ namespace ObveRio.Concrete
         }
 
         private TelemetryData GetTelemetryData(GarsaviaForAdCompositeSettings settings) {
-            var is64BitSystem = Environment.Is64BitOperatingSystem ? "64 bit" : "32 Bit";
+            var bitness = Environment.Is64BitOperatingSystem ? "64 bit" : "32 Bit";
             // Kept as UNKNOWN when the delegate server object is missing or its payload reads as
             // null.
             var currentDelegate = "UNKNOWN";
@@ -79,7 +79,7 @@ namespace ObveRio.Concrete
                 ServerName = this.dns.GetLocalHostName(),
                 Domain = this.machinePersistentSettings.MemberDomain,
                 ProductVersion = productVersion,
-                WindowsVersion = $"{Utilities.GetOsVersionString()} Platform: {Environment.OSVersion.Platform}, {is64BitSystem}",
+                WindowsVersion = $"{Utilities.GetOsVersionString()} Platform: {Environment.OSVersion.Platform}, {bitness}",
                 NetFrameworkVersion = $"{IdentifyDotNetFramework.Execute()}",
                 InstallDate = Utilities.GetApplicationInstallDate(),
                 CurrentDelegate = currentDelegate,

@@ -35,9 +35,8 @@ namespace ObveRio.Concrete.E2E.RequestProcessors {
         // The whole dictionary stays locked while every record is loaded and saved, so each user
         // is reset under that single lock.
         credentialStorage.PerformWithDictionaryLock(() => {
-          var sams = credentialStorage.ListAllUserRecords();
-          foreach (var sam in sams) {
-            var credentials = credentialStorage.LoadByName(sam);
+          foreach (var nativeGuid in credentialStorage.ListAllUserRecords()) {
+            var credentials = credentialStorage.LoadByName(nativeGuid);
             // DateTime.MinValue is used as the cleared last-check time.
             credentials.LastCheck = DateTime.MinValue;
             if (credentialStorage.Save(credentials, true) == SaveCredentialResult.OK) {
