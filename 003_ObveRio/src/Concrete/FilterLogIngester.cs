@@ -147,11 +147,10 @@ namespace ObveRio.Concrete
 									ProcessEntry( eventTimestamp, currentEntry, errors );
 								}
 
-								var newEventTimestamp = eventTimestamp.ToUniversalTime();
 								// The last timestamp in the file is stored even when nothing is
 								// reported, so entries seen in this pass are not reported in a
 								// later one.
-								persistentSettings.LastFilterEventTimestamp = newEventTimestamp;
+								persistentSettings.LastFilterEventTimestamp = eventTimestamp.ToUniversalTime();
 
 								if( errors.Count > 0 )
 								{

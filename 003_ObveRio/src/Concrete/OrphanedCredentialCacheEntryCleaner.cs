@@ -68,8 +68,7 @@ namespace ObveRio.Concrete
         filter.UsingOperator(LdapFilterExpressionOperator.Or)
           .AddCriterion("objectCategory", LdapFilterCriterionOperator.Equal, "person");
 
-        var rootDirectoryEntry = this.adDataAccessProvider.GetDomainNamingContexts();
-        string defaultSearchBase = rootDirectoryEntry.DefaultNamingContext;
+        string defaultSearchBase = this.adDataAccessProvider.GetDomainNamingContexts().DefaultNamingContext;
 
         var filterText = filter.Build();
         // Only objectGUID is fetched; the delay after each record paces the search.
