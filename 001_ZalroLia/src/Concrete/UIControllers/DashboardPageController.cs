@@ -555,8 +555,8 @@ namespace ZalroLia.Concrete.UIControllers
                 var totalCompromisedUserCount = 0;
                 var compromisedUsers = new List<Tuple<IActiveDirectoryUserCompromiseInfo, GarsaviaForAdSharedSettingsV5.MonitoringPolicy>>();
 
-                var credentialCredentialMonitoringEnabled = effectivePolicies.FirstOrDefault(x => x.CredentialMonitoring.MonitoringEnabled) != null;
-                if (credentialCredentialMonitoringEnabled)
+                var credentialMonitoringEnabled = effectivePolicies.FirstOrDefault(x => x.CredentialMonitoring.MonitoringEnabled) != null;
+                if (credentialMonitoringEnabled)
                 {
                     LoadAllCompromisedUsers();
 

@@ -266,9 +266,9 @@ namespace ZalroLia.Concrete.UIControllers
 			ViewContext.LabelValidatingAlternateCredentialProvider.Visible = false;
 			var problems = new List<Tuple<IControl, int, string>>();
 
-			var addresses = new GarsaviaForAdCompositeSettings();
-			((GarsaviaForAdSharedSettingsV5)addresses.SharedSettings).Administration.AdministrativeNotificationEmailAddresses = EmailAddresses();
-			var result = notificationSettingsValidator.Validate(addresses);
+			var scratchSettings = new GarsaviaForAdCompositeSettings();
+			((GarsaviaForAdSharedSettingsV5)scratchSettings.SharedSettings).Administration.AdministrativeNotificationEmailAddresses = EmailAddresses();
+			var result = notificationSettingsValidator.Validate(scratchSettings);
 			if (!result.IsValid)
 			{
 				problems.Add(Tuple.Create(ViewContext.TextBoxNotificationEmailAddresses, GeneralSettingsPageTabIds.AdminNotifications, result.AllMessageText));

@@ -375,7 +375,7 @@ namespace ZalroLia.Concrete.UIControllers
             var totalUsers = this.displayData.Count;
             // A bad password that is not exposed counts as weak, and an exposed one as
             // compromised, so the two footer counts never overlap.
-            var exposedUsers = this.displayData.Count(x => x.BadPassword && !x.Exposed);
+            var weakPasswordUsers = this.displayData.Count(x => x.BadPassword && !x.Exposed);
             var compromisedUsers = this.displayData.Count(x => x.BadPassword && x.Exposed);
             // This counts accounts whose hash is shared with at least one other account, not the
             // number of distinct shared passwords.
@@ -386,7 +386,7 @@ namespace ZalroLia.Concrete.UIControllers
             var staleAccounts = this.displayData.Count(x => x.AccountStale);
 
             this.ViewContext.LabelUserCount.Text = totalUsers.ToString("N0");
-            this.ViewContext.LabelWeakPasswordUserCount.Text = exposedUsers.ToString("N0");
+            this.ViewContext.LabelWeakPasswordUserCount.Text = weakPasswordUsers.ToString("N0");
             this.ViewContext.LabelCompromisedPasswordUserCount.Text = compromisedUsers.ToString("N0");
             this.ViewContext.LabelAccountsSharingPasswordsCount.Text = accountsWithSameHash.ToString("N0");
             this.ViewContext.LabelAdminCount.Text = administrators.ToString("N0");

@@ -101,7 +101,7 @@ namespace ZalroLia.Concrete.UIControllers
 				{
 					var expectedPageIndex = ActivePageIndex;
 
-					var pageChanged = false;
+					var pageChangeFailed = false;
 
 					try
 					{
@@ -111,14 +111,14 @@ namespace ZalroLia.Concrete.UIControllers
 
 						// A failed save leaves the index moved, so the flag is set here and the
 						// caller restores it.
-						pageChanged = !updateSuccess;
+						pageChangeFailed = !updateSuccess;
 					}
 					catch (Exception)
 					{
-						pageChanged = true;
+						pageChangeFailed = true;
 					}
 
-					if (pageChanged)
+					if (pageChangeFailed)
 					{
 						RollBackPageIndexChangeTo(expectedPageIndex);
 					}
@@ -138,7 +138,7 @@ namespace ZalroLia.Concrete.UIControllers
 				{
 					var expectedPageIndex = ActivePageIndex;
 
-					var pageChanged = false;
+					var pageChangeFailed = false;
 
 					try
 					{
@@ -146,14 +146,14 @@ namespace ZalroLia.Concrete.UIControllers
 
 						var updateSuccess = UpdatePage(SetupWizardDirectionType.Forward);
 
-						pageChanged = !updateSuccess;
+						pageChangeFailed = !updateSuccess;
 					}
 					catch (Exception)
 					{
-						pageChanged = true;
+						pageChangeFailed = true;
 					}
 
-					if (pageChanged)
+					if (pageChangeFailed)
 					{
 						RollBackPageIndexChangeTo(expectedPageIndex);
 					}

@@ -54,10 +54,10 @@ namespace ZalroLia.Concrete.Validators
             // Compares names case-insensitively under the current culture, and skips the policy
             // with the same Id so that re-saving an existing policy is not flagged. With null
             // settings the duplicate check is skipped.
-            var dupName = settings?.SharedSettings.RawMonitoringPolicies.FirstOrDefault(x =>
+            var duplicateNamedPolicy = settings?.SharedSettings.RawMonitoringPolicies.FirstOrDefault(x =>
                 String.Equals(x.Name, policy.Name, StringComparison.CurrentCultureIgnoreCase) &&
                 !String.Equals(x.Id, policy.Id));
-            if (dupName != null)
+            if (duplicateNamedPolicy != null)
             {
                 // Carries the conflicting policy so the caller can refer to it.
                 validationErrors.Add(new DuplicatePolicyNamePageValidationError
@@ -65,7 +65,7 @@ namespace ZalroLia.Concrete.Validators
                     Status = PageValidationStatus.Invalid,
                     FieldName = "Name",
                     Message = "Duplicate policy name specified.",
-                    DuplicateNamedPolicy = dupName
+                    DuplicateNamedPolicy = duplicateNamedPolicy
                 });
             }
 
