@@ -92,7 +92,7 @@ namespace ZalroLia.Concrete
         {
             // Returns the wrapped control itself, not a copy, so changes made through it affect
             // the live control.
-            get { return (Control)InnerControl; }
+            get { return InnerControl; }
         }
 
         public void AddControl(Control control)

@@ -389,10 +389,9 @@ namespace ZalroLia.Concrete.ReportingSupport
             // Reads the first Metadata row; the schema script always inserts a single row with Id
             // 1.
             var version = this.context.ExecuteScalar<long>("SELECT Version FROM Metadata LIMIT 1");
-            // The 4 here must match the Version value inserted by GetDbSchemaCreationDdlLines;
-            // change both together. Any other stored version, older or newer, deletes the whole
-            // cache file and rebuilds an empty schema, so all cached rows are lost.
-            if (version != 4L)
+            // Any other stored version, older or newer, deletes the whole cache file and rebuilds
+            // an empty schema, so all cached rows are lost.
+            if (version != UserReportDbSchema.CurrentDbVersion)
             {
                 UpgradeDbSchemaDestructively();
             }
@@ -468,7 +467,7 @@ namespace ZalroLia.Concrete.ReportingSupport
             // This row is the only source of the version read by UpgradeSchemaIfNeeded. It runs
             // after COMMIT, as a separate statement in the same script. BuildCompleted starts at 0
             // and BuildTimestamp at NULL for a fresh file.
-            yield return "INSERT INTO Metadata (Id, Version, BuildTimestamp, BuildCompleted) " + $"VALUES (1, {4L}, NULL, 0);";
+            yield return "INSERT INTO Metadata (Id, Version, BuildTimestamp, BuildCompleted) " + $"VALUES (1, {UserReportDbSchema.CurrentDbVersion}, NULL, 0);";
         }
 
         private string GetIndexCreationDdl()

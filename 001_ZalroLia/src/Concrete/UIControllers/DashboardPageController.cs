@@ -800,9 +800,8 @@ namespace ZalroLia.Concrete.UIControllers
                 ApplyUpdatedListOfPolicies(settings.SharedSettings);
 
                 // Duplicate display names are collapsed within each category, but not across
-                // users, groups and containers. The cast assumes every entry is an
-                // ActiveDirectoryPathV5.
-                foreach (var monitoredUser in effectivePolicies.SelectMany(x => x.MonitoredUsers.Users).Select(x => ((ActiveDirectoryPathV5)x).DisplayName).Distinct())
+                // users, groups and containers.
+                foreach (var monitoredUser in effectivePolicies.SelectMany(x => x.MonitoredUsers.Users).Select(x => x.DisplayName).Distinct())
                 {
                     ViewContext.LabelMonitoringStatusDetails.Text += $"\n  User: {monitoredUser}";
                     monitoringDetailsCount++;
@@ -813,7 +812,7 @@ namespace ZalroLia.Concrete.UIControllers
                         return;
                     }
                 }
-                foreach (var monitoredGroup in effectivePolicies.SelectMany(x => x.MonitoredUsers.Groups).Select(x => ((ActiveDirectoryPathV5)x).DisplayName).Distinct())
+                foreach (var monitoredGroup in effectivePolicies.SelectMany(x => x.MonitoredUsers.Groups).Select(x => x.DisplayName).Distinct())
                 {
                     ViewContext.LabelMonitoringStatusDetails.Text += $"\n  Group: {monitoredGroup}";
                     monitoringDetailsCount++;
@@ -824,7 +823,7 @@ namespace ZalroLia.Concrete.UIControllers
                         return;
                     }
                 }
-                foreach (var monitoredContainer in effectivePolicies.SelectMany(x => x.MonitoredUsers.ContainersOUs).Select(x => ((ActiveDirectoryPathV5)x).DisplayName).Distinct())
+                foreach (var monitoredContainer in effectivePolicies.SelectMany(x => x.MonitoredUsers.ContainersOUs).Select(x => x.DisplayName).Distinct())
                 {
                     ViewContext.LabelMonitoringStatusDetails.Text += $"\n  Container: {monitoredContainer}";
                     monitoringDetailsCount++;

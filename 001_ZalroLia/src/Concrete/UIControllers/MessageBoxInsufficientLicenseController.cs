@@ -73,9 +73,7 @@ namespace ZalroLia.Concrete.UIControllers
             var iconValue = ConvertMessageBoxIconToSystemIcon(icon);
             ViewContext.SetIcon(iconValue);
 
-            // The cast picks the base view interface's ShowModal rather than this controller's
-            // method of the same name.
-            return ((ICustomMessageBoxView)ViewContext).ShowModal(parent);
+            return ViewContext.ShowModal(parent);
         }
 
         public void OpenContactSales()

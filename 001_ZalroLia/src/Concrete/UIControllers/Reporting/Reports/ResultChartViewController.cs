@@ -125,8 +125,8 @@ namespace ZalroLia.Concrete.UIControllers.Reporting.Reports
                             // Checks include matches, so the calls series is the non-matching part
                             // and the two series stack up to the total. For example, 100 checks
                             // with 30 matches gives 70 calls and 30 matches.
-                            var checks = (int) result.Item2.Checks;
-                            var matches = (int) result.Item2.TotalMatches;
+                            var checks = result.Item2.Checks;
+                            var matches = result.Item2.TotalMatches;
 
                             var dataPoint = new ResultChartDataLastNMonthsDataPoint()
                             {
