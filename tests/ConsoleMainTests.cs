@@ -118,11 +118,7 @@ namespace Security.Tests
 
 			using (var form = new Form())
 			{
-				var page = (DashboardPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Dashboard);
-				IDashboardPageView view = page;
-				form.Controls.Add(page);
-				form.Show();
-				ConsoleForms.WaitFor(() => view.TimerRefreshEnabled);
+				var view = ShowDashboard(form);
 
 				Assert.Equal("Product Key is PRESENT", view.LabelLicenseStatus.Text);
 				Assert.Equal("Unknown", view.LabelCurrentSubscriptionPlanName.Text);
@@ -143,15 +139,23 @@ namespace Security.Tests
 			File.WriteAllText(Path.Combine(temp, "directory.json"), "not a directory");
 			using (var form = new Form())
 			{
-				var page = (DashboardPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Dashboard);
-				IDashboardPageView view = page;
-				form.Controls.Add(page);
-				form.Show();
 				// The refresh timer comes back once the load has ended, failed as it is.
-				ConsoleForms.WaitFor(() => view.TimerRefreshEnabled);
+				var view = ShowDashboard(form);
 
 				Assert.Equal("Cannot load settings.", view.LabelMonitoringStatus.Text);
 			}
+		}
+
+		/// <summary>
+		/// The Dashboard in the form, once its load has ended and its refresh timer runs again.
+		/// </summary>
+		private IDashboardPageView ShowDashboard(Form form)
+		{
+			var page = (DashboardPage)container.Resolve<Func<PageContentType, IContentPage>>()(PageContentType.Dashboard);
+			form.Controls.Add(page);
+			form.Show();
+			ConsoleForms.WaitFor(() => page.TimerRefreshEnabled);
+			return page;
 		}
 
 		[Fact]
